@@ -1,0 +1,29 @@
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public class FileOperate : MonoBehaviour
+{
+    private static string path;
+    private static string name;
+    private static string str;
+    public static void WriteFileByLine(string file_path, string file_name, string str_info)
+    {
+        path = file_path;
+        name = file_name;
+        str = str_info;
+        Thread t1 = new Thread(start);
+        t1.Start();
+    }	
+    static private void start()
+    {
+        StreamWriter sw = File.CreateText(path + "//" + name);
+        sw.WriteLine(EncryptionAlgorithm.myEncrypt(str));
+        sw.Close();//关闭文件
+        sw.Dispose();
+    }
+    void Start()
+    {
+        
+    }
+}
