@@ -4,7 +4,6 @@ using LitJson;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using YZProto.Game;
 using DG.Tweening;
 using Util;
 
@@ -63,7 +62,7 @@ public class AddCoinPanel : BasePanel {
 		mIsbanClose = isBanClose;
 		// Only v1 shows this panel. Other versions hand the same amount, keys and callback to
 		// ConverCoin, and this panel is never pushed.
-		if (VersionSwitch.Instance.GetVersion == VersionSwitch.OnlineVersion.v1) {
+		if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.v1) {
 			UIPanelManager.Instance.PushPanel(PanelType.AddCoinPanel);
 		} else {
 			ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.RedPack, ReweadPanel, new ConverCoin.ConverCoinInfo() {

@@ -33,7 +33,7 @@ public class Avatar : MonoBehaviour
 
         // The settings click and the WeChat avatar are wired only in the New version with withdraw
         // enabled.
-        if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.New&& VersionSwitch.Instance.GetWithdraw == VersionSwitch.WithdrawCash.Enable)
+        if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.New&& VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.Enable)
         {
             transform.GetButton().onClick.AddListener(() =>
             {

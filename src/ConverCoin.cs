@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Lazily created singleton that holds the exchange coin balance, the reward history and the
@@ -220,7 +219,7 @@ public class ConverCoin
     {
         // In CashOut mode the amount only goes to the server and the local balance is left as it
         // is. The int cast drops fractions, so 12.7 is sent as 12.
-        if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.WithdrawVersion.CashOut)
+        if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.CashOut)
         {
             WeChatContral.Instance.PushCoins((int)addValue, ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv(), (bool isPushed) =>
             {
@@ -328,7 +327,7 @@ public class ConverCoin
                     // In CashOut mode Four becomes Three with a doubled amount. Otherwise the
                     // amount is random within the RedTotal band for the current balance, and the
                     // int Random.Range excludes Max.
-                    if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.WithdrawVersion.CashOut)
+                    if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.CashOut)
                     {
                         buttontype = ConvertCoinGetPanel.ButtonType.Three;
                         value = info.number * 2;

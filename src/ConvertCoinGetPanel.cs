@@ -11,10 +11,10 @@ using Util;
 /// </summary>
 public class ConvertCoinGetPanel : BasePanel {
 
-    public enum ButtonType { One, Two, Three, Four, Five }
+    public enum ButtonType { One, Two, Three, Four, Five, Video }
 
 
-    public enum ShowType { PeopleLv, UnlockLv, RedPack, Task, Invest, OnLine, Luck, shop, HotBallon,RBY,helper }  
+    public enum ShowType { PeopleLv, UnlockLv, RedPack, Task, Invest, OnLine, Luck, shop, HotBallon,RBY,helper, Watch }  
 
 
     public Text RewardShow;

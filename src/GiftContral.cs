@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using UniRx;
 using UnityEngine.Events;
 using Util;
+using Atom;
 
 /// <summary>
 /// Drops gift boxes onto free parking spots and saves what sits on each spot. Reward boxes in

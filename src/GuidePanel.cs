@@ -106,7 +106,7 @@ public class GuidePanel : MonoBehaviour
     private void Start()
     {
         // With 4 steps, clicking on step 4 destroys the panel, so steps 5 to 7 are never shown.
-        if (VersionSwitch.Instance.GetVersion == Version.TOP_BUZZ)
+        if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.TOP_BUZZ)
         {
             MaxGuideStep = 7;
 

@@ -1704,7 +1704,7 @@ public class HelperPanel : BasePanel
 
         // The bar fill is the elapsed value modulo the cycle length over that length. It rises
         // from 0 toward 1, then wraps. With no stored start time it stays at 0.
-        float d = (GameClock.GetGameTime - date).Milliseconds();
+        float d = (float)(GameClock.GetGameTime - date).TotalSeconds;
         int seconds = 0;
         switch (id)
         {

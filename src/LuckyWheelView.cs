@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using AdPartner;
 using DG.Tweening;
-using tallemex;
 using UniRx;
 using System;
 

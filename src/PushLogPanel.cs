@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
-using static Withdraw;
+using Withdraw;
 
 /// <summary>
 /// Withdrawal history panel. It merges records from the WeChat history callback into the local log,

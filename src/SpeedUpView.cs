@@ -1,8 +1,6 @@
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;
-using tallemex;
-using AdPartner;
 public class SpeedUpView : BasePanel
 {
     public Transform Close;

@@ -168,7 +168,7 @@ public class UnlockPanel : BasePanel
                 break;
             case PanelType.InvestPanel:
                 // The invest button has a different object name in the Cash version.
-                if (VersionSwitch.Instance.GetVersion == AndroidControl.VersionType.Cash)
+                if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Cash)
                 {
                     targetPoint = GameObject.Find("Invest");
                 }

@@ -30,14 +30,14 @@ public class VersionSwitch : MonoBehaviour
     public enum Version
     {
         Red,
-        Coin
+        Coin, New, Normal, ADS, Default, IndonesiaVersion, TOP_BUZZ, v1, Cash // 其他版本
 
     }
     public enum Withdraw
     {
         True,
         False,
-
+        Enable, CashOut, Three // 其他版本
     }
     void Awake()
     {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System;
 using UniRx;
-using UniRx.Toolkit;
 
 /// <summary>
 /// 福利面板

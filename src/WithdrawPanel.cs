@@ -118,7 +118,7 @@ public class WithdrawPanel : BasePanel
             ChangeText.text = string.Format("约{0}元", value / 10000);
         }).AddTo(this);
 
-        if (VersionSwitch.Instance.GetWithdraw == VersionID.Three)
+        if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.Three)
         {
             foreach (float coin in GarnoDorInfo.Value_true)
             {
@@ -186,7 +186,7 @@ public class WithdrawPanel : BasePanel
         //领取按钮
         mConvort.GetButton().onClick.AddListener(() =>
         {
-            if (VersionSwitch.Instance.GetWithdraw == VersionID.Three)
+            if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.Three)
             {
                 //操作间隔1秒
                 if (isBanClick)
@@ -285,7 +285,7 @@ public class WithdrawPanel : BasePanel
         //领取记录
         WithdrawLogBtn.GetButton().onClick.AddListener(() =>
         {
-            if (VersionSwitch.Instance.GetWithdraw == VersionID.Three)
+            if (VersionSwitch.Instance.GetWithdraw == VersionSwitch.Withdraw.Three)
             {
                 UIPanelManager.Instance.PushPanel(PanelType.PushLogPanel);
             }

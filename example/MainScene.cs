@@ -1,0 +1,82 @@
+// 启动: 做 Unity 加载场景时的那一部分 (example 与测试共用)。
+// 运行 [RuntimeInitializeOnLoadMethod] 方法, 等 GameClock 取得服务器时间 (原先的加载场景), 再放主场景的根对象
+// (占位对象, 带场景里挂的脚本)。场景里只补脚本会数的对象: 停车位与跑道起点。
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+public static class MainScene
+{
+    /// <summary>停车位个数: 车 id 为 1..15 (GameView.BuyCar2, GiftContral), 一个车位一辆车。</summary>
+    public const int ParkSpaceCount = 15;
+    /// <summary>跑道起点个数 (GameView.m_StartList, 即跑道容量)。</summary>
+    public const int StartPointCount = 8;
+
+    /// <summary>像 Unity 一样启动游戏: 初始化方法, 等服务器时间, 放主场景。服务器时间没到时返回 false。</summary>
+    public static bool Start(double timeoutSeconds = 10)
+    {
+        RunInitMethods();
+        if (!WaitServerTime(timeoutSeconds)) return false;
+        Build();
+        return true;
+    }
+
+    /// <summary>Unity 在第一个场景加载后调用的 [RuntimeInitializeOnLoadMethod] 静态方法 (GameClock.Init, EditorPanel.AddQA)。</summary>
+    public static void RunInitMethods()
+    {
+        var methods = typeof(GameView).Assembly.GetTypes()
+            .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false));
+        foreach (var m in methods) m.Invoke(null, null);
+    }
+
+    /// <summary>跑帧直到 GameClock 收到服务器时间 (应答经 EngineLoop.Post 回到帧循环)。</summary>
+    public static bool WaitServerTime(double timeoutSeconds)
+    {
+        var watch = Stopwatch.StartNew();
+        while (!GameClock.ServerTimeSuccess.Value && !GameClock.ServerTimeFaild.Value && watch.Elapsed.TotalSeconds < timeoutSeconds)
+        {
+            EngineLoop.RunFrames(1);
+            System.Threading.Thread.Sleep(5);
+        }
+        return GameClock.ServerTimeSuccess.Value;
+    }
+
+    /// <summary>主场景的根对象与其脚本。返回 GameView。</summary>
+    public static GameView Build()
+    {
+        EngineLoop.ScenePlaceholder("Canvas/UIPanelCavas");
+        EngineLoop.ScenePlaceholder("VersionSwitch").AddComponent<VersionSwitch>();
+        EngineLoop.ScenePlaceholder("ReckonTime").AddComponent<ReckonTime>();
+        EngineLoop.ScenePlaceholder("CheckRun").AddComponent<Atom.CheckRun>();
+        EngineLoop.ScenePlaceholder("LvInfoRes").AddComponent<LvInfoRes>();
+
+        // 停车场: Canvas/GameView/GameView/CarPark (GiftContral 按此路径找), 车位 ParkSpace_1..n (引导按名字找)
+        var carPark = EngineLoop.ScenePlaceholder("Canvas/GameView/GameView/CarPark");
+        for (int i = 1; i <= ParkSpaceCount; i++)
+            EngineLoop.ScenePlaceholder("Canvas/GameView/GameView/CarPark/ParkSpace_" + i).AddComponent<ParkSpace>();
+        var gameView = EngineLoop.ScenePlaceholder("Canvas/GameView").AddComponent<GameView>();
+        UnityEngine.Object.Destroy(gameView.CarPacks); // 占位填的空子节点; 停车场即 CarPacks
+        gameView.CarPacks = carPark;
+        for (int i = 1; i <= StartPointCount; i++)
+            gameView.m_StartList.Add(gameView.m_CarRoad.transform.Find("StartAreaLayout/Start_" + i).gameObject);
+
+        EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/buyBtn").AddComponent<BuyCar>();
+        var ui = "Canvas/GameView/UI/";
+        EngineLoop.ScenePlaceholder(ui + "LvBox").AddComponent<LvBox>();
+        EngineLoop.ScenePlaceholder(ui + "ListenBuyCar").AddComponent<ListenBuyCar>();
+        EngineLoop.ScenePlaceholder(ui + "ConvertCoinListener").AddComponent<ConvertCoinListener>();
+        EngineLoop.ScenePlaceholder(ui + "CheckCarUnlockLV").AddComponent<CheckCarUnlockLV>();
+        EngineLoop.ScenePlaceholder(ui + "PeopleLvListener").AddComponent<PeopleLvListener>();
+        EngineLoop.ScenePlaceholder(ui + "TaskInfo").AddComponent<TaskInfo>();
+        EngineLoop.ScenePlaceholder(ui + "FuliCheck").AddComponent<FuliCheck>();
+        EngineLoop.ScenePlaceholder(ui + "ZhuanpanCheck").AddComponent<ZhuanpanCheck>();
+        EngineLoop.ScenePlaceholder(ui + "InverstCheck").AddComponent<InverstCheck>();
+        EngineLoop.ScenePlaceholder(ui + "RedPack").AddComponent<RedPack>();
+        EngineLoop.ScenePlaceholder(ui + "Balloon").AddComponent<Balloon>();
+        EngineLoop.ScenePlaceholder("Canvas/GuidePanel").AddComponent<GuidePanel>();
+        return gameView;
+    }
+}

@@ -1,0 +1,37 @@
+/// <summary>
+/// UIPanelManager 管理的面板类型; 预制体名见 UIPanelManager。
+/// </summary>
+public enum PanelType
+{
+    None,
+    AddCoinPanel,
+    AddCoinsAdPanel,
+    AddFlowerPanel,
+    CarShopPanel,
+    ContinueInverstPanel,
+    ConvertCoinColle,
+    ConvertCoinGetPanel,
+    EditorPanel,
+    FreeUpgrade,
+    HelperPanel,
+    IDSettingPanel,
+    InvestPanel,
+    LuckyWheelView,
+    MapPanel,
+    MergeTargetPanel,
+    OffLinePanel,
+    PushLogPanel,
+    QuitPanel,
+    RedPackPanel,
+    RedpackRain,
+    SettingPanel,
+    ShareConvertCoinCollect,
+    SpeedUpView,
+    SurpriseBox,
+    TaskView,
+    UnlockPanel,
+    UpPeopleLvPanel,
+    WalletPanel,
+    WealPanel,
+    WithdrawPanel,
+}
