@@ -55,13 +55,15 @@ public static class MainScene
 
         // 停车场: Canvas/GameView/GameView/CarPark (GiftContral 按此路径找), 车位 ParkSpace_1..n (引导按名字找)
         var carPark = EngineLoop.ScenePlaceholder("Canvas/GameView/GameView/CarPark");
-        for (int i = 1; i <= ParkSpaceCount; i++)
-            EngineLoop.ScenePlaceholder("Canvas/GameView/GameView/CarPark/ParkSpace_" + i).AddComponent<ParkSpace>();
+        for (int i = 1; i <= ParkSpaceCount; i++) AddParkSpace("ParkSpace_" + i, carPark.transform);
+        // 预制体上挂的界面脚本 (没有别的代码 GetComponent 它们): 加载界面与离线收益界面
+        Resources.Load<GameObject>("Prefab/Load/Loading").AddComponent<LoadingView>();
+        Resources.Load<GameObject>("Prefab/Collect/Collect").AddComponent<CollectView>();
         var gameView = EngineLoop.ScenePlaceholder("Canvas/GameView").AddComponent<GameView>();
         UnityEngine.Object.Destroy(gameView.CarPacks); // 占位填的空子节点; 停车场即 CarPacks
         gameView.CarPacks = carPark;
         for (int i = 1; i <= StartPointCount; i++)
-            gameView.m_StartList.Add(gameView.m_CarRoad.transform.Find("StartAreaLayout/Start_" + i).gameObject);
+            gameView.m_StartList.Add(gameView.m_StartArea.transform.Find("Start_" + i).gameObject);
 
         EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/buyBtn").AddComponent<BuyCar>();
         var ui = "Canvas/GameView/UI/";
@@ -76,7 +78,35 @@ public static class MainScene
         EngineLoop.ScenePlaceholder(ui + "InverstCheck").AddComponent<InverstCheck>();
         EngineLoop.ScenePlaceholder(ui + "RedPack").AddComponent<RedPack>();
         EngineLoop.ScenePlaceholder(ui + "Balloon").AddComponent<Balloon>();
-        EngineLoop.ScenePlaceholder("Canvas/GuidePanel").AddComponent<GuidePanel>();
+        // 美术资源是空白占位, 但脚本按个数取: 引导每步一张文字图 (TextIcons[index - 1]), 头像至少一张
+        var guide = EngineLoop.ScenePlaceholder("Canvas/GuidePanel").AddComponent<GuidePanel>();
+        guide.TextIcons = Enumerable.Range(1, guide.MaxGuideStep).Select(i => new Sprite { name = "guide_" + i }).ToArray();
+        EngineLoop.ScenePlaceholder(ui + "Anchor_Top/Avatar").AddComponent<Avatar>().Avatars = new[] { new Sprite { name = "avatar_1" } };
         return gameView;
+    }
+
+    /// <summary>
+    /// 一个车位: 不是占位对象, 因为脚本按有无子节点 "Car(Clone)" 判断车位上有没有车 (占位对象的 Find 会造出它)。
+    /// 带脚本要找的子节点 CarShadow, tips, LvShow/Text, LvShow/Image, Light。
+    /// </summary>
+    static void AddParkSpace(string name, Transform carPark)
+    {
+        var slot = new GameObject(name);
+        slot.transform.SetParent(carPark, false);
+        slot.AddComponent<UnityEngine.UI.Image>();
+        Child(slot.transform, "CarShadow");
+        Child(slot.transform, "tips");
+        var lvShow = Child(slot.transform, "LvShow");
+        Child(lvShow, "Text").gameObject.AddComponent<UnityEngine.UI.Text>();
+        Child(lvShow, "Image");
+        Child(slot.transform, "Light").gameObject.AddComponent<UnityEngine.UI.Image>();
+        slot.AddComponent<ParkSpace>();
+    }
+
+    static Transform Child(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go.transform;
     }
 }

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
+using BayatGames.SaveGamePro;
 
 /// <summary>
-/// 存档: 玩家信息和两个主题停车格上的车辆, 以 JSON 存在 PlayerPrefs 的 GAME_USERINFO
+/// 存档: 玩家信息和两个主题停车格上的车辆, 用 SaveGame 存在键 GAME_USERINFO
+/// (不放 PlayerPrefs: 第一次进入引导时 GuidePanel 会清空 PlayerPrefs)
 /// </summary>
 public class SaveDataManager : Util.Singleton<SaveDataManager>
 {
@@ -13,8 +13,8 @@ public class SaveDataManager : Util.Singleton<SaveDataManager>
     public class SaveData
     {
         public UserInfo m_UserInfo;
-        public List<CarInfo> m_CarInfo;
-        public List<CarInfo> m_BeachCarInfo;
+        public Dictionary<int, CarInfo> m_dictCarInfo;
+        public Dictionary<int, CarInfo> m_dictBeachCarInfo;
     }
 
     /// <summary>
@@ -40,11 +40,10 @@ public class SaveDataManager : Util.Singleton<SaveDataManager>
         SaveData data = new SaveData
         {
             m_UserInfo = info,
-            m_CarInfo = new List<CarInfo>(carControl.m_dictCarInfo.Values),
-            m_BeachCarInfo = new List<CarInfo>(carControl.m_dictBeachCarInfo.Values)
+            m_dictCarInfo = carControl.m_dictCarInfo,
+            m_dictBeachCarInfo = carControl.m_dictBeachCarInfo
         };
-        PlayerPrefs.SetString(SaveKey, JsonMapper.ToJson(data));
-        PlayerPrefs.Save();
+        SaveGame.Save(SaveKey, data);
     }
 
     /// <summary>
@@ -65,19 +64,9 @@ public class SaveDataManager : Util.Singleton<SaveDataManager>
     /// </summary>
     public void LoadDate()
     {
-        string json = PlayerPrefs.GetString(SaveKey, "");
-        SaveData data = string.IsNullOrEmpty(json) ? new SaveData() : JsonMapper.ToObject<SaveData>(json);
+        SaveData data = SaveGame.Load<SaveData>(SaveKey) ?? new SaveData();
         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo = data.m_UserInfo ?? new UserInfo();
-        CarControl carControl = ControlsBase<CarControl>.Instance;
-        carControl.m_dictCarInfo.Clear();
-        carControl.m_dictBeachCarInfo.Clear();
-        foreach (CarInfo item in data.m_CarInfo ?? new List<CarInfo>())
-        {
-            carControl.m_dictCarInfo[item.Id] = item;
-        }
-        foreach (CarInfo item in data.m_BeachCarInfo ?? new List<CarInfo>())
-        {
-            carControl.m_dictBeachCarInfo[item.Id] = item;
-        }
+        ControlsBase<CarControl>.Instance.m_dictCarInfo = data.m_dictCarInfo ?? new Dictionary<int, CarInfo>();
+        ControlsBase<CarControl>.Instance.m_dictBeachCarInfo = data.m_dictBeachCarInfo ?? new Dictionary<int, CarInfo>();
     }
 }

@@ -49,11 +49,16 @@ public class BridgeTests
     public void WithdrawRefusedByPayoutLeavesCoinsAndAcceptedOnePaysAndIsInHistory()
     {
         ResetWorld();
+        BayatGames.SaveGamePro.SaveGame.Delete("GAME_WITHDRWA");
+        typeof(WithdrawManager).GetField("mIsInit", Any).SetValue(null, false);
         var version = EngineLoop.ScenePlaceholder("VersionSwitch").AddComponent<VersionSwitch>();
         typeof(VersionSwitch).GetField("MWithdraw", Any).SetValue(version, VersionSwitch.Withdraw.Three);
+        typeof(GameClock).GetField("mServerTime", Any).SetValue(null, new DateTime(2020, 1, 1));
+        typeof(GameClock).GetMethod("InitGameTime", Any).Invoke(null, null);
         ConverCoin.Instace.GetCoin = 5000;
         UIPanelManager.Instance.PushPanel(PanelType.WithdrawPanel);
         var panel = (WithdrawPanel)UIPanelManager.Instance.GetPeekPanel();
+        panel.ConverCoinSprites = panel.NewPeopleIcons = new Sprite[2];
         var amount = panel.Area.Find("0.3");   // 第一个金额 0.3 元
         EngineLoop.RunFrames(1);
 

@@ -16,8 +16,11 @@ public class DataTableTests
     {
         EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
+        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
+        typeof(GameClock).GetField("mServerTime", Any).SetValue(null, new DateTime(2020, 1, 1));
+        typeof(GameClock).GetMethod("InitGameTime", Any).Invoke(null, null);
         var vs = new GameObject("VersionSwitch").AddComponent<VersionSwitch>();
-        typeof(VersionSwitch).GetField("mVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vs, version);
+        typeof(VersionSwitch).GetField("mVersion", Any).SetValue(vs, version);
 
         // 车: 1 级和 90 级的收益与价格, 价格随购买次数上涨, 最后一行 (次数 100) 也读得到
         var car = (CarPrice)Activator.CreateInstance(typeof(CarPrice), true);

@@ -15,6 +15,7 @@ public class PlayerDataTests
     {
         EngineLoop.Reset();
         PlayerPrefs.DeleteAll();
+        BayatGames.SaveGamePro.SaveGame.Delete("GAME_USERINFO");
         typeof(Util.Singleton<UIPanelManager>).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         User.Init();
         Cars.Clear();
