@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -14,38 +12,20 @@ public class StartTests
     [Fact]
     public void StartRegistersParkSpacesAndRestoresSavedCars()
     {
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        listener.Stop();
-        var server = GameServer.Program.Serve(port);
-        Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:" + port);
-        try
-        {
-            string bought = Session(FirstRun);
-            Assert.Equal("1:1:1 2:2:2", bought);
-            Assert.Equal("parks 1..15; 1:1:1 2:2:2", Session(SecondRun));
-        }
-        finally
-        {
-            server.Stop();
-            Environment.SetEnvironmentVariable("GAME_SERVER", null);
-        }
+        string save = TestWorld.Play(FirstRun);
+        TestWorld.Play(SecondRun, save);
     }
 
     /// <summary>新玩家: 启动, 等加载界面结束, 买一辆 1 级车和一辆 2 级车 (买车即存档)。</summary>
     static void FirstRun()
     {
-        PlayerPrefs.DeleteAll();
-        BayatGames.SaveGamePro.SaveGame.Delete("GAME_USERINFO");
-        Assert.True(MainScene.Start());
-        EngineLoop.RunSeconds(6);
+        TestWorld.Start();
         Assert.True(Car.IsLoaded);
         ControlsBase<UserBaseInfoControl>.Instance.addGold(1000);
         GameView.Instance.BuyCar2(1);
         GameView.Instance.BuyCar2(2);
         EngineLoop.RunFrames(1);
-        AppDomain.CurrentDomain.SetData("result", Cars());
+        Assert.Equal("1:1:1 2:2:2", Cars());
     }
 
     /// <summary>再次启动: InitGame 之后的停车位 (id → ParkSpace_id) 与车 (id:车位:等级, 车在车位下)。</summary>
@@ -58,27 +38,13 @@ public class StartTests
             && parks.All(p => p.Value.name == "ParkSpace_" + p.Key && p.Value.m_ParkSpaceId == p.Key);
         bool carsOnParks = ControlsBase<CarControl>.Instance.m_dictCarObj.All(c => c.Value.transform.parent == parks[c.Value.m_ParkSpaceId].transform
             && parks[c.Value.m_ParkSpaceId].m_CarId == c.Key);
-        AppDomain.CurrentDomain.SetData("result", (parksOk ? "parks 1..15; " : "parks wrong; ") + (carsOnParks ? Cars() : "cars not on their parks"));
+        Assert.True(parksOk && carsOnParks);
+        Assert.Equal("1:1:1 2:2:2", Cars());
     }
 
     static string Cars()
     {
         return string.Join(" ", ControlsBase<CarControl>.Instance.m_dictCarObj.OrderBy(c => c.Key)
             .Select(c => c.Key + ":" + c.Value.m_ParkSpaceId + ":" + c.Value.m_CarLv));
-    }
-
-    /// <summary>在新的 AppDomain (同一程序目录, 同一存档) 里运行一次游戏, 返回它记下的结果。</summary>
-    static string Session(CrossAppDomainDelegate run)
-    {
-        var domain = AppDomain.CreateDomain("game", null, AppDomain.CurrentDomain.SetupInformation);
-        try
-        {
-            domain.DoCallBack(run);
-            return (string)domain.GetData("result");
-        }
-        finally
-        {
-            AppDomain.Unload(domain);
-        }
     }
 }
