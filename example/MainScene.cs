@@ -48,6 +48,7 @@ public static class MainScene
     public static GameView Build()
     {
         EngineLoop.ScenePlaceholder("Canvas/UIPanelCavas");
+        EngineLoop.ScenePlaceholder("Canvas").AddComponent<AddBtnPressComponent>();   // 给画布下所有按钮加按钮音效
         EngineLoop.ScenePlaceholder("VersionSwitch").AddComponent<VersionSwitch>();
         EngineLoop.ScenePlaceholder("ReckonTime").AddComponent<ReckonTime>();
         EngineLoop.ScenePlaceholder("CheckRun").AddComponent<Atom.CheckRun>();
@@ -56,9 +57,19 @@ public static class MainScene
         // 停车场: Canvas/GameView/GameView/CarPark (GiftContral 按此路径找), 车位 ParkSpace_1..n (引导按名字找)
         var carPark = EngineLoop.ScenePlaceholder("Canvas/GameView/GameView/CarPark");
         for (int i = 1; i <= ParkSpaceCount; i++) AddParkSpace("ParkSpace_" + i, carPark.transform);
-        // 预制体上挂的界面脚本 (没有别的代码 GetComponent 它们): 加载界面与离线收益界面
+        // 预制体上挂的界面脚本 (没有别的代码 GetComponent 它们): 加载界面, 离线收益界面与商店
         Resources.Load<GameObject>("Prefab/Load/Loading").AddComponent<LoadingView>();
         Resources.Load<GameObject>("Prefab/Collect/Collect").AddComponent<CollectView>();
+        Resources.Load<GameObject>("Prefab/Load/SwitchTheme").AddComponent<SwitchTheme>();                  // 切换主题的加载界面
+        Resources.Load<GameObject>("Prefab/New/CurrencyExchange").AddComponent<CurrencyExchangeView>();    // 兑换界面
+        // 解锁提示的图标按下标取 (Icons/Tittles[0..6]), 飞向按名字找的功能按钮
+        var unlock = Resources.Load<GameObject>("Prefab/Panel/UnlockPanel").GetComponent<UnlockPanel>();
+        unlock.Icons = unlock.Tittles = Enumerable.Range(0, 7).Select(i => new Sprite { name = "unlock_" + i }).ToArray();
+        Resources.Load<GameObject>("Prefab/Shop/Shop").AddComponent<ShopView>();
+        Resources.Load<GameObject>("Prefab/RoadCar/Pig").AddComponent<PigBonus>();   // 运钞车
+        // 奖励面板的标题图按下标取 (TitleIcons[1..14])
+        Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons =
+            Enumerable.Range(0, 15).Select(i => new Sprite { name = "title_" + i }).ToArray();
         var gameView = EngineLoop.ScenePlaceholder("Canvas/GameView").AddComponent<GameView>();
         UnityEngine.Object.Destroy(gameView.CarPacks); // 占位填的空子节点; 停车场即 CarPacks
         gameView.CarPacks = carPark;
@@ -66,6 +77,8 @@ public static class MainScene
             gameView.m_StartList.Add(gameView.m_StartArea.transform.Find("Start_" + i).gameObject);
 
         EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/buyBtn").AddComponent<BuyCar>();
+        foreach (var name in new[] { "Helper", "Invest", "Invest_coin", "carShop", "wheelBtn", "task", "speedup" })
+            EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/" + name);
         var ui = "Canvas/GameView/UI/";
         EngineLoop.ScenePlaceholder(ui + "LvBox").AddComponent<LvBox>();
         EngineLoop.ScenePlaceholder(ui + "ListenBuyCar").AddComponent<ListenBuyCar>();

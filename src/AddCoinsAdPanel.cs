@@ -79,7 +79,7 @@ public class AddCoinsAdPanel : BasePanel {
 
 	void TodayIsShowPanel() {
 		var mChageImage = transform.Find("BG/IsShowPanenBtn/Image");
-		mChageImage.gameObject.SetActive(ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdCoinsIsShowPanel);
+		mChageImage.gameObject.SetActive(!ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdCoinsIsShowPanel);
 
 		transform.Find("BG/IsShowPanenBtn").GetButton().onClick.AddListener(() => {
 			ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdCoinsIsShowPanel = !ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdCoinsIsShowPanel;

@@ -65,6 +65,7 @@ public partial class Car : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
         string carLvImage = string.Format("Stall ({0})", mCarLv);
         m_Car.sprite = ResourcesLoad.Load<Sprite>("StallECO/StallIconRes/" + carLvImage);
         m_Car.SetNativeSize();
+        WayCarStatue();     //路上的车也换成新等级
     }
 
     /// <summary>

@@ -267,7 +267,7 @@ public class ConvertCoinGetPanel : BasePanel {
 
         #region 设置预制体中按钮样式
         // Every button is hidden first so only the ones chosen by mBtnType show. One shows direct
-        // claim, Two shows video claim, Three shows a delayed single claim plus double, and Four
+        // claim, Two and Video show video claim, Three shows a delayed single claim plus double, and Four
         // and Five show the custom button plus a delayed single claim.
         UIExtension.HideCanvasGroup(mBtn0.transform);
         UIExtension.HideCanvasGroup(mBtn1.transform);
@@ -280,6 +280,7 @@ public class ConvertCoinGetPanel : BasePanel {
                 UIExtension.ShowCanvasGroup(mBtn0.transform);
                 break;
             case ButtonType.Two:
+            case ButtonType.Video:
                 UIExtension.ShowCanvasGroup(mBtn3.transform);
                 break;
             case ButtonType.Three:

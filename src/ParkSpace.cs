@@ -228,6 +228,7 @@ public class ParkSpace : MonoBehaviour, IDropHandler
             ControlsBase<CarControl>.Instance.m_dictCarObj[ViewBase<GameView>.Instance.m_PickCarId].m_ParkSpaceId = m_ParkSpaceId;//更新车位id号
             m_CarId = ViewBase<GameView>.Instance.m_PickCarId;
             ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[parkSpaceId].m_CarId = 0;//原始车位号为0，即没车
+            m_IsRun = ControlsBase<CarControl>.Instance.m_dictCarObj[m_CarId].m_IsRun;     //车在路上的标记随车换到新车位
 
             ViewBase<GameView>.Instance.m_PickCarId = 0;        //释放变量
             ViewBase<GameView>.Instance.m_IsTouchCar = false;
@@ -438,6 +439,8 @@ public class ParkSpace : MonoBehaviour, IDropHandler
             ControlsBase<CarControl>.Instance.m_dictCarObj[carid].transform.localPosition = GameConfig.StallObjLocalPostion;
             ControlsBase<CarControl>.Instance.m_dictCarObj[carid].m_ParkSpaceId = parkSpaceId;
             ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[parkSpaceId].m_CarId = carid;    //都进行空间换位和赋值
+            m_IsRun = ControlsBase<CarControl>.Instance.m_dictCarObj[m_CarId].m_IsRun;     //车在路上的标记随车交换
+            ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[parkSpaceId].m_IsRun = ControlsBase<CarControl>.Instance.m_dictCarObj[carid].m_IsRun;
 
             GameObject itemCar2 = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Car/itemCar"));   //视觉效果换位
             itemCar2.GetComponent<Image>().sprite = GetParkIcon(ControlsBase<CarControl>.Instance.m_dictCarObj[carid].m_CarLv);

@@ -65,14 +65,14 @@ public class RedPack : MonoBehaviour
         DateTime time = TimeExtension.StringToDateTime(PlayerPrefsExtension.GetPlayerPrefsString(RBYKEY, GameClock.GetGameTime.ToString())); 
         DateTime nowTime = GameClock.GetGameTime;
        
-        // Only a later calendar date counts here. That case stores now and takes the reset branch
-        // below, so isNewDay stays true only while the stored day is today. With no stored time
-        // the default is now, so a first run counts as the same day.
+        // Only a later calendar date counts here. That case takes the reset branch below, so
+        // isNewDay stays true only while the stored day is today. With no stored time the default
+        // is now, so a first run counts as the same day. Now is stored on every run.
         if ((nowTime-time).Days>1||nowTime.Date> time.Date)
         {
-            PlayerPrefsExtension.SetPlayerPrefsString(RBYKEY, nowTime.ToString());
             isNewDay = false;
         }
+        PlayerPrefsExtension.SetPlayerPrefsString(RBYKEY, nowTime.ToString());
         AutoCheck();
         ButtonClick();
         // On the same day, stages are checked in order and the first one not yet flagged as done

@@ -552,14 +552,15 @@ public class TaskView : BasePanel
                 mBtn.Find("Image").GetImage().sprite = BtnStatueIcons[btnStatue];
                 mBtn.Find("Image").GetImage().SetNativeSize();
                 int index = i;
+                // Each pass replaces the listener: one left by an earlier pass on another claimable
+                // row still holds 0 and would open a second reward dialog with the new one.
+                mBtn.GetButton().onClick.RemoveAllListeners();
                 mBtn.GetButton().onClick.AddListener(() =>
                {
                    if (btnStatue == 1) return;
                    btnStatue = 1;
                    // The btnStatue captured here belongs to this render pass only. Setting it to 1
-                   // blocks repeat taps while a reward dialog is open. After a successful claim it
-                   // stays 1, so listeners left on the button by earlier passes ignore taps, and
-                   // only the one added by the re-render below acts.
+                   // blocks repeat taps while a reward dialog is open.
                    Action<bool> dele = (bool isGet) =>
                   {
                       Debug.Log("成就:" + isGet);
@@ -585,8 +586,7 @@ public class TaskView : BasePanel
                                AchieveTask.Instance.mAchievedata.Add_LvInfo();
                            }
                            Debug.Log(string.Format("奖励内容:\n{0}:{1}\n{2}:{3}", info.RewardType, info.RewardNumber, info.RewardType2, info.Rewardnumber2));
-                           // Re-rendering reads the next target for each category, and adds a
-                           // fresh listener alongside the old ones.
+                           // Re-rendering reads the next target for each category.
                            AchieveTaskView();
                        }
                        else
@@ -637,7 +637,9 @@ public class TaskView : BasePanel
                        case 2:
                            ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.Task, PanelType.TaskView, new ConverCoin.ConverCoinInfo { Describe = "任务奖励", Data = GameClock.GetGameTime.ToString(), number = info.RewardNumber, CountDescribe = "task", TaskId = info.ID.ToString() }, mVideoADKey, null, (callback) =>
                            {
-                               if (callback)
+                               // The second dialog opens once the first has closed, as in the daily list: opened
+                               // here at once, it was the panel that the first one's close popped.
+                               if (callback) Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ =>
                                {
                                    switch (info.RewardType2)
                                    {
@@ -667,7 +669,7 @@ public class TaskView : BasePanel
                                            dele(true);
                                            break;
                                    }
-                               }
+                               });
                            },false);
                            break;
                        case 3:

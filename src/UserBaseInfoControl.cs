@@ -176,7 +176,7 @@ public class UserBaseInfoControl : ControlsBase<UserBaseInfoControl>
         int lv = getThemeId() == 0 ? m_UserInfo.Lv : m_UserInfo.BeachLv;
         int curExp = (getThemeId() == 0 ? m_UserInfo.Exp : m_UserInfo.BeachExp) + exp;
         int oldLv = lv;
-        while (curExp >= GetNeedExp(lv))
+        while (lv < 200 && curExp >= GetNeedExp(lv))   //LvInfo 表只到200级, 玩家等级不超过它
         {
             curExp -= GetNeedExp(lv);
             lv++;

@@ -9,7 +9,7 @@ public class UserInfo
     #region 等级 金币 钻石
     public int Lv = 1;                     //玩家等级
     public int Exp;                        //当前等级的经验
-    public double Gold;                    //金币
+    public double Gold = 207;              //金币: 新玩家够引导第1、2步买两辆1级车 (100+107)
     public double Diamond;                 //钻石
     public double CarGold;                 //商店兑换金币
     public int UnlockCarLv = 1;            //已解锁的最高车辆等级

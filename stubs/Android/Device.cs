@@ -1,5 +1,5 @@
 // 替身: 安卓设备服务 (设备号), 项目经 AndroidApiExtension 调用它.
-// 剪贴板与振动不在这里: 剪贴板是引擎替身的 GUIUtility.systemCopyBuffer, 振动只在 UNITY_ANDROID 下编译.
+// 剪贴板与振动不在这里: 剪贴板是引擎替身的 GUIUtility.systemCopyBuffer, 振动经引擎替身的 AndroidJavaObject (写日志).
 namespace Android
 {
     public static class Device

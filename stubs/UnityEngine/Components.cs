@@ -149,15 +149,16 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    /// <summary>没有 Android 设备: 调用什么也不做, 取值为默认值。</summary>
+    /// <summary>没有 Android 设备: 调用只写日志 (如振动 currentActivity.StartShock), 取值为默认值, 取对象时给一个替身对象。</summary>
     public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
+        readonly string m_ClassName;
+        public AndroidJavaObject(string className, params object[] args) { m_ClassName = className; }
+        public void Call(string methodName, params object[] args) { Debug.Log("[安卓替身] " + m_ClassName + "." + methodName); }
         public T Call<T>(string methodName, params object[] args) { return default(T); }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T GetStatic<T>(string fieldName) { return default(T); }
+        public T GetStatic<T>(string fieldName) { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(m_ClassName + "." + fieldName) : default(T); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject

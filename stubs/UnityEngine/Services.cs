@@ -71,7 +71,8 @@ namespace UnityEngine
         public static string persistentDataPath { get { return EngineLoop.DataPath; } }
         /// <summary>程序目录 (Resources/ 在其下)。</summary>
         public static string dataPath { get { return EngineLoop.BaseDir; } }
-        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+        /// <summary>游戏是安卓版 (脚本按 UNITY_ANDROID 编译)。</summary>
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static int targetFrameRate { get; set; } = -1;
         /// <summary>替身: 不退出进程, 只记下请求。</summary>
         public static bool quitRequested { get; private set; }

@@ -1,26 +1,24 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Resources/FileData 的配置表: 经脚本自己的解析器读入, 各功能用到的查询有答案
+/// Resources/FileData 的配置表: 经脚本自己的解析器读入, 各功能用到的查询有答案 (红包版与金币版)
 /// </summary>
 public class DataTableTests
 {
-    [Theory]
-    [InlineData(VersionSwitch.Version.Red)]
-    [InlineData(VersionSwitch.Version.Coin)]
-    public void TablesLoadAndAnswerTheLookups(VersionSwitch.Version version)
+    [Fact]
+    public void TablesLoadAndAnswerTheLookups()
     {
-        EngineLoop.Reset();
-        PlayerPrefs.DeleteAll();
-        const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance;
-        typeof(GameClock).GetField("mServerTime", Any).SetValue(null, new DateTime(2020, 1, 1));
-        typeof(GameClock).GetMethod("InitGameTime", Any).Invoke(null, null);
-        var vs = new GameObject("VersionSwitch").AddComponent<VersionSwitch>();
-        typeof(VersionSwitch).GetField("mVersion", Any).SetValue(vs, version);
+        TestWorld.Play(() => Lookups(VersionSwitch.Version.Red));
+        TestWorld.Play(() => Lookups(VersionSwitch.Version.Coin));
+    }
+
+    static void Lookups(VersionSwitch.Version version)
+    {
+        TestWorld.Start();
+        typeof(VersionSwitch).GetField("mVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(VersionSwitch.Instance, version);
 
         // 车: 1 级和 90 级的收益与价格, 价格随购买次数上涨, 最后一行 (次数 100) 也读得到
         var car = (CarPrice)Activator.CreateInstance(typeof(CarPrice), true);
@@ -37,7 +35,6 @@ public class DataTableTests
         Assert.True(lvInfo.GetUpGradeCoin(200) > lvInfo.GetUpGradeCoin(1) && lvInfo.GetUpGradeCoin(1) > 0);
         ControlsBase<UserBaseInfoControl>.Instance.setLv(200);
         Assert.True(lvInfo.Get_CashTruckCoin() > 0 && lvInfo.GetHelpCoin() > 0 && lvInfo.GetInverstFootballTream() > 0);
-        ControlsBase<UserBaseInfoControl>.Instance.setLv(1);
 
         // 任务, 成就, 投资, 签到, 在线奖励, 助理
         Assert.Equal(Enumerable.Range(1, 9), new DayTask().GetmDic_taskInof.Keys);
@@ -57,9 +54,7 @@ public class DataTableTests
         // 红包档位, 颜色, 海滩任务
         var red = ConverCoin.Instace.GetRedValue(1);
         Assert.True(red.Max > red.Min);
-        ControlsBase<RoadControl>.Instance.LoadCarRgbDefine();
         Assert.NotEmpty(ControlsBase<RoadControl>.Instance.m_dictCarRgb);
-        ControlsBase<TaskControl>.Instance.LoadTaskDefine();
         Assert.Equal(new[] { 1, 2, 3 }, ControlsBase<TaskControl>.Instance.m_dictTaskData.Values.Select(t => t.type).Distinct());
     }
 }

@@ -9,14 +9,17 @@ public class DelayToInvokeTests
     [Fact]
     public void ActionRunsOnceAfterItsDelay()
     {
-        EngineLoop.Reset();
-        int calls = 0;
-        var host = new GameObject("host").AddComponent<DelayToInvoke>();
-        host.StartCoroutine(DelayToInvoke.DelayToInvokeDo(() => calls++, 1f));
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start();
+            int calls = 0;
+            var host = new GameObject("host").AddComponent<DelayToInvoke>();
+            host.StartCoroutine(DelayToInvoke.DelayToInvokeDo(() => calls++, 1f));
 
-        EngineLoop.RunSeconds(0.9f);
-        Assert.Equal(0, calls);
-        EngineLoop.RunSeconds(0.5f);
-        Assert.Equal(1, calls);
+            EngineLoop.RunSeconds(0.9f);
+            Assert.Equal(0, calls);
+            EngineLoop.RunSeconds(0.5f);
+            Assert.Equal(1, calls);
+        });
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -46,6 +47,13 @@ public static class TestWorld
         if (!MainScene.Start()) throw new Xunit.Sdk.XunitException("没有取得服务器时间");
         EngineLoop.RunSeconds(6);
         return GameView.Instance;
+    }
+
+    /// <summary>把游戏时钟拨到 time (像服务器刚给了这个时间), 之后随帧走。</summary>
+    public static void SetClock(DateTime time)
+    {
+        typeof(GameClock).GetField("mServerTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, time);
+        typeof(GameClock).GetMethod("InitGameTime", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
     }
 
     [Serializable]

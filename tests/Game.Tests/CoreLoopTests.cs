@@ -1,0 +1,442 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// 核心玩法 (jobs J1–J5, J10, J11, J26–J28), 像 example 那样启动游戏后点按钮、拖车、跑帧:
+/// 买车, 合成, 换位, 回收, 收益, 加速, 离线收益, 玩家升级, 切换主题, 兑换。
+/// </summary>
+public class CoreLoopTests
+{
+    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
+    static Dictionary<int, Car> Cars => ControlsBase<CarControl>.Instance.m_dictCarObj;
+    static Dictionary<int, ParkSpace> Parks => ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj;
+    static Button BuyButton => GameObject.Find("buyBtn").GetComponent<Button>();
+
+    /// <summary>
+    /// 老玩家 (进入过游戏, 没有引导) 从存档启动: 金币 gold, 解锁车辆等级 unlockLv, 车位 i+1 上一辆 cars[i] 级的车 (0 为空)。
+    /// 其它存档数据先写进 User.m_UserInfo 再调用。
+    /// </summary>
+    static GameView Returning(double gold, int unlockLv, params int[] cars)
+    {
+        User.m_UserInfo.NoFristEnterLoading = true;
+        User.m_UserInfo.Gold = gold;
+        User.m_UserInfo.UnlockCarLv = unlockLv;
+        for (int i = 0; i < cars.Length; i++)
+            if (cars[i] > 0) ControlsBase<CarControl>.Instance.m_dictCarInfo[i + 1] = new CarInfo { Id = i + 1, parkId = i + 1, Lv = cars[i] };
+        Util.Singleton<SaveDataManager>.Instance.SaveDate();
+        return TestWorld.Start();
+    }
+
+    /// <summary>车位上车的等级, 空车位为 0</summary>
+    static int Lv(int park) => Parks[park].m_CarId == 0 ? 0 : Cars[Parks[park].m_CarId].m_CarLv;
+
+    /// <summary>最近一条提示</summary>
+    static string Tip() => Object.FindObjectsOfType<TipsView>().Select(t => t.transform.Find("content").GetComponent<Text>().text).LastOrDefault();
+
+    /// <summary>
+    /// 把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位 (EventTrigger), 车开始拖动,
+    /// 抬起 (按下的车位), 放下 (目标), 车结束拖动。
+    /// </summary>
+    static void Drag(int from, IDropHandler target)
+    {
+        var e = new PointerEventData(EventSystem.current);
+        Car car = Cars[Parks[from].m_CarId];
+        Parks[from].OnTouchDown();
+        car.OnBeginDrag(e);
+        car.OnDrag(e);
+        Parks[from].OnTouchUp();
+        target.OnDrop(e);
+        car.OnEndDrag(e);
+    }
+
+    // J1 新玩家: 引导第 1、2 步点买车按钮, 开局金币正好买两辆 1 级车, 价格随购买次数上涨
+    [Fact]
+    public void BuyButtonSpendsThePriceAndParksTheCarInTheFirstFreeSlot()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = TestWorld.Start();
+            Assert.Equal(1, GuidePanel.Instance.GetGuideIndex);
+            Assert.Equal(207, User.getGold());
+            Assert.Equal(100, CarPrice.Instacen.GetCarPrice(1));
+
+            BuyButton.onClick.Invoke();
+            EngineLoop.RunFrames(1);
+            Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
+            Assert.Equal(107, User.getGold());
+            Assert.Equal(107, CarPrice.Instacen.GetCarPrice(1));
+            Assert.Equal("1/秒", view.m_SecondGold.text);
+            Assert.Equal(2, GuidePanel.Instance.GetGuideIndex);
+
+            BuyButton.onClick.Invoke();
+            Assert.Equal(new[] { 1, 1 }, new[] { Lv(1), Lv(2) });
+            Assert.Equal(0, User.getGold());
+            Assert.Equal("2/秒", view.m_SecondGold.text);
+        });
+    }
+
+    // J2 新玩家: 引导第 3 步把 1 号车位的车拖到 2 号车位的车上
+    [Fact]
+    public void DraggingACarOntoOneOfTheSameLevelMergesThem()
+    {
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start();
+            BuyButton.onClick.Invoke();
+            BuyButton.onClick.Invoke();
+            EngineLoop.RunFrames(1);
+            Drag(1, Parks[2]);
+            EngineLoop.RunSeconds(2);
+
+            Assert.Equal(new[] { 0, 2 }, new[] { Lv(1), Lv(2) });
+            Assert.Equal(2, ControlsBase<RoadControl>.Instance.m_dictRoadCarObj[Parks[2].m_CarId].m_CarLv);   // 路上的车随之升级
+            Assert.Single(Cars);
+            Assert.Equal(2, User.getUnlockCarLv());
+            Assert.Equal(1, User.m_UserInfo.TodayMergeCar);
+            Assert.Equal(0.5f, User.GetScheduleExp());     // 合成 2 级 + 解锁 2 级: 4/8
+            // 第一次合成出 2 级车的奖励 (引导第 4 步指向它的领取按钮)
+            Assert.NotNull(GameObject.Find("Canvas/UIPanelCavas/ConvertCoinGetPanel(Clone)"));
+            Assert.Equal(4, GuidePanel.Instance.GetGuideIndex);
+        });
+    }
+    // J2 规则: 新等级的合成奖励只给一次 (GAME_MERGE_<lv>), 最高级 (90) 的车不再合成
+    [Fact]
+    public void MergeRewardIsOfferedOncePerLevelAndTopCarsDoNotMerge()
+    {
+        TestWorld.Play(() =>
+        {
+            Returning(0, 1, 1, 1, 1, 1, 90, 90);
+            Drag(1, Parks[2]);
+            EngineLoop.RunSeconds(1);
+            var panel = GameObject.Find("Canvas/UIPanelCavas/ConvertCoinGetPanel(Clone)").GetComponent<ConvertCoinGetPanel>();
+            Assert.Equal("110", panel.RewardShow.text);     // 2 级车的 UnlockReward
+            panel.mBtn1.onClick.Invoke();                   // 单倍领取: 红包版付兑换币
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(110, ConverCoin.Instace.GetCoin);
+
+            Drag(3, Parks[4]);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(new[] { 0, 2, 0, 2 }, new[] { Lv(1), Lv(2), Lv(3), Lv(4) });
+            Assert.Null(UIPanelManager.Instance.GetPeekPanel());
+
+            Drag(5, Parks[6]);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal("已达到最高级", Tip());
+            Assert.Equal(new[] { 90, 90 }, new[] { Lv(5), Lv(6) });
+        });
+    }
+
+    // J3 拖到空车位是换位, 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位
+    [Fact]
+    public void DraggingACarMovesItToAnEmptySlotOrSwapsItWithAnotherLevel()
+    {
+        TestWorld.Play(() =>
+        {
+            Returning(0, 2, 1, 2);
+            Drag(1, Parks[3]);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(new[] { 0, 2, 1 }, new[] { Lv(1), Lv(2), Lv(3) });
+            Assert.Same(Parks[3].transform, Cars[Parks[3].m_CarId].transform.parent);
+            // 点新车位把这辆车从路上叫回来
+            Parks[3].OnTouchDown();
+            Parks[3].OnTouchUp();
+            Assert.False(ControlsBase<RoadControl>.Instance.m_dictRoadCarObj.ContainsKey(Parks[3].m_CarId));
+
+            Drag(3, Parks[2]);
+            Drag(2, Parks[2]);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(new[] { 0, 1, 2 }, new[] { Lv(1), Lv(2), Lv(3) });
+            Assert.True(Cars.Values.All(c => c.transform.parent == Parks[c.m_ParkSpaceId].transform));
+            var saved = BayatGames.SaveGamePro.SaveGame.Load<SaveDataManager.SaveData>("GAME_USERINFO").m_dictCarInfo.Values;
+            Assert.Equal("2:1 3:2", string.Join(" ", saved.OrderBy(c => c.parkId).Select(c => c.parkId + ":" + c.Lv)));
+        });
+    }
+
+    // J4 把车拖到回收站卖得价格的 1/100; 解锁等级的车不收
+    [Fact]
+    public void DroppingACarOnTheBinSellsItForAHundredthOfItsPrice()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = Returning(0, 3, 2, 3);
+            double gold = User.getGold();
+            Recycl bin = view.m_Recycl.GetComponent<Recycl>();
+            Parks[1].OnTouchDown();
+            Assert.Equal("可获得:2", view.m_Recycl.transform.Find("Text").GetComponent<Text>().text);
+            Parks[1].OnTouchUp();
+
+            Drag(1, bin);
+            Assert.Equal(gold + 2, User.getGold());
+            Assert.Equal(0, Lv(1));
+            Assert.Single(Cars);
+
+            Drag(2, bin);
+            Assert.Equal("不能回收最高等级", Tip());
+            Assert.Equal(3, Lv(2));
+            Assert.Equal(gold + 2, User.getGold());
+        });
+    }
+
+    // J5 摊位进度条按等级的 Speed (1 级 10 秒) 填满一次付 CoinByCircle (10); 每秒收益为 CoinBySeconds 之和
+    [Fact]
+    public void StallBarsPayCoinByCircleEachTimeTheyFill()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = Returning(0, 2, 1, 2);
+            Assert.Equal("3/秒", view.m_SecondGold.text);
+            double gold = User.getGold();
+            EngineLoop.RunSeconds(10);
+            Assert.Equal(gold + 10 + 18.8, User.getGold(), 6);
+        });
+    }
+
+    // J1 规则: 按钮买解锁等级-1 到 -7 里买得起的最高一级, 都买不起时隐藏; 没有空车位时提示
+    [Fact]
+    public void BuyButtonOffersTheHighestAffordableLevelAndSaysWhenNoSlotIsFree()
+    {
+        TestWorld.Play(() =>
+        {
+            Returning(6400, 10, 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);   // 7 级 6400, 8 级 12800
+            Assert.Equal("7", GameObject.Find("buyBtn").GetComponent<BuyCar>().CarLvText.text);
+            BuyButton.onClick.Invoke();
+            Assert.Equal(7, Lv(1));
+            Assert.Equal(0, User.getGold());
+            Assert.False(BuyButton.transform.IsShowCanvasGroup());
+
+            User.addGold(1e6);
+            BuyButton.onClick.Invoke();
+            Assert.Equal("没有更多空间", Tip());
+            Assert.Equal(1e6, User.getGold());
+        });
+    }
+
+    // J10 加速: 看视频 +3600 秒, 3 颗钻石 +150 秒, 游戏整体 2 倍速; 重新启动后接着加速
+    [Fact]
+    public void SpeedUpByVideoOrDiamondsRunsTheGameTwiceAsFastAndResumesAfterARestart()
+    {
+        string save = TestWorld.Play(() =>
+        {
+            User.m_UserInfo.Lv = 7;
+            User.m_UserInfo.Diamond = 3;
+            GameView view = Returning(0, 1, 1);
+            view.ClickSpeedUp();
+            var panel = Assert.IsType<SpeedUpView>(UIPanelManager.Instance.GetPeekPanel());
+            panel.ClickAd();
+            EngineLoop.RunFrames(1);
+            Assert.Equal(3600, view.m_SpeedUpTime, 0);
+            Assert.Equal(2, Time.timeScale);
+            Assert.Equal("X2", view.m_SpeedMultiple.text);
+            Assert.Equal("2/秒", view.m_SecondGold.text);
+
+            panel.ClickDiamond();
+            Assert.Equal(3750, view.m_SpeedUpTime, 0);
+            Assert.Equal(0, User.m_UserInfo.Diamond);
+        });
+        TestWorld.Play(() =>
+        {
+            GameView view = TestWorld.Start();
+            Assert.True(view.m_IsSpeedUp);
+            Assert.InRange(view.m_SpeedUpTime, 3700, 3750);
+            Assert.Equal(2, Time.timeScale);
+        }, save);
+    }
+
+    // J10 规则: 7 级才开放; 广告没看完或钻石不够不加速
+    [Fact]
+    public void SpeedUpNeedsLevel7AndAWatchedVideoOrThreeDiamonds()
+    {
+        TestWorld.Play(() =>
+        {
+            User.m_UserInfo.Lv = 6;
+            GameView view = Returning(0, 1, 1);
+            view.ClickSpeedUp();
+            Assert.Equal("7级解锁", Tip());
+            Assert.Null(UIPanelManager.Instance.GetPeekPanel());
+
+            User.setLv(7);
+            view.ClickSpeedUp();
+            var panel = (SpeedUpView)UIPanelManager.Instance.GetPeekPanel();
+            AdSdk.Ads.FailNext = true;
+            panel.ClickAd();
+            EngineLoop.RunFrames(1);
+            Assert.Equal("广告未展示或跳过", Tip());
+            panel.ClickDiamond();
+            Assert.False(view.m_IsSpeedUp);
+            Assert.Equal(1, Time.timeScale);
+        });
+    }
+
+    // J11 启动时离线 10 分钟: 离线收益 = 离线秒数 × 每秒收益, 领取一次
+    [Fact]
+    public void OfflineEarningsAreShownAtStartAndClaimedOnce()
+    {
+        TestWorld.Play(() =>
+        {
+            PlayerPrefs.SetString("LastCollectViewTime", System.DateTime.Now.AddMinutes(-10).DateTimeToString());
+            Returning(0, 2, 2);     // 2 级车每秒 1.9
+            var collect = Object.FindObjectOfType<CollectView>();
+            double reward = double.Parse(collect.m_Gold.text);
+            Assert.InRange(reward, 600 * 1.9, 610 * 1.9);
+            double gold = User.getGold();
+            collect.Btn_one.onClick.Invoke();
+            collect.ClickClose();
+            Assert.Equal(gold + reward, User.getGold(), 0);
+        });
+    }
+
+    /// <summary>切到后台 seconds 秒再回到前台 (后台计时与上次领取离线收益的时间往前拨)</summary>
+    static void Away(int seconds)
+    {
+        EngineLoop.SendApplicationPause(true);
+        string then = GameClock.GetGameTime.AddSeconds(-seconds).DateTimeToString();
+        PlayerPrefs.SetString("LastCollectViewTime", then);
+        PlayerPrefsExtension.SetPlayerPrefsString("TIME_Game_CHECKRUN_OFFLINE_TIME", then);
+        EngineLoop.SendApplicationPause(false);
+        EngineLoop.RunFrames(1);
+    }
+
+    // J11 规则: 启动时或回到前台时离开不到 5 分钟不显示; 最多算 6 小时; 看视频双倍
+    [Fact]
+    public void OfflineEarningsNeedFiveMinutesAwayAreCappedAtSixHoursAndDoubleByVideo()
+    {
+        TestWorld.Play(() =>
+        {
+            PlayerPrefs.SetString("LastCollectViewTime", System.DateTime.Now.AddMinutes(-4).DateTimeToString());
+            Returning(0, 1, 1);
+            Assert.Null(Object.FindObjectOfType<CollectView>());
+            EngineLoop.RunSeconds(60);      // 启动 1 分钟内回到前台不算离线
+
+            Away(299);
+            Assert.Null(Object.FindObjectOfType<CollectView>());
+            Away(10 * 3600);
+            var collect = Object.FindObjectOfType<CollectView>();
+            Assert.Equal("21,600", collect.m_Gold.text);
+            double gold = User.getGold();
+            collect.ClickDouble();
+            EngineLoop.RunFrames(1);
+            Assert.Equal(gold + 43200, User.getGold());
+        });
+    }
+
+    // J26 合成得经验升到 3 级: 升级面板, 关掉后是 3 级解锁的理财提示, 提示图标飞到理财按钮后关闭
+    [Fact]
+    public void LevelUpShowsItsPanelThenTheUnlockNotice()
+    {
+        TestWorld.Play(() =>
+        {
+            User.m_UserInfo.Lv = 2;
+            User.m_UserInfo.Exp = 15;       // 2 级升 3 级要 16
+            Returning(0, 2, 1, 1);
+            Drag(1, Parks[2]);
+            EngineLoop.RunFrames(1);
+            var lvUp = Assert.IsType<UpPeopleLvPanel>(UIPanelManager.Instance.GetPeekPanel());
+            Assert.Equal("3", lvUp.mLv.text);
+            Assert.Equal(3, Sender.PlayerLv.Value);
+
+            lvUp.Btn.onClick.Invoke();
+            var unlock = Assert.IsType<UnlockPanel>(UIPanelManager.Instance.GetPeekPanel());
+            Assert.Equal("unlock_4", unlock.Icon.sprite.name);     // 理财
+            EngineLoop.RunSeconds(4);
+            Assert.Null(UIPanelManager.Instance.GetPeekPanel());
+            Assert.Null(GameObject.Find("Canvas/UIPanelCavas/UnlockPanel(Clone)"));
+        });
+    }
+
+    // J26 规则: 不在解锁表里的等级没有解锁提示; 等级最高 200 (LvInfo 表的等级数)
+    [Fact]
+    public void UnlockNoticeOnlyAtListedLevelsAndTheLevelStopsAt200()
+    {
+        TestWorld.Play(() =>
+        {
+            User.m_UserInfo.Exp = 7;
+            Returning(0, 2, 1, 1);
+            Drag(1, Parks[2]);
+            EngineLoop.RunFrames(1);
+            Assert.Equal(2, User.getLv());
+            ((UpPeopleLvPanel)UIPanelManager.Instance.GetPeekPanel()).Btn.onClick.Invoke();
+            Assert.Null(UIPanelManager.Instance.GetPeekPanel());
+
+            User.addExp(1000000);
+            Assert.Equal(200, User.getLv());
+            Assert.True(LvInfo.Instance.GetTaskCoin() > 0);
+        });
+    }
+
+    // J27 解锁 20 级车后可切到海滩主题: 两个主题各有自己的车和金币, 切回来原样恢复
+    [Fact]
+    public void ThemesKeepTheirOwnCarsAndGold()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = Returning(500, 20, 1, 2);
+            view.ClickTheme(1);
+            Assert.Equal(1, User.getThemeId());
+            Assert.NotNull(Object.FindObjectOfType<SwitchTheme>());
+            Assert.Equal(new[] { 0, 0 }, new[] { Lv(1), Lv(2) });
+            Assert.Equal(0, Sender.Gold.Value);
+            User.addGold(100);
+            view.BuyCar2(1);        // 买车按钮调用的
+            EngineLoop.RunSeconds(6);
+            Assert.Equal(1, Lv(1));
+            Assert.Equal(0, User.getBeachGold());
+
+            view.ClickTheme(0);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(new[] { 1, 2 }, new[] { Lv(1), Lv(2) });
+            Assert.Equal(500, Sender.Gold.Value, 0);
+            view.ClickTheme(1);
+            EngineLoop.RunSeconds(1);
+            Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
+        });
+    }
+
+    // J27 规则: 没解锁 20 级车不能切到海滩
+    [Fact]
+    public void BeachThemeNeedsCarLevel20()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = Returning(0, 19, 1);
+            view.ClickTheme(1);
+            Assert.Equal("解锁20级车后开放", Tip());
+            Assert.Equal(0, User.getThemeId());
+            Assert.Equal(1, Lv(1));
+        });
+    }
+
+    // J28 兑换: 1 商店金币 = 10000 金币; 最大, 最小, 加, 减, 兑换 (解锁 10 级车后开放)
+    [Fact]
+    public void CurrencyExchangeTurnsGoldIntoCarGold()
+    {
+        TestWorld.Play(() =>
+        {
+            GameView view = Returning(30000, 9);
+            view.ClickCarGold();
+            Assert.Equal("解锁10级车后开放", Tip());
+            User.setUnlockCarLv(10);
+            view.ClickCarGold();
+            EngineLoop.RunFrames(1);
+            var exchange = Object.FindObjectOfType<CurrencyExchangeView>();
+            var amount = exchange.CarGold;
+            exchange.ClickMax();
+            Assert.Equal("3", amount.text);
+            exchange.ClickSub();
+            Assert.Equal("2", amount.text);
+            exchange.ClickAdd();
+            exchange.ClickAdd();        // 4 个要 40000, 不够
+            Assert.Equal("3", amount.text);
+            exchange.ClickMin();
+            Assert.Equal("1", amount.text);
+            exchange.ClickAdd();
+            exchange.ClickExchange();
+            Assert.Equal(10000, User.getGold());
+            Assert.Equal(2, User.m_UserInfo.CarGold);
+            Assert.NotNull(GameObject.Find("Canvas/UIPanelCavas/ShowReward(Clone)"));
+        });
+    }
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BayatGames.SaveGamePro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// 助手 (送花, 亲密度奖励, 换助手, 服装, 打工), 鲜花, 投资, 汽车商店与旧商店: 在启动好的游戏里点按钮、跑帧。
+/// 占位预制体没有行与图片数组: 测试像编辑器那样把脚本读的行 (模板行) 和图片数组放进面板预制体, 面板自己的代码再接上按钮。
+/// </summary>
+public class HelperShopTests
+{
+    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
+
+    static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToArray(); }
+
+    /// <summary>面板预制体 Prefab/Panel/&lt;T&gt; 上的脚本; rows: "路径:个数" 为预制体里的行 (子节点 0..个数-1)。</summary>
+    static T Prefab<T>(params string[] rows) where T : Component
+    {
+        var prefab = Resources.Load<GameObject>("Prefab/Panel/" + typeof(T).Name).transform;
+        foreach (var parts in rows.Select(r => r.Split(':')))
+            for (int i = 0; i < (parts.Length > 1 ? int.Parse(parts[1]) : 1); i++) prefab.Find(parts[0] + "/" + i);
+        return prefab.gameObject.AddComponent<T>();
+    }
+
+    static void LayOutHelperPanel()
+    {
+        var p = Prefab<HelperPanel>("BG/RewardClickArea:3", "BG/PeopleChange:3", "BG/WorkView/Viewport/Content:3",
+            "BG/SercetaryView/Viewport/Content", "BG/SkipView/Viewport/Content");
+        p.mPeopleShow = new[] { "One", "Two", "Three" }.Select(n => p.transform.Find("BG/Show/" + n)).ToArray();
+        p.ButtonStatue = Sprites(3); p.ButtonBGIcons = Sprites(2); p.RewardIcons = Sprites(3);
+        p.PeopleAvatar = Sprites(3); p.PeopleChange = Sprites(2); p.SkipStatues = Sprites(2);
+        p.transform.Find("BG/SkipView/Viewport/Content/0").GetComponent<Image>().sprite = new Sprite();
+    }
+
+    /// <summary>启动游戏, 玩家升到 lv 级, 点助手按钮; 返回助手面板</summary>
+    static Transform OpenHelper(int lv)
+    {
+        var view = TestWorld.Start();
+        LayOutHelperPanel();
+        User.setLv(lv);
+        view.Click_Helper();
+        EngineLoop.RunSeconds(1.1f);    // Start 接按钮, 1 秒后 WorkInit
+        return Panel("HelperPanel");
+    }
+
+    /// <summary>老玩家 (引导已在上一次启动时出现过): 先启动一次, 再从存档启动运行 body</summary>
+    static void Returning(CrossAppDomainDelegate body) { TestWorld.Play(body, TestWorld.Play(() => TestWorld.Start())); }
+
+    /// <summary>游戏时间快进 (GameClock 每个 FixedUpdate 走 20 ms): 大帧跑完再回到正常帧</summary>
+    static void FastForward(float seconds)
+    {
+        EngineLoop.FrameDelta = 1;
+        EngineLoop.RunSeconds(seconds);
+        EngineLoop.FrameDelta = 0.02f;
+    }
+
+    static Transform Panel(string name) { return GameObject.Find("Canvas/UIPanelCavas/" + name + "(Clone)").transform; }
+    static string Peek() { var p = UIPanelManager.Instance.GetPeekPanel(); return p == null ? null : p.name; }
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
+
+    /// <summary>点按钮: 像引擎一样, 关掉的按钮收不到点击</summary>
+    static void Click(Transform t)
+    {
+        var b = t.GetComponent<Button>();
+        if (b.isActiveAndEnabled && b.interactable) b.onClick.Invoke();
+    }
+
+    static string LastTip()
+    {
+        var tip = GameObject.Find("Canvas/UIPanelCavas").transform.Cast<Transform>().LastOrDefault(t => t.name == "TipsView(Clone)");
+        return tip == null ? null : Text(tip, "content");
+    }
+
+    /// <summary>亲密度奖励行 (按心上的目标值) 的领取按钮</summary>
+    static Transform RewardButton(Transform helper, int target)
+    {
+        return helper.Find("BG/SercetaryView/Viewport/Content").Cast<Transform>()
+            .First(r => Text(r, "xin/Text") == target.ToString()).Find("Button");
+    }
+
+    // ---------------- J18 助手 ----------------
+
+    [Fact]
+    public void FlowersRaiseIntimacyAndRewardRowsPayOnceAndStayClaimed()
+    {
+        string save = TestWorld.Play(() =>
+        {
+            var helper = OpenHelper(5);
+            User.m_UserInfo.AddSecretaryProp = 150;
+            for (int i = 0; i < 150; i++) Click(helper.Find("BG/People/btn"));
+            Assert.Equal(150, PlayerPrefs.GetInt("HELPER_MIER_SECRETARY"));
+            Assert.Equal("150", Text(helper, "BG/People/Value"));
+            Assert.Equal(0, User.m_UserInfo.AddSecretaryProp);
+
+            // 30: 5000 金币 (看视频, 1 秒后到账)
+            double gold = User.getGold();
+            Click(RewardButton(helper, 30));
+            EngineLoop.RunSeconds(1.1f);
+            Assert.Equal(gold + 5000, User.getGold());
+            // 10: 200 兑换币 (奖励面板, 单倍领取)
+            double coins = ConverCoin.Instace.GetCoin;
+            Click(RewardButton(helper, 10));
+            EngineLoop.RunFrames(1);
+            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1.transform);
+            Assert.Equal(coins + 200, ConverCoin.Instace.GetCoin);
+            // 150: 金币增益 +5%; 20: 首饰 (包) 解锁并存档, 形象上显示
+            Click(RewardButton(helper, 150));
+            Assert.Equal(5, GameGain.Instance.GetGain_coin);
+            Click(RewardButton(helper, 20));
+            Assert.True(SaveGame.Load<Dictionary<int, bool>>("People_sewelry_1")[3]);
+            Assert.True(helper.Find("BG/Show/One/baobao").IsShowCanvasGroup());
+
+            // 领过的行不再付钱
+            Click(RewardButton(helper, 30));
+            EngineLoop.RunSeconds(1.1f);
+            Assert.Equal(gold + 5000, User.getGold());
+        });
+        // 重启: 亲密度、领过的行和首饰都还在
+        TestWorld.Play(() =>
+        {
+            var helper = OpenHelper(5);
+            Assert.Equal("150", Text(helper, "BG/People/Value"));
+            foreach (int target in new[] { 10, 20, 30, 150 })
+                Assert.False(RewardButton(helper, target).GetComponent<Image>().enabled);
+            Assert.True(RewardButton(helper, 50).GetComponent<Image>().enabled);
+            Assert.True(helper.Find("BG/Show/One/baobao").IsShowCanvasGroup());
+        }, save);
+    }
+
+    [Fact]
+    public void NoFlowerOpensFlowerPanelAndHelpersUnlockByPlayerLevelAndOnlyFirstOutfitIsWorn()
+    {
+        TestWorld.Play(() =>
+        {
+            var helper = OpenHelper(5);
+            Click(helper.Find("BG/People/btn"));
+            Assert.Equal("AddFlowerPanel(Clone)", Peek());
+            Assert.Equal(0, PlayerPrefs.GetInt("HELPER_MIER_SECRETARY"));
+            EngineLoop.RunFrames(1);
+            Click(Panel("AddFlowerPanel").Find("BG/Close"));
+
+            // 晶晶 11 级解锁
+            Click(helper.Find("BG/PeopleChange/1"));
+            Assert.Equal("玩家等级提升至11级可以解锁晶晶", LastTip());
+            Assert.Equal(1, User.m_UserInfo.UsingHelperID);
+            User.setLv(11);
+            Click(helper.Find("BG/PeopleChange/1"));
+            Assert.Equal(2, User.m_UserInfo.UsingHelperID);
+            Assert.Equal("晶晶", helper.GetComponent<HelperPanel>().PeopleName.text);
+            Assert.True(helper.Find("BG/Show/Two").IsShowCanvasGroup());
+
+            // 服装: 只有 1 号能穿
+            Click(helper.Find("BG/SkipView/Viewport/Content").GetChild(1));
+            Assert.Equal("该服装敬请期待", LastTip());
+            Assert.Equal(1, PlayerPrefs.GetInt("HELPER_JINGJING_SECRETARYUSINGSKIP", 1));
+        });
+    }
+
+    // ---------------- J19 助手打工, J20 鲜花 ----------------
+
+    [Fact]
+    public void HelperWorkStopsAtEachHelpersCapAndAClaimPaysItAndRestarts()
+    {
+        TestWorld.Play(() =>
+        {
+            var helper = OpenHelper(15);    // 三个助手都已解锁, WorkInit 记下开工时间
+            Click(helper.Find("BG/RewardClickArea/2"));
+            var rows = helper.Find("BG/WorkView/Viewport/Content");
+            FastForward(5 * 3600);
+            EngineLoop.RunSeconds(10.1f);   // 一圈结束时刷新奖励
+            double cap0 = LvInfo.Instance.GetHelpCoin() * 20 * 60;
+            var view = GameView.Instance;
+            Assert.Equal(view.GoldConversion(cap0), Text(rows.GetChild(0), "RewardShow/Text"));
+            Assert.Equal(view.GoldConversion(60), Text(rows.GetChild(1), "RewardShow/Text"));
+            Assert.Equal(view.GoldConversion(4800), Text(rows.GetChild(2), "RewardShow/Text"));
+            Assert.True(rows.GetChild(0).Find("RewardShow/Image (1)").IsShowCanvasGroup());
+            Assert.Equal(1f, rows.GetChild(0).Find("Image").GetComponent<Image>().fillAmount);
+
+            double gold = User.getGold(), coins = ConverCoin.Instace.GetCoin;
+            Click(rows.GetChild(0).Find("Image"));
+            Click(rows.GetChild(2).Find("Image"));
+            Assert.Equal(gold + cap0, User.getGold());
+            Assert.Equal(coins + 4800, ConverCoin.Instace.GetCoin);
+            // 领取后从现在重新开工: 没有可领的, 上限标记收起
+            Assert.Equal(GameClock.GetGameTime.DateTimeToString(), PlayerPrefs.GetString("helper0"));
+            Assert.Equal("0", Text(rows.GetChild(0), "RewardShow/Text"));
+            Click(rows.GetChild(0).Find("Image"));
+            Assert.Equal(gold + cap0, User.getGold());
+            EngineLoop.RunSeconds(10.1f);
+            Assert.False(rows.GetChild(0).Find("RewardShow/Image (1)").IsShowCanvasGroup());
+        });
+    }
+
+    [Fact]
+    public void FlowerRefillByVideoIsThreeADayAndWorkFlowersDoubleByVideo()
+    {
+        TestWorld.Play(() =>
+        {
+            var helper = OpenHelper(11);
+            for (int day = 1; day <= 4; day++)
+            {
+                Click(helper.Find("BG/People/btn"));    // 没有花: 打开补充面板
+                EngineLoop.RunFrames(1);
+                Click(Panel("AddFlowerPanel").Find("BG/Button"));
+                EngineLoop.RunFrames(1);
+                Assert.Equal(day <= 3 ? 30 : 0, User.m_UserInfo.AddSecretaryProp);
+                for (int i = 0; i < User.m_UserInfo.AddSecretaryProp; ) Click(helper.Find("BG/People/btn"));
+            }
+            Assert.Equal("今日次数已用完", LastTip());
+            Assert.Equal(3, User.m_UserInfo.TodayAdHelperProp);
+            Assert.Equal(90, PlayerPrefs.GetInt("HELPER_MIER_SECRETARY"));
+            UIPanelManager.Instance.PopPanel();
+
+            // 晶晶打工 10 分钟得 10 朵花, 领取时看视频翻倍
+            FastForward(600);
+            Click(helper.Find("BG/WorkView/Viewport/Content/1/Image"));
+            EngineLoop.RunFrames(1);
+            var flower = Panel("AddFlowerPanel");
+            Assert.Equal("+10", Text(flower, "BG/Number"));
+            Click(flower.GetComponent<AddFlowerPanel>().Btn2);
+            EngineLoop.RunFrames(1);
+            Assert.Equal(20, User.m_UserInfo.AddSecretaryProp);
+        });
+    }
+}

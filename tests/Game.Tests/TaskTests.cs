@@ -1,0 +1,361 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// 每日任务, 成就, 七日签到, 在线奖励, 以及提示可以领取的红点 (J14–J17, J37)。
+/// 面板的预制体是占位对象: 编辑器里放在预制体上的行 (签到的前六天, 在线奖励的四个时间点) 与图片数组在这里补上。
+/// </summary>
+public class TaskTests
+{
+    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
+    static UserInfo Info => User.m_UserInfo;
+
+    static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToArray(); }
+
+    /// <summary>预制体上编辑器放的东西: 图片数组 (脚本按下标取), 签到面板的六天与四个在线时间点, 与 Six/seven 同级的领取按钮</summary>
+    static void LayOutPanels()
+    {
+        var task = Resources.Load<GameObject>("Prefab/Panel/TaskView").GetComponent<TaskView>();
+        task.RewardIcons = Sprites(3); task.BtnIcons = Sprites(2); task.BtnStatueIcons = Sprites(2);
+        Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons = Sprites(15);
+        var weal = Resources.Load<GameObject>("Prefab/Panel/WealPanel").GetComponent<WealPanel>();
+        for (int i = 1; i <= 6; i++) weal.transform.Find("BG/SignIn/Six/" + i);
+        for (int i = 1; i <= 4; i++) weal.transform.Find("BG/OnLine/BG/Points/" + i);
+        weal.GetBtn = weal.transform.Find("BG/SignIn/GetBtn").GetComponent<Button>();
+        weal.GetBtnSprites = Sprites(2); weal.TodayBtnSprite = Sprites(2); weal.Sprites_minute = Sprites(4); weal.Sprites_isGet = Sprites(2);
+    }
+
+    /// <summary>
+    /// 老玩家 (不是第一次进入, 没有引导) 像 example 那样启动游戏。user: 写一份新存档 (null: 用存档目录里的);
+    /// days: 服务器答的时间是几天之后; before: 取得游戏时间之后、场景加载之前写入的存储。
+    /// </summary>
+    static GameView Start(Action<UserInfo> user, int days = 0, Action before = null)
+    {
+        if (user != null)
+        {
+            var info = new UserInfo { NoFristEnterLoading = true };
+            user(info);
+            BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info });
+        }
+        LayOutPanels();
+        MainScene.RunInitMethods();
+        Assert.True(MainScene.WaitServerTime(10));
+        if (days != 0) SetClock(GameClock.GetGameTime.AddDays(days));
+        before?.Invoke();
+        MainScene.Build();
+        EngineLoop.RunSeconds(6);
+        return GameView.Instance;
+    }
+
+    static void SetClock(DateTime time)
+    {
+        const BindingFlags any = BindingFlags.Static | BindingFlags.NonPublic;
+        typeof(GameClock).GetField("mServerTime", any).SetValue(null, time);
+        typeof(GameClock).GetMethod("InitGameTime", any).Invoke(null, null);
+    }
+
+    static T Peek<T>() where T : BasePanel { return UIPanelManager.Instance.GetPeekPanel() as T; }
+    static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
+    static bool Shown(Component c) { return c.transform.IsShowCanvasGroup(); }
+
+    /// <summary>任务面板里标题为 title 的行 (没有则 null)</summary>
+    static Transform Row(string title)
+    {
+        return Peek<TaskView>().m_Layout.transform.Cast<Transform>().FirstOrDefault(r => r && Text(r, "Title") == title);
+    }
+
+    /// <summary>点行的按钮, 在弹出的兑换币框里单倍领取; 有第二个奖励 (鲜花) 的, 1 秒后在鲜花框里领取</summary>
+    static void ClaimRow(string title, bool flowers)
+    {
+        Row(title).Find("Button").GetComponent<Button>().onClick.Invoke();
+        Claim();
+        if (!flowers) return;
+        Peek<AddFlowerPanel>().Btn1.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.RunSeconds(0.5f);
+    }
+
+    /// <summary>兑换币框 (RC-C) 的单倍领取</summary>
+    static void Claim()
+    {
+        Peek<ConvertCoinGetPanel>().mBtn1.onClick.Invoke();
+        EngineLoop.RunSeconds(1.1f);
+    }
+
+    static void OpenTasks(GameView view)
+    {
+        view.ClickTask();
+        EngineLoop.RunFrames(1);
+    }
+
+    static WealPanel OpenWeal(GameView view)
+    {
+        view.Click_Weal();
+        EngineLoop.RunFrames(1);
+        return Peek<WealPanel>();
+    }
+
+    // ---------------- J14 每日任务 ----------------
+
+    [Fact]
+    public void DailyTaskClaimPaysBothRewardsOnce()
+    {
+        TestWorld.Play(() =>
+        {
+            var view = Start(u => u.Lv = 3);
+            OpenTasks(view);
+            Assert.Null(Peek<TaskView>());   // 4 级才解锁
+            User.setLv(4);
+            Info.TodayWatchAd = 10;
+            OpenTasks(view);
+
+            // "观看视频10次": 500 兑换币, 1 秒后再给 5 朵花; 没完成的行按钮不可点
+            Assert.Equal("10/10", Text(Row("观看视频10次"), "progress/Text"));
+            Assert.False(Row("合成车辆30次").Find("Button").GetComponent<Button>().enabled);
+            ClaimRow("观看视频10次", true);
+            Assert.Equal(500, ConverCoin.Instace.GetCoin);
+            Assert.Equal(5, Info.AddSecretaryProp);
+            Assert.Equal(1, Info.DayTaskCompletes);
+            Assert.Null(Row("观看视频10次"));
+
+            // 重开面板: 领过的行不再出现, 同样进度的 "观看视频3次" 仍可领
+            Peek<TaskView>().CloseBtn.onClick.Invoke();
+            OpenTasks(view);
+            EngineLoop.RunFrames(1);
+            Assert.Null(Row("观看视频10次"));
+            Assert.NotNull(Row("观看视频3次"));
+            Assert.Equal(1, PlayerPrefs.GetInt("TASK_" + TimeExtension.GetToday() + "_4"));
+        });
+    }
+
+    [Fact]
+    public void DailyCountersSurviveARestartTheSameDayAndResetOnTheNextDay()
+    {
+        string save = TestWorld.Play(() =>
+        {
+            Start(u => u.Lv = 4);
+            Info.TodayMergeCar = 30;
+            Info.TodayFreeLottery = 3;
+            SaveDataManager.Instance.SaveDate();
+        });
+        TestWorld.Play(() =>
+        {
+            var view = Start(null);
+            Assert.Equal(30, Info.TodayMergeCar);
+            Assert.Equal(1, Info.LoginGameDays);
+            OpenTasks(view);
+            ClaimRow("免费抽奖3次", false);
+            Assert.Equal(300, ConverCoin.Instace.GetCoin);
+            SaveDataManager.Instance.SaveDate();
+        }, save);
+        TestWorld.Play(() =>
+        {
+            var view = Start(null, 1);
+            Assert.Equal(0, Info.TodayMergeCar + Info.TodayFreeLottery);
+            Assert.Equal(2, Info.LoginGameDays);
+            // 新的一天: 昨天领过的任务又从 0 开始
+            OpenTasks(view);
+            Assert.Equal("0/3", Text(Row("免费抽奖3次"), "progress/Text"));
+            Assert.False(DayTask.Instance.IsReceiveReward(2));
+        }, save);
+    }
+
+    // ---------------- J15 成就 ----------------
+
+    [Fact]
+    public void AchievementClaimsAdvanceTheirLinesAndAreSaved()
+    {
+        string save = TestWorld.Play(() =>
+        {
+            var view = Start(u => u.Lv = 5);
+            OpenTasks(view);
+            Peek<TaskView>().transform.Find("background/AchieveBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.RunFrames(1);
+            // 没达到的行点了没有反应
+            Row("合成车辆10次").Find("Button").GetComponent<Button>().onClick.Invoke();
+            Assert.IsType<TaskView>(UIPanelManager.Instance.GetPeekPanel());
+
+            Info.UnlockCar_10 = 1; Info.CountMergeCar = 10; Info.CountAds = 5;
+            Peek<TaskView>().transform.Find("background/DayBtn").GetComponent<Button>().onClick.Invoke();
+            Peek<TaskView>().transform.Find("background/AchieveBtn").GetComponent<Button>().onClick.Invoke();
+            EngineLoop.RunFrames(1);
+            ClaimRow("合成10级车1次", true);
+            ClaimRow("合成车辆10次", false);
+            ClaimRow("观看视频5次", true);
+            ClaimRow("玩家等级达到5级", false);
+            Assert.Equal(500 + 100 + 200 + 300, ConverCoin.Instace.GetCoin);
+            Assert.Equal(1 + 2, Info.AddSecretaryProp);
+            // 每条线换成下一个目标
+            foreach (var next in new[] { "合成20级车1次", "合成车辆50次", "观看视频10次", "玩家等级达到10级" }) Assert.NotNull(Row(next));
+        });
+        TestWorld.Play(() =>
+        {
+            Start(null);
+            var data = AchieveTask.Instance.mAchievedata;
+            Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { data.GetIndex_unlockCar(), data.GetIndex_MergeCar(), data.GetIndex_Ads(), data.GetIndex_Lv() });
+            Assert.False(TaskInfo.AchieveTaskView());
+        }, save);
+    }
+
+    // ---------------- J16 七日签到 ----------------
+
+    [Fact]
+    public void SignInOnceADay()
+    {
+        TestWorld.Play(() =>
+        {
+            var view = Start(u => { });
+            var weal = OpenWeal(view);
+            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            weal.GetBtn.onClick.Invoke();
+            Claim();
+            Assert.Equal(300, ConverCoin.Instace.GetCoin);
+            Assert.Equal(1, PlayerPrefs.GetInt("SIGNIN_LASTDAY"));
+            // 同一天再点: 不弹领取框
+            weal.GetBtn.onClick.Invoke();
+            Assert.Same(weal, UIPanelManager.Instance.GetPeekPanel());
+
+            // 游戏时钟到了第二天: 今天是第 2 天
+            weal.CloseBtn.onClick.Invoke();
+            SetClock(GameClock.GetGameTime.AddDays(1));
+            weal = OpenWeal(view);
+            Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            weal.GetBtn.onClick.Invoke();
+            Claim();
+            Assert.Equal(300 + 500, ConverCoin.Instace.GetCoin);
+            Assert.Equal(2, PlayerPrefs.GetInt("SIGNIN_LASTDAY"));
+        });
+    }
+
+    [Fact]
+    public void SignInDaySevenWrapsToDayOne()
+    {
+        TestWorld.Play(() =>
+        {
+            var view = Start(u => { }, 0, () =>
+            {
+                PlayerPrefs.SetInt("SIGNIN_LASTDAY", 6);
+                PlayerPrefs.SetString("SIGNIN_LASTTime", GameClock.GetGameTime.AddDays(-1).ToString());
+            });
+            var weal = OpenWeal(view);
+            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/seven/index"));
+            weal.GetBtn.onClick.Invoke();
+            Claim();
+            Assert.Equal(5000, ConverCoin.Instace.GetCoin);
+            Assert.Equal(1, Info.SignInDays);
+            Assert.False(string.IsNullOrEmpty(FuliCheck.SignInTime_7));
+
+            weal.CloseBtn.onClick.Invoke();
+            SetClock(GameClock.GetGameTime.AddDays(1));
+            weal = OpenWeal(view);
+            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            Assert.Equal("第7天", Text(weal.transform, "BG/SignIn/seven/index"));
+        });
+    }
+
+    // ---------------- J17 在线奖励 ----------------
+
+    [Fact]
+    public void OnlineRewardsClaimableOncePerDay()
+    {
+        string save = TestWorld.Play(() =>
+        {
+            // 今天已玩了 296 秒; 加载 6 秒后过了 5 分钟
+            var view = Start(u => { }, 0, () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 296));
+            var weal = OpenWeal(view);
+            var button = weal.transform.Find("BG/OnLine/Button");
+            Assert.True(button.IsShowCanvasGroup());
+
+            // 关掉领取框: 没有领, 还可以再领
+            button.GetComponent<Button>().onClick.Invoke();
+            Peek<ConvertCoinGetPanel>().mClose.onClick.Invoke();
+            Assert.Equal(0, ConverCoin.Instace.GetCoin);
+            button.GetComponent<Button>().onClick.Invoke();
+            Claim();
+            Assert.Equal(100, ConverCoin.Instace.GetCoin);
+            Assert.Equal("1-0-0-0", PlayerPrefs.GetString(TimeExtension.GetToday() + "ONLINEREWARD"));
+            Assert.False(button.IsShowCanvasGroup());
+            Assert.StartsWith("04:5", Text(weal.transform, "BG/OnLine/CountTime/time"));   // 到 10 分钟
+        });
+        TestWorld.Play(() =>
+        {
+            // 同一天重开: 5 分钟的已领过; 第二天: 四个都重新计时
+            var view = Start(null);
+            Assert.StartsWith("04:", Text(OpenWeal(view).transform, "BG/OnLine/CountTime/time"));
+        }, save);
+        TestWorld.Play(() =>
+        {
+            var view = Start(null, 1);
+            var weal = OpenWeal(view);
+            Assert.False(weal.transform.Find("BG/OnLine/Button").IsShowCanvasGroup());
+            Assert.StartsWith("04:5", Text(weal.transform, "BG/OnLine/CountTime/time"));
+        }, save);
+    }
+
+    // ---------------- J37 红点 ----------------
+
+    [Fact]
+    public void BadgesShowWhatCanBeClaimed()
+    {
+        TestWorld.Play(() =>
+        {
+            Start(u => { u.Lv = 6; u.UnlockCarLv = 12; u.GetLvRewardIndex = 4; u.ConverCoin = 250000; }, 0,
+                () => PlayerPrefs.SetString("MINVEST_1", GameClock.GetGameTime.AddMinutes(-31).ToString()));
+            Info.TodayWatchAd = 3;
+            EngineLoop.RunSeconds(10);
+            Assert.True(Shown(UnityEngine.Object.FindObjectOfType<FuliCheck>().RedPoint));
+            Assert.True(Shown(UnityEngine.Object.FindObjectOfType<ZhuanpanCheck>().RedPoint));
+            Assert.True(Shown(UnityEngine.Object.FindObjectOfType<InverstCheck>().RedPoint));
+            Assert.True(Shown(UnityEngine.Object.FindObjectOfType<TaskInfo>().mIcon));
+            Assert.True(Shown(UnityEngine.Object.FindObjectOfType<CheckCarUnlockLV>().Points));
+            var box = UnityEngine.Object.FindObjectOfType<LvBox>();
+            Assert.True(Shown(box.Show));
+            Assert.Equal("2", box.mText.text);
+            Assert.Equal("250K", UnityEngine.Object.FindObjectOfType<ConvertCoinListener>().GetComponent<Text>().text);
+        });
+    }
+
+    [Fact]
+    public void BadgesFollowLevelsAndClearOnceClaimed()
+    {
+        TestWorld.Play(() =>
+        {
+            // 解锁车 25 级: 只看 20 级的里程碑 (已领), 10 级的没领也不亮
+            var view = Start(u => { u.Lv = 3; u.UnlockCarLv = 25; u.GetUnlockRewardLv_20 = 1; });
+            var helper = EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/Helper").AddComponent<PeopleLvListener>();
+            helper.UnlockLv = 4;
+            Info.TodayWatchAd = 3;
+            EngineLoop.RunSeconds(1.5f);
+            var task = UnityEngine.Object.FindObjectOfType<TaskInfo>();
+            var fuli = UnityEngine.Object.FindObjectOfType<FuliCheck>();
+            Assert.False(Shown(UnityEngine.Object.FindObjectOfType<CheckCarUnlockLV>().Points));
+            Assert.False(Shown(task.mIcon));   // 任务 4 级才解锁
+            Assert.Same(helper.LockSprite, helper.GetComponent<Image>().sprite);
+            Assert.Equal("4级解锁", Text(helper.transform, "Text"));
+
+            User.setLv(4);
+            EngineLoop.RunSeconds(1);
+            Assert.True(Shown(task.mIcon));
+            Assert.Same(helper.UnlockSprite, helper.GetComponent<Image>().sprite);
+            OpenTasks(view);
+            ClaimRow("观看视频3次", false);
+            Peek<TaskView>().CloseBtn.onClick.Invoke();
+
+            // 签到后, 在线奖励还没到: 红点换成倒计时
+            Assert.True(Shown(fuli.RedPoint));
+            var weal = OpenWeal(view);
+            weal.GetBtn.onClick.Invoke();
+            Claim();
+            weal.CloseBtn.onClick.Invoke();
+            EngineLoop.RunSeconds(1);
+            Assert.False(Shown(task.mIcon));
+            Assert.False(Shown(fuli.RedPoint));
+            Assert.True(Shown(fuli.CountTime));
+            Assert.StartsWith("04:", fuli.CountTime.text);
+            Assert.Equal((300 + LvInfo.Instance.GetTaskCoin()).ToString(), UnityEngine.Object.FindObjectOfType<ConvertCoinListener>().GetComponent<Text>().text);
+        });
+    }
+}
