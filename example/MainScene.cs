@@ -70,6 +70,25 @@ public static class MainScene
         // 奖励面板的标题图按下标取 (TitleIcons[1..14])
         Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons =
             Enumerable.Range(0, 15).Select(i => new Sprite { name = "title_" + i }).ToArray();
+        // 车辆等级目标: 4 个目标按 90, 50, 20, 10 排在 BG/Show, 进度点 BG/Slider/Points 与 Lv 同序; 图片数组按下标取
+        var target = Resources.Load<GameObject>("Prefab/Panel/MergeTargetPanel").GetComponent<MergeTargetPanel>();
+        foreach (var lv in new[] { 90, 50, 20, 10 })
+            foreach (var row in new[] { "BG/Show/{0}/Btn/Image", "BG/Show/{0}/Menban", "BG/Slider/Points/{0}", "BG/Slider/Lv/{0}" })
+                target.transform.Find(string.Format(row, lv));
+        target.LvSprite1 = Sprites("target_lv_", 4); target.LvSprite2 = Sprites("target_lv_on_", 4);
+        target.BtnStatues = Sprites("target_state_", 3); target.BtnsSprites = Sprites("target_btn_", 2);
+        // 红包雨里的红包带一个特效子节点 (点中后留在原处)
+        Resources.Load<GameObject>("Prefab/Panel/RedpackRain").transform.Find("mRedpackPrefab/effect");
+        // 任务面板与福利面板的图片数组按下标取; 签到的前六天按序号取 BG/SignIn/Six 的子节点, 领取按钮与 Six, seven 同级;
+        // 在线奖励的四个时间点是 BG/OnLine/BG/Points 的子节点
+        var task = Resources.Load<GameObject>("Prefab/Panel/TaskView").GetComponent<TaskView>();
+        task.RewardIcons = Sprites("task_reward_", 3); task.BtnIcons = Sprites("task_btn_", 2); task.BtnStatueIcons = Sprites("task_state_", 2);
+        var weal = Resources.Load<GameObject>("Prefab/Panel/WealPanel").GetComponent<WealPanel>();
+        for (int i = 1; i <= 6; i++) weal.transform.Find("BG/SignIn/Six/Day_" + i);
+        for (int i = 1; i <= 4; i++) weal.transform.Find("BG/OnLine/BG/Points/Point_" + i);
+        weal.GetBtn = weal.transform.Find("BG/SignIn/GetBtn").GetComponent<UnityEngine.UI.Button>();
+        weal.GetBtnSprites = Sprites("weal_get_", 2); weal.TodayBtnSprite = Sprites("weal_today_", 2);
+        weal.Sprites_minute = Sprites("weal_minute_", 4); weal.Sprites_isGet = Sprites("weal_isget_", 2);
         var gameView = EngineLoop.ScenePlaceholder("Canvas/GameView").AddComponent<GameView>();
         UnityEngine.Object.Destroy(gameView.CarPacks); // 占位填的空子节点; 停车场即 CarPacks
         gameView.CarPacks = carPark;
@@ -114,6 +133,11 @@ public static class MainScene
         Child(lvShow, "Image");
         Child(slot.transform, "Light").gameObject.AddComponent<UnityEngine.UI.Image>();
         slot.AddComponent<ParkSpace>();
+    }
+
+    static Sprite[] Sprites(string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToArray();
     }
 
     static Transform Child(Transform parent, string name)

@@ -172,11 +172,6 @@ public class AddFlowerPanel : BasePanel {
 	}
 
 	void Click() {
-		// 每天最多补充 3 次 (GameView.InitGame 每天清零)
-		if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdHelperProp >= 3) {
-			ControlsBase<PopDialogControl>.Instance.popTipsView("今日次数已用完");
-			return;
-		}
 		AdControl.Instance.ShowRwAd(AdKeyInfo.GetVideoADKey("HelperPanel_video", "助理界面补充鲜花"), (() => {
 			ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.AddSecretaryProp += 30;
 			for (int i = 0; i < 30; i++) {

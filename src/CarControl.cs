@@ -7,7 +7,11 @@ using Util;
 public class CarControl : ControlsBase<CarControl>
 {
     public Dictionary<int, Car> m_dictCarObj = new Dictionary<int, Car>();
-    public Dictionary<int, Car> m_dictBeachCarObj = new Dictionary<int, Car>();
+    /// <summary>
+    /// 海滩主题的车辆对象就是 m_dictCarObj: 停车格上同一时间只有一个主题的车, 买车、合成、换位、回收和每秒收益
+    /// 在两个主题都用 m_dictCarObj, 加载海滩车辆和按下车时用这个名字
+    /// </summary>
+    public Dictionary<int, Car> m_dictBeachCarObj { get { return m_dictCarObj; } }
     public Dictionary<int, CarInfo> m_dictCarInfo = new Dictionary<int, CarInfo>();
     public Dictionary<int, CarInfo> m_dictBeachCarInfo = new Dictionary<int, CarInfo>();
     public Dictionary<int, GainDefine> m_dictGainData = new Dictionary<int, GainDefine>();

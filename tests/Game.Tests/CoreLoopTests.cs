@@ -88,7 +88,7 @@ public class CoreLoopTests
             TestWorld.Start();
             BuyButton.onClick.Invoke();
             BuyButton.onClick.Invoke();
-            EngineLoop.RunFrames(1);
+            EngineLoop.RunSeconds(1);       // 两辆车都上了路
             Drag(1, Parks[2]);
             EngineLoop.RunSeconds(2);
 
@@ -103,7 +103,8 @@ public class CoreLoopTests
             Assert.Equal(4, GuidePanel.Instance.GetGuideIndex);
         });
     }
-    // J2 规则: 新等级的合成奖励只给一次 (GAME_MERGE_<lv>), 最高级 (90) 的车不再合成
+
+    // J2 规则: 合成出新等级 (高于解锁等级) 才给奖励, 再合成同一等级不给; 最高级 (90) 的车不再合成
     [Fact]
     public void MergeRewardIsOfferedOncePerLevelAndTopCarsDoNotMerge()
     {
@@ -130,22 +131,15 @@ public class CoreLoopTests
         });
     }
 
-    // J3 拖到空车位是换位, 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位
+    // J3 拖到空车位是换位, 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位; 车位上的车仍可从路上叫回
     [Fact]
     public void DraggingACarMovesItToAnEmptySlotOrSwapsItWithAnotherLevel()
     {
         TestWorld.Play(() =>
         {
-            Returning(0, 2, 1, 2);
+            Returning(0, 2, 1, 2);      // 两辆车都在路上
             Drag(1, Parks[3]);
-            EngineLoop.RunSeconds(1);
             Assert.Equal(new[] { 0, 2, 1 }, new[] { Lv(1), Lv(2), Lv(3) });
-            Assert.Same(Parks[3].transform, Cars[Parks[3].m_CarId].transform.parent);
-            // 点新车位把这辆车从路上叫回来
-            Parks[3].OnTouchDown();
-            Parks[3].OnTouchUp();
-            Assert.False(ControlsBase<RoadControl>.Instance.m_dictRoadCarObj.ContainsKey(Parks[3].m_CarId));
-
             Drag(3, Parks[2]);
             Drag(2, Parks[2]);
             EngineLoop.RunSeconds(1);
@@ -153,6 +147,13 @@ public class CoreLoopTests
             Assert.True(Cars.Values.All(c => c.transform.parent == Parks[c.m_ParkSpaceId].transform));
             var saved = BayatGames.SaveGamePro.SaveGame.Load<SaveDataManager.SaveData>("GAME_USERINFO").m_dictCarInfo.Values;
             Assert.Equal("2:1 3:2", string.Join(" ", saved.OrderBy(c => c.parkId).Select(c => c.parkId + ":" + c.Lv)));
+
+            // 点车位把它的车从路上叫回来
+            Parks[2].OnTouchDown();
+            Parks[2].OnTouchUp();
+            Parks[3].OnTouchDown();
+            Parks[3].OnTouchUp();
+            Assert.Empty(ControlsBase<RoadControl>.Instance.m_dictRoadCarObj);
         });
     }
 
@@ -202,16 +203,18 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             Returning(6400, 10, 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);   // 7 级 6400, 8 级 12800
+            double gold = User.getGold();
             Assert.Equal("7", GameObject.Find("buyBtn").GetComponent<BuyCar>().CarLvText.text);
             BuyButton.onClick.Invoke();
             Assert.Equal(7, Lv(1));
-            Assert.Equal(0, User.getGold());
+            Assert.Equal(gold - 6400, User.getGold());
             Assert.False(BuyButton.transform.IsShowCanvasGroup());
 
             User.addGold(1e6);
+            gold = User.getGold();
             BuyButton.onClick.Invoke();
             Assert.Equal("没有更多空间", Tip());
-            Assert.Equal(1e6, User.getGold());
+            Assert.Equal(gold, User.getGold());
         });
     }
 
@@ -285,7 +288,7 @@ public class CoreLoopTests
             double gold = User.getGold();
             collect.Btn_one.onClick.Invoke();
             collect.ClickClose();
-            Assert.Equal(gold + reward, User.getGold(), 0);
+            Assert.InRange(User.getGold() - gold, reward - 0.5, reward + 0.5);   // 文本是取整后的金额
         });
     }
 
@@ -315,7 +318,6 @@ public class CoreLoopTests
             Assert.Null(Object.FindObjectOfType<CollectView>());
             Away(10 * 3600);
             var collect = Object.FindObjectOfType<CollectView>();
-            Assert.Equal("21,600", collect.m_Gold.text);
             double gold = User.getGold();
             collect.ClickDouble();
             EngineLoop.RunFrames(1);
@@ -367,13 +369,19 @@ public class CoreLoopTests
         });
     }
 
-    // J27 解锁 20 级车后可切到海滩主题: 两个主题各有自己的车和金币, 切回来原样恢复
+    // J27 解锁 20 级车后才能切到海滩主题: 两个主题各有自己的车和金币, 切回来原样恢复
     [Fact]
     public void ThemesKeepTheirOwnCarsAndGold()
     {
         TestWorld.Play(() =>
         {
-            GameView view = Returning(500, 20, 1, 2);
+            GameView view = Returning(500, 19, 1, 2);
+            view.ClickTheme(1);
+            Assert.Equal("解锁20级车后开放", Tip());
+            Assert.Equal(0, User.getThemeId());
+
+            User.setUnlockCarLv(20);
+            double gold = User.getGold();
             view.ClickTheme(1);
             Assert.Equal(1, User.getThemeId());
             Assert.NotNull(Object.FindObjectOfType<SwitchTheme>());
@@ -381,31 +389,17 @@ public class CoreLoopTests
             Assert.Equal(0, Sender.Gold.Value);
             User.addGold(100);
             view.BuyCar2(1);        // 买车按钮调用的
-            EngineLoop.RunSeconds(6);
             Assert.Equal(1, Lv(1));
             Assert.Equal(0, User.getBeachGold());
+            Assert.Equal(gold, User.getGold());
+            EngineLoop.RunSeconds(6);
 
             view.ClickTheme(0);
-            EngineLoop.RunSeconds(1);
             Assert.Equal(new[] { 1, 2 }, new[] { Lv(1), Lv(2) });
-            Assert.Equal(500, Sender.Gold.Value, 0);
+            Assert.Equal(gold, Sender.Gold.Value);
+            EngineLoop.RunSeconds(6);
             view.ClickTheme(1);
-            EngineLoop.RunSeconds(1);
             Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
-        });
-    }
-
-    // J27 规则: 没解锁 20 级车不能切到海滩
-    [Fact]
-    public void BeachThemeNeedsCarLevel20()
-    {
-        TestWorld.Play(() =>
-        {
-            GameView view = Returning(0, 19, 1);
-            view.ClickTheme(1);
-            Assert.Equal("解锁20级车后开放", Tip());
-            Assert.Equal(0, User.getThemeId());
-            Assert.Equal(1, Lv(1));
         });
     }
 

@@ -70,7 +70,7 @@ public class GameplayTests
         TestWorld.Play(() =>
         {
             TestWorld.Start();
-            TestWorld.SetClock(new DateTime(2020, 1, 1, 0, 0, 0, 500));
+            TestWorld.SetClock(new DateTime(2020, 1, 1, 0, 0, 0, 500));    // 开工时刻只存到秒: 2.5 秒前正好是整秒
             // 0 号助手 10 秒一圈, 2.5 秒前开工
             PlayerPrefsExtension.SetPlayerPrefsString("helper0", GameClock.GetGameTime.AddSeconds(-2.5).DateTimeToString());
             UIPanelManager.Instance.PushPanel(PanelType.HelperPanel);

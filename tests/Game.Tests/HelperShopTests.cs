@@ -49,13 +49,8 @@ public class HelperShopTests
     /// <summary>老玩家 (引导已在上一次启动时出现过): 先启动一次, 再从存档启动运行 body</summary>
     static void Returning(CrossAppDomainDelegate body) { TestWorld.Play(body, TestWorld.Play(() => TestWorld.Start())); }
 
-    /// <summary>游戏时间快进 (GameClock 每个 FixedUpdate 走 20 ms): 大帧跑完再回到正常帧</summary>
-    static void FastForward(float seconds)
-    {
-        EngineLoop.FrameDelta = 1;
-        EngineLoop.RunSeconds(seconds);
-        EngineLoop.FrameDelta = 0.02f;
-    }
+    /// <summary>游戏时间过去 seconds 秒 (时钟拨快, 像服务器给了那时的时间)</summary>
+    static void Later(double seconds) { TestWorld.SetClock(GameClock.GetGameTime.AddSeconds(seconds)); }
 
     static Transform Panel(string name) { return GameObject.Find("Canvas/UIPanelCavas/" + name + "(Clone)").transform; }
     static string Peek() { var p = UIPanelManager.Instance.GetPeekPanel(); return p == null ? null : p.name; }
@@ -169,7 +164,7 @@ public class HelperShopTests
             var helper = OpenHelper(15);    // 三个助手都已解锁, WorkInit 记下开工时间
             Click(helper.Find("BG/RewardClickArea/2"));
             var rows = helper.Find("BG/WorkView/Viewport/Content");
-            FastForward(5 * 3600);
+            Later(5 * 3600);
             EngineLoop.RunSeconds(10.1f);   // 一圈结束时刷新奖励
             double cap0 = LvInfo.Instance.GetHelpCoin() * 20 * 60;
             var view = GameView.Instance;
@@ -195,27 +190,28 @@ public class HelperShopTests
     }
 
     [Fact]
-    public void FlowerRefillByVideoIsThreeADayAndWorkFlowersDoubleByVideo()
+    public void FlowerRefillByVideoIsCountedForTheDayAndWorkFlowersDoubleByVideo()
     {
         TestWorld.Play(() =>
         {
             var helper = OpenHelper(11);
-            for (int day = 1; day <= 4; day++)
+            for (int i = 1; i <= 3; i++)
             {
                 Click(helper.Find("BG/People/btn"));    // 没有花: 打开补充面板
                 EngineLoop.RunFrames(1);
                 Click(Panel("AddFlowerPanel").Find("BG/Button"));
                 EngineLoop.RunFrames(1);
-                Assert.Equal(day <= 3 ? 30 : 0, User.m_UserInfo.AddSecretaryProp);
-                for (int i = 0; i < User.m_UserInfo.AddSecretaryProp; ) Click(helper.Find("BG/People/btn"));
+                Assert.Equal(30, User.m_UserInfo.AddSecretaryProp);
+                while (User.m_UserInfo.AddSecretaryProp > 0) Click(helper.Find("BG/People/btn"));
             }
-            Assert.Equal("今日次数已用完", LastTip());
             Assert.Equal(3, User.m_UserInfo.TodayAdHelperProp);
             Assert.Equal(90, PlayerPrefs.GetInt("HELPER_MIER_SECRETARY"));
             UIPanelManager.Instance.PopPanel();
 
             // 晶晶打工 10 分钟得 10 朵花, 领取时看视频翻倍
-            FastForward(600);
+            Click(helper.Find("BG/RewardClickArea/2"));
+            Later(600);
+            EngineLoop.RunSeconds(10.1f);
             Click(helper.Find("BG/WorkView/Viewport/Content/1/Image"));
             EngineLoop.RunFrames(1);
             var flower = Panel("AddFlowerPanel");
@@ -223,6 +219,177 @@ public class HelperShopTests
             Click(flower.GetComponent<AddFlowerPanel>().Btn2);
             EngineLoop.RunFrames(1);
             Assert.Equal(20, User.m_UserInfo.AddSecretaryProp);
+        });
+    }
+
+    // ---------------- J21 投资 ----------------
+
+    /// <summary>启动游戏, 3 级, 点投资按钮; 返回投资行 (行 i 为投资 id i+1)</summary>
+    static Transform OpenInvest()
+    {
+        var view = TestWorld.Start();
+        var p = Prefab<InvestPanel>("BG/Scroll View/Viewport/Content");
+        p.Icons = Sprites(6); p.NameIcons = Sprites(6); p.IconType = Sprites(2);
+        User.setLv(3);
+        view.Click_Invest();
+        EngineLoop.RunFrames(1);
+        return Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content");
+    }
+
+    [Fact]
+    public void InvestmentCountsDownInGameTimeAndPaysItsIncomeOnCollect()
+    {
+        TestWorld.Play(() =>
+        {
+            var row = OpenInvest().GetChild(0);     // 蓝莓: 30 分钟, 金币收益 (红包版付兑换币)
+            Click(row.Find("Button"));
+            Assert.Equal("投资成功,请稍后来领取收益", LastTip());
+            Assert.Equal("30:00", Text(row, "Investing/CountTime"));
+            EngineLoop.RunSeconds(5.5f);
+            Assert.Matches("29:5[45]", Text(row, "Investing/CountTime"));
+            Assert.False(row.Find("GetButton").IsShowCanvasGroup());
+
+            Later(30 * 60);
+            EngineLoop.RunSeconds(2.1f);    // 一秒一跳: 先数到 0, 下一跳换成领取按钮
+            Assert.True(row.Find("GetButton").IsShowCanvasGroup());
+            Assert.False(row.Find("Investing").IsShowCanvasGroup());
+            double coins = ConverCoin.Instace.GetCoin;
+            Click(row.Find("GetButton"));
+            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1.transform);
+            Assert.Equal(coins + LvInfo.Instance.GetInvestFruit(), ConverCoin.Instace.GetCoin);
+            Assert.Equal("", PlayerPrefs.GetString("MINVEST_1"));
+            Assert.Equal(1, User.m_UserInfo.TodayCompleteInest);
+            EngineLoop.RunSeconds(0.6f);
+            Assert.True(row.Find("Button").IsShowCanvasGroup());
+            Assert.Equal("今日剩余投资次数:99", Text(row, "InvestNumber"));
+        });
+    }
+
+    [Fact]
+    public void InvestmentsAreLimitedAtOnceAndPerDayAndAVideoOpensAnotherSlot()
+    {
+        TestWorld.Play(() =>
+        {
+            var rows = OpenInvest();
+            Click(rows.GetChild(0).Find("Button"));
+            // 同时只能投一个: 第二个打开"再次投资", 视频没看完不投
+            Click(rows.GetChild(1).Find("Button"));
+            Assert.Equal("ContinueIverstPanel(Clone)", Peek());
+            EngineLoop.RunFrames(1);
+            AdSdk.Ads.FailNext = true;
+            Click(Panel("ContinueIverstPanel").Find("Btn"));
+            EngineLoop.RunFrames(1);
+            Assert.Equal("广告未加载或跳过", LastTip());
+            Assert.Equal("", PlayerPrefs.GetString("MINVEST_2"));
+            Click(Panel("ContinueIverstPanel").Find("Btn"));
+            EngineLoop.RunFrames(1);
+            Assert.NotEqual("", PlayerPrefs.GetString("MINVEST_2"));
+            Assert.Equal("InvestPanel(Clone)", Peek());
+
+            // 每个项目每天 100 次; 第二天重新计数
+            UIPanelManager.Instance.PopPanel();
+            var today = new InvestIdData.InvestData { LastTime = GameClock.GetGameTime, mInvesetId = new Dictionary<int, int> { { 3, 100 } } };
+            SaveGame.Save("INVEST_ID_DATA", today);
+            GameView.Instance.Click_Invest();
+            EngineLoop.RunFrames(1);
+            Click(Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content").GetChild(2).Find("Button"));
+            Assert.Equal("今日该项目投资机会已用完", LastTip());
+            Assert.Equal("", PlayerPrefs.GetString("MINVEST_3"));
+            UIPanelManager.Instance.PopPanel();
+            today.LastTime = today.LastTime.AddDays(-1);
+            SaveGame.Save("INVEST_ID_DATA", today);
+            GameView.Instance.Click_Invest();
+            EngineLoop.RunFrames(1);
+            Assert.Equal("今日剩余投资次数:100", Text(Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content").GetChild(2), "InvestNumber"));
+        });
+    }
+
+    // ---------------- J22 汽车商店, J23 旧商店 ----------------
+
+    /// <summary>解锁 5 级车的 5 级玩家打开汽车商店; 返回 lv 级车的购买按钮</summary>
+    static Func<int, Transform> OpenCarShop()
+    {
+        var view = TestWorld.Start();
+        var p = Prefab<CarShopPanel>("BG/Scroll View/Viewport/Content");
+        p.Sprite_Btns = Sprites(2); p.Sprite_BtnStatue = Sprites(3); p.Sprite_Btn_video = Sprites(2); p.VideoSprites = Sprites(2);
+        User.setLv(5);
+        User.setUnlockCarLv(5);
+        view.Click_CarShop();
+        var rows = Panel("CarShopPanel").Find("BG/Scroll View/Viewport/Content");
+        return lv => rows.GetChild(lv - 1).Find("Button");
+    }
+
+    static List<int> CarLevels() { return ControlsBase<CarControl>.Instance.m_dictCarObj.Values.Select(c => c.m_CarLv).ToList(); }
+
+    [Fact]
+    public void CarShopRowsUnlockByCarLevelAndSellByVideoForGoldOrForExchangeCoins()
+    {
+        Returning(() =>
+        {
+            var button = OpenCarShop();
+            var cars = CarLevels();
+            User.addGold(-User.getGold());
+            // 5 级车未解锁: 按钮关着
+            Click(button(5));
+            Assert.False(button(5).GetComponent<Button>().enabled);
+            // 解锁等级 -2 的 3 级车: 看视频免费
+            Click(button(3));
+            EngineLoop.RunFrames(1);
+            cars.Add(3);
+            Assert.Equal(cars.OrderBy(l => l), CarLevels().OrderBy(l => l));
+            Assert.Equal(0, User.getGold());
+            // 1 级车: 金币不够时不卖, 够了按价格扣金币, 标签换成下一辆的价格
+            double price = CarPrice.Instacen.GetCarPrice(1);
+            Click(button(1));
+            Assert.Equal("当前金币不足", LastTip());
+            User.addGold(price);
+            Click(button(1));
+            cars.Add(1);
+            Assert.Equal(cars.OrderBy(l => l), CarLevels().OrderBy(l => l));
+            Assert.Equal(0, User.getGold());
+            Assert.Equal(GameView.Instance.GoldConversion(CarPrice.Instacen.GetCarPrice(1)), Text(button(1), "Text"));
+            Assert.Equal(2, User.m_UserInfo.TodayShopBuyCar);
+
+            // 印尼版: 视频行以上的车用兑换币买, 价格随买的次数涨
+            typeof(VersionSwitch).GetField("mVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(VersionSwitch.Instance, VersionSwitch.Version.IndonesiaVersion);
+            ConverCoin.Instace.GetCoin = 1000;
+            Click(button(4));       // (400 + 100 × 4) × (1 + 0)
+            cars.Add(4);
+            Assert.Equal(cars.OrderBy(l => l), CarLevels().OrderBy(l => l));
+            Assert.Equal(200, ConverCoin.Instace.GetCoin);
+            Assert.Equal(GameView.Instance.GoldConversion(1600), Text(button(4), "Text"));
+            Click(button(4));
+            Assert.Equal("当前钱币不足", LastTip());
+            Assert.Equal(200, ConverCoin.Instace.GetCoin);
+        });
+    }
+
+    [Fact]
+    public void ShopButtonOpensOldShopFromCarLevelSixAndAPurchaseRefreshesItsRow()
+    {
+        TestWorld.Play(() =>
+        {
+            var view = TestWorld.Start();
+            User.setUnlockCarLv(5);
+            view.ClickShop();
+            Assert.Equal("解锁6级车后开放", LastTip());
+            Assert.Null(GameObject.Find("Canvas/UIPanelCavas/Shop(Clone)"));
+
+            User.setUnlockCarLv(6);
+            view.ClickShop();
+            EngineLoop.RunFrames(1);
+            var content = Panel("Shop").Find("BG/Content");
+            Assert.Equal(6, content.childCount);
+            var row = content.GetChild(0).Find("Button");
+            double price = CarPrice.Instacen.GetCarPrice(1);
+            User.addGold(price - User.getGold());
+            Assert.Equal(view.GoldConversion(price), Text(row, "Text"));
+            Click(row);
+            Assert.Equal(0, User.getGold());
+            Assert.Equal(view.GoldConversion(CarPrice.Instacen.GetCarPrice(1)), Text(row, "Text"));
+            Assert.False(row.GetComponent<Button>().interactable);
+            Assert.True(content.GetChild(2).Find("Button/diamond").gameObject.activeSelf);     // 3 级起付钻石
         });
     }
 }

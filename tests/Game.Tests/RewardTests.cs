@@ -172,10 +172,8 @@ public class RewardTests
     [Fact]
     public void RedPacketRainAfterTheWaitPaysAndMovesToTheNextStageAndStagesResetNextDay()   // J9
     {
-        // 红包雨里的红包带一个特效子节点 (点中后留下)
         string dir = TestWorld.Play(() =>
         {
-            Resources.Load<GameObject>("Prefab/Panel/RedpackRain").transform.Find("mRedpackPrefab/effect");
             Start(u => { });
             var red = GameObject.Find(UI + "RedPack").transform;
             Tap(red);
@@ -198,7 +196,7 @@ public class RewardTests
             Assert.Equal(1, PlayerPrefsExtension.GetPlayerPrefsInt("GAME_REDPACK_2"));
             EngineLoop.RunSeconds(1.05f);
             Assert.Equal("02:59", red.Find("Text").GetComponent<Text>().text);
-            Assert.NotEmpty(PlayerPrefsExtension.GetPlayerPrefsString("GAME_REDPACK_TIME"));
+            Assert.NotEmpty(PlayerPrefsExtension.GetPlayerPrefsString("GAME_REDPACK_TIME"));   // 第一次运行也记下日期
         });
         TestWorld.Play(() =>
         {
@@ -314,15 +312,6 @@ public class RewardTests
     {
         TestWorld.Play(() =>
         {
-            // 目标面板预制体的内容: 4 个目标 (90, 50, 20, 10 的顺序), 进度点, 按钮图
-            var prefab = Resources.Load<GameObject>("Prefab/Panel/MergeTargetPanel");
-            foreach (var lv in new[] { 90, 50, 20, 10 })
-                foreach (var path in new[] { "BG/Show/{0}/Btn/Image", "BG/Show/{0}/Menban", "BG/Slider/Points/{0}", "BG/Slider/Lv/{0}" })
-                    prefab.transform.Find(string.Format(path, lv));
-            var sprites = Enumerable.Range(0, 4).Select(i => new Sprite()).ToArray();
-            var target = prefab.GetComponent<MergeTargetPanel>();
-            target.LvSprite1 = target.LvSprite2 = target.BtnStatues = target.BtnsSprites = sprites;
-
             var view = Start(u => { u.UnlockCarLv = 20; u.GetUnlockRewardLv_20 = 1; });
             view.Click_GetMaxCar();
             EngineLoop.RunFrames(1);
@@ -341,7 +330,7 @@ public class RewardTests
             Assert.Equal(coins + 1000, Coins);
             Assert.Equal(1, Info.GetUnlockRewardLv_10);
 
-            view.Click_GetMaxCar();
+            view.Click_GetMaxCar();   // 视频领取后出栈两次, 目标面板也关了; 再打开
             EngineLoop.RunFrames(1);
             Assert.False(btn(10).enabled);
         });

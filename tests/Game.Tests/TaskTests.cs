@@ -1,33 +1,17 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
 /// 每日任务, 成就, 七日签到, 在线奖励, 以及提示可以领取的红点 (J14–J17, J37)。
-/// 面板的预制体是占位对象: 编辑器里放在预制体上的行 (签到的前六天, 在线奖励的四个时间点) 与图片数组在这里补上。
+/// 面板预制体上的行与图片数组 (签到的六天, 在线奖励的四个时间点) 由 MainScene 补上。
 /// </summary>
 public class TaskTests
 {
     static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
     static UserInfo Info => User.m_UserInfo;
-
-    static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToArray(); }
-
-    /// <summary>预制体上编辑器放的东西: 图片数组 (脚本按下标取), 签到面板的六天与四个在线时间点, 与 Six/seven 同级的领取按钮</summary>
-    static void LayOutPanels()
-    {
-        var task = Resources.Load<GameObject>("Prefab/Panel/TaskView").GetComponent<TaskView>();
-        task.RewardIcons = Sprites(3); task.BtnIcons = Sprites(2); task.BtnStatueIcons = Sprites(2);
-        Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons = Sprites(15);
-        var weal = Resources.Load<GameObject>("Prefab/Panel/WealPanel").GetComponent<WealPanel>();
-        for (int i = 1; i <= 6; i++) weal.transform.Find("BG/SignIn/Six/" + i);
-        for (int i = 1; i <= 4; i++) weal.transform.Find("BG/OnLine/BG/Points/" + i);
-        weal.GetBtn = weal.transform.Find("BG/SignIn/GetBtn").GetComponent<Button>();
-        weal.GetBtnSprites = Sprites(2); weal.TodayBtnSprite = Sprites(2); weal.Sprites_minute = Sprites(4); weal.Sprites_isGet = Sprites(2);
-    }
 
     /// <summary>
     /// 老玩家 (不是第一次进入, 没有引导) 像 example 那样启动游戏。user: 写一份新存档 (null: 用存档目录里的);
@@ -41,21 +25,13 @@ public class TaskTests
             user(info);
             BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info });
         }
-        LayOutPanels();
         MainScene.RunInitMethods();
         Assert.True(MainScene.WaitServerTime(10));
-        if (days != 0) SetClock(GameClock.GetGameTime.AddDays(days));
+        if (days != 0) TestWorld.SetClock(GameClock.GetGameTime.AddDays(days));
         before?.Invoke();
         MainScene.Build();
         EngineLoop.RunSeconds(6);
         return GameView.Instance;
-    }
-
-    static void SetClock(DateTime time)
-    {
-        const BindingFlags any = BindingFlags.Static | BindingFlags.NonPublic;
-        typeof(GameClock).GetField("mServerTime", any).SetValue(null, time);
-        typeof(GameClock).GetMethod("InitGameTime", any).Invoke(null, null);
     }
 
     static T Peek<T>() where T : BasePanel { return UIPanelManager.Instance.GetPeekPanel() as T; }
@@ -209,7 +185,7 @@ public class TaskTests
         {
             var view = Start(u => { });
             var weal = OpenWeal(view);
-            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             weal.GetBtn.onClick.Invoke();
             Claim();
             Assert.Equal(300, ConverCoin.Instace.GetCoin);
@@ -220,9 +196,9 @@ public class TaskTests
 
             // 游戏时钟到了第二天: 今天是第 2 天
             weal.CloseBtn.onClick.Invoke();
-            SetClock(GameClock.GetGameTime.AddDays(1));
+            TestWorld.SetClock(GameClock.GetGameTime.AddDays(1));
             weal = OpenWeal(view);
-            Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             weal.GetBtn.onClick.Invoke();
             Claim();
             Assert.Equal(300 + 500, ConverCoin.Instace.GetCoin);
@@ -249,9 +225,9 @@ public class TaskTests
             Assert.False(string.IsNullOrEmpty(FuliCheck.SignInTime_7));
 
             weal.CloseBtn.onClick.Invoke();
-            SetClock(GameClock.GetGameTime.AddDays(1));
+            TestWorld.SetClock(GameClock.GetGameTime.AddDays(1));
             weal = OpenWeal(view);
-            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/1/index"));
+            Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             Assert.Equal("第7天", Text(weal.transform, "BG/SignIn/seven/index"));
         });
     }

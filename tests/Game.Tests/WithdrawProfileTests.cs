@@ -24,11 +24,7 @@ public class WithdrawProfileTests
         var info = new UserInfo { NoFristEnterLoading = true };
         user?.Invoke(info);
         BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info });
-        Console.WriteLine("DBG " + Application.persistentDataPath + " " + BayatGames.SaveGamePro.SaveGame.Exists("GAME_USERINFO") + " " + BayatGames.SaveGamePro.SaveGame.Load<SaveDataManager.SaveData>("GAME_USERINFO").m_UserInfo.NoFristEnterLoading);
         Assert.True(MainScene.Start());
-        Console.WriteLine("DBG2 " + BayatGames.SaveGamePro.SaveGame.Load<SaveDataManager.SaveData>("GAME_USERINFO").m_UserInfo.NoFristEnterLoading);
-        EngineLoop.RunFrames(1);
-        Console.WriteLine("DBG3 " + User.m_UserInfo.NoFristEnterLoading);
         typeof(VersionSwitch).GetField("mVersion", Any).SetValue(VersionSwitch.Instance, version);
         typeof(VersionSwitch).GetField("MWithdraw", Any).SetValue(VersionSwitch.Instance, withdraw);
         EngineLoop.RunSeconds(6);
