@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,7 +36,7 @@ public class BridgeTests
         TestWorld.Play(() =>
         {
             TestWorld.Start();
-            typeof(VersionSwitch).GetField("MWithdraw", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(VersionSwitch.Instance, VersionSwitch.Withdraw.Three);
+            TestWorld.SetWithdraw(VersionSwitch.Withdraw.Three);
             ConverCoin.Instace.GetCoin = 5000;
             UIPanelManager.Instance.PushPanel(PanelType.WithdrawPanel);
             var panel = (WithdrawPanel)UIPanelManager.Instance.GetPeekPanel();

@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 核心玩法 (jobs J1–J5, J10, J11, J26–J28), 像 example 那样启动游戏后点按钮、拖车、跑帧:
@@ -11,31 +12,12 @@ using Xunit;
 /// </summary>
 public class CoreLoopTests
 {
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
     static Dictionary<int, Car> Cars => ControlsBase<CarControl>.Instance.m_dictCarObj;
     static Dictionary<int, ParkSpace> Parks => ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj;
     static Button BuyButton => GameObject.Find("buyBtn").GetComponent<Button>();
 
-    /// <summary>
-    /// 老玩家 (进入过游戏, 没有引导) 从存档启动: 金币 gold, 解锁车辆等级 unlockLv, 车位 i+1 上一辆 cars[i] 级的车 (0 为空)。
-    /// 其它存档数据先写进 User.m_UserInfo 再调用。
-    /// </summary>
-    static GameView Returning(double gold, int unlockLv, params int[] cars)
-    {
-        User.m_UserInfo.NoFristEnterLoading = true;
-        User.m_UserInfo.Gold = gold;
-        User.m_UserInfo.UnlockCarLv = unlockLv;
-        for (int i = 0; i < cars.Length; i++)
-            if (cars[i] > 0) ControlsBase<CarControl>.Instance.m_dictCarInfo[i + 1] = new CarInfo { Id = i + 1, parkId = i + 1, Lv = cars[i] };
-        Util.Singleton<SaveDataManager>.Instance.SaveDate();
-        return TestWorld.Start();
-    }
-
     /// <summary>车位上车的等级, 空车位为 0</summary>
     static int Lv(int park) => Parks[park].m_CarId == 0 ? 0 : Cars[Parks[park].m_CarId].m_CarLv;
-
-    /// <summary>最近一条提示</summary>
-    static string Tip() => Object.FindObjectsOfType<TipsView>().Select(t => t.transform.Find("content").GetComponent<Text>().text).LastOrDefault();
 
     /// <summary>
     /// 把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位 (EventTrigger), 车开始拖动,
@@ -99,7 +81,7 @@ public class CoreLoopTests
             Assert.Equal(1, User.m_UserInfo.TodayMergeCar);
             Assert.Equal(0.5f, User.GetScheduleExp());     // 合成 2 级 + 解锁 2 级: 4/8
             // 第一次合成出 2 级车的奖励 (引导第 4 步指向它的领取按钮)
-            Assert.NotNull(GameObject.Find("Canvas/UIPanelCavas/ConvertCoinGetPanel(Clone)"));
+            Assert.NotNull(Panel("ConvertCoinGetPanel"));
             Assert.Equal(4, GuidePanel.Instance.GetGuideIndex);
         });
     }
@@ -110,10 +92,10 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            Returning(0, 1, 1, 1, 1, 1, 90, 90);
+            Start(u => u.Gold = 0, new[] { 1, 1, 1, 1, 90, 90 });
             Drag(1, Parks[2]);
             EngineLoop.RunSeconds(1);
-            var panel = GameObject.Find("Canvas/UIPanelCavas/ConvertCoinGetPanel(Clone)").GetComponent<ConvertCoinGetPanel>();
+            var panel = Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>();
             Assert.Equal("110", panel.RewardShow.text);     // 2 级车的 UnlockReward
             panel.mBtn1.onClick.Invoke();                   // 单倍领取: 红包版付兑换币
             EngineLoop.RunSeconds(1);
@@ -126,7 +108,7 @@ public class CoreLoopTests
 
             Drag(5, Parks[6]);
             EngineLoop.RunSeconds(1);
-            Assert.Equal("已达到最高级", Tip());
+            Assert.Equal("已达到最高级", LastTip());
             Assert.Equal(new[] { 90, 90 }, new[] { Lv(5), Lv(6) });
         });
     }
@@ -137,7 +119,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            Returning(0, 2, 1, 2);      // 两辆车都在路上
+            Start(u => { u.Gold = 0; u.UnlockCarLv = 2; }, new[] { 1, 2 });      // 两辆车都在路上
             Drag(1, Parks[3]);
             Assert.Equal(new[] { 0, 2, 1 }, new[] { Lv(1), Lv(2), Lv(3) });
             Drag(3, Parks[2]);
@@ -163,7 +145,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            GameView view = Returning(0, 3, 2, 3);
+            GameView view = Start(u => { u.Gold = 0; u.UnlockCarLv = 3; }, new[] { 2, 3 });
             double gold = User.getGold();
             Recycl bin = view.m_Recycl.GetComponent<Recycl>();
             Parks[1].OnTouchDown();
@@ -176,7 +158,7 @@ public class CoreLoopTests
             Assert.Single(Cars);
 
             Drag(2, bin);
-            Assert.Equal("不能回收最高等级", Tip());
+            Assert.Equal("不能回收最高等级", LastTip());
             Assert.Equal(3, Lv(2));
             Assert.Equal(gold + 2, User.getGold());
         });
@@ -188,7 +170,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            GameView view = Returning(0, 2, 1, 2);
+            GameView view = Start(u => { u.Gold = 0; u.UnlockCarLv = 2; }, new[] { 1, 2 });
             Assert.Equal("3/秒", view.m_SecondGold.text);
             double gold = User.getGold();
             EngineLoop.RunSeconds(10);
@@ -202,7 +184,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            Returning(6400, 10, 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1);   // 7 级 6400, 8 级 12800
+            Start(u => { u.Gold = 6400; u.UnlockCarLv = 10; }, new[] { 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 });   // 7 级 6400, 8 级 12800
             double gold = User.getGold();
             Assert.Equal("7", GameObject.Find("buyBtn").GetComponent<BuyCar>().CarLvText.text);
             BuyButton.onClick.Invoke();
@@ -213,7 +195,7 @@ public class CoreLoopTests
             User.addGold(1e6);
             gold = User.getGold();
             BuyButton.onClick.Invoke();
-            Assert.Equal("没有更多空间", Tip());
+            Assert.Equal("没有更多空间", LastTip());
             Assert.Equal(gold, User.getGold());
         });
     }
@@ -224,9 +206,7 @@ public class CoreLoopTests
     {
         string save = TestWorld.Play(() =>
         {
-            User.m_UserInfo.Lv = 7;
-            User.m_UserInfo.Diamond = 3;
-            GameView view = Returning(0, 1, 1);
+            GameView view = Start(u => { u.Gold = 0; u.Lv = 7; u.Diamond = 3; }, new[] { 1 });
             view.ClickSpeedUp();
             var panel = Assert.IsType<SpeedUpView>(UIPanelManager.Instance.GetPeekPanel());
             panel.ClickAd();
@@ -255,10 +235,9 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            User.m_UserInfo.Lv = 6;
-            GameView view = Returning(0, 1, 1);
+            GameView view = Start(u => { u.Gold = 0; u.Lv = 6; }, new[] { 1 });
             view.ClickSpeedUp();
-            Assert.Equal("7级解锁", Tip());
+            Assert.Equal("7级解锁", LastTip());
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
 
             User.setLv(7);
@@ -267,7 +246,7 @@ public class CoreLoopTests
             AdSdk.Ads.FailNext = true;
             panel.ClickAd();
             EngineLoop.RunFrames(1);
-            Assert.Equal("广告未展示或跳过", Tip());
+            Assert.Equal("广告未展示或跳过", LastTip());
             panel.ClickDiamond();
             Assert.False(view.m_IsSpeedUp);
             Assert.Equal(1, Time.timeScale);
@@ -281,7 +260,7 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             PlayerPrefs.SetString("LastCollectViewTime", System.DateTime.Now.AddMinutes(-10).DateTimeToString());
-            Returning(0, 2, 2);     // 2 级车每秒 1.9
+            Start(u => { u.Gold = 0; u.UnlockCarLv = 2; }, new[] { 2 });     // 2 级车每秒 1.9
             var collect = Object.FindObjectOfType<CollectView>();
             double reward = double.Parse(collect.m_Gold.text);
             Assert.InRange(reward, 600 * 1.9, 610 * 1.9);
@@ -310,7 +289,7 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             PlayerPrefs.SetString("LastCollectViewTime", System.DateTime.Now.AddMinutes(-4).DateTimeToString());
-            Returning(0, 1, 1);
+            Start(u => u.Gold = 0, new[] { 1 });
             Assert.Null(Object.FindObjectOfType<CollectView>());
             EngineLoop.RunSeconds(60);      // 启动 1 分钟内回到前台不算离线
 
@@ -331,9 +310,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            User.m_UserInfo.Lv = 2;
-            User.m_UserInfo.Exp = 15;       // 2 级升 3 级要 16
-            Returning(0, 2, 1, 1);
+            Start(u => { u.Gold = 0; u.UnlockCarLv = 2; u.Lv = 2; u.Exp = 15; }, new[] { 1, 1 });       // 2 级升 3 级要 16
             Drag(1, Parks[2]);
             EngineLoop.RunFrames(1);
             var lvUp = Assert.IsType<UpPeopleLvPanel>(UIPanelManager.Instance.GetPeekPanel());
@@ -345,7 +322,7 @@ public class CoreLoopTests
             Assert.Equal("unlock_4", unlock.Icon.sprite.name);     // 理财
             EngineLoop.RunSeconds(4);
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
-            Assert.Null(GameObject.Find("Canvas/UIPanelCavas/UnlockPanel(Clone)"));
+            Assert.Null(Panel("UnlockPanel"));
         });
     }
 
@@ -355,8 +332,7 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            User.m_UserInfo.Exp = 7;
-            Returning(0, 2, 1, 1);
+            Start(u => { u.Gold = 0; u.UnlockCarLv = 2; u.Exp = 7; }, new[] { 1, 1 });
             Drag(1, Parks[2]);
             EngineLoop.RunFrames(1);
             Assert.Equal(2, User.getLv());
@@ -375,9 +351,9 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            GameView view = Returning(500, 19, 1, 2);
+            GameView view = Start(u => { u.Gold = 500; u.UnlockCarLv = 19; }, new[] { 1, 2 });
             view.ClickTheme(1);
-            Assert.Equal("解锁20级车后开放", Tip());
+            Assert.Equal("解锁20级车后开放", LastTip());
             Assert.Equal(0, User.getThemeId());
 
             User.setUnlockCarLv(20);
@@ -409,9 +385,9 @@ public class CoreLoopTests
     {
         TestWorld.Play(() =>
         {
-            GameView view = Returning(30000, 9);
+            GameView view = Start(u => { u.Gold = 30000; u.UnlockCarLv = 9; });
             view.ClickCarGold();
-            Assert.Equal("解锁10级车后开放", Tip());
+            Assert.Equal("解锁10级车后开放", LastTip());
             User.setUnlockCarLv(10);
             view.ClickCarGold();
             EngineLoop.RunFrames(1);
@@ -430,7 +406,7 @@ public class CoreLoopTests
             exchange.ClickExchange();
             Assert.Equal(10000, User.getGold());
             Assert.Equal(2, User.m_UserInfo.CarGold);
-            Assert.NotNull(GameObject.Find("Canvas/UIPanelCavas/ShowReward(Clone)"));
+            Assert.NotNull(Panel("ShowReward"));
         });
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Xunit;
 
 /// <summary>
@@ -18,7 +17,7 @@ public class DataTableTests
     static void Lookups(VersionSwitch.Version version)
     {
         TestWorld.Start();
-        typeof(VersionSwitch).GetField("mVersion", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(VersionSwitch.Instance, version);
+        TestWorld.SetVersion(version);
 
         // 车: 1 级和 90 级的收益与价格, 价格随购买次数上涨, 最后一行 (次数 100) 也读得到
         var car = (CarPrice)Activator.CreateInstance(typeof(CarPrice), true);

@@ -1,9 +1,9 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 玩法: 买来的车在跑道有空位时上路 (跑道容量 = m_StartList, 主场景 8 个起点), 上路的车过收费站得 CoinByCircle 金币;
@@ -11,9 +11,6 @@ using Xunit;
 /// </summary>
 public class GameplayTests
 {
-    const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
-
     static Car BuyCar(int lv)
     {
         User.addGold(CarPrice.Instacen.GetCarPrice(lv));

@@ -5,6 +5,7 @@ using BayatGames.SaveGamePro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 助手 (送花, 亲密度奖励, 换助手, 服装, 打工), 鲜花, 投资, 汽车商店与旧商店: 在启动好的游戏里点按钮、跑帧。
@@ -12,8 +13,6 @@ using Xunit;
 /// </summary>
 public class HelperShopTests
 {
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
-
     static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToArray(); }
 
     /// <summary>面板预制体 Prefab/Panel/&lt;T&gt; 上的脚本; rows: "路径:个数" 为预制体里的行 (子节点 0..个数-1)。</summary>
@@ -49,25 +48,7 @@ public class HelperShopTests
     /// <summary>老玩家 (引导已在上一次启动时出现过): 先启动一次, 再从存档启动运行 body</summary>
     static void Returning(CrossAppDomainDelegate body) { TestWorld.Play(body, TestWorld.Play(() => TestWorld.Start())); }
 
-    /// <summary>游戏时间过去 seconds 秒 (时钟拨快, 像服务器给了那时的时间)</summary>
-    static void Later(double seconds) { TestWorld.SetClock(GameClock.GetGameTime.AddSeconds(seconds)); }
-
-    static Transform Panel(string name) { return GameObject.Find("Canvas/UIPanelCavas/" + name + "(Clone)").transform; }
     static string Peek() { var p = UIPanelManager.Instance.GetPeekPanel(); return p == null ? null : p.name; }
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
-
-    /// <summary>点按钮: 像引擎一样, 关掉的按钮收不到点击</summary>
-    static void Click(Transform t)
-    {
-        var b = t.GetComponent<Button>();
-        if (b.isActiveAndEnabled && b.interactable) b.onClick.Invoke();
-    }
-
-    static string LastTip()
-    {
-        var tip = GameObject.Find("Canvas/UIPanelCavas").transform.Cast<Transform>().LastOrDefault(t => t.name == "TipsView(Clone)");
-        return tip == null ? null : Text(tip, "content");
-    }
 
     /// <summary>亲密度奖励行 (按心上的目标值) 的领取按钮</summary>
     static Transform RewardButton(Transform helper, int target)
@@ -99,7 +80,7 @@ public class HelperShopTests
             double coins = ConverCoin.Instace.GetCoin;
             Click(RewardButton(helper, 10));
             EngineLoop.RunFrames(1);
-            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1.transform);
+            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1);
             Assert.Equal(coins + 200, ConverCoin.Instace.GetCoin);
             // 150: 金币增益 +5%; 20: 首饰 (包) 解锁并存档, 形象上显示
             Click(RewardButton(helper, 150));
@@ -255,7 +236,7 @@ public class HelperShopTests
             Assert.False(row.Find("Investing").IsShowCanvasGroup());
             double coins = ConverCoin.Instace.GetCoin;
             Click(row.Find("GetButton"));
-            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1.transform);
+            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn1);
             Assert.Equal(coins + LvInfo.Instance.GetInvestFruit(), ConverCoin.Instace.GetCoin);
             Assert.Equal("", PlayerPrefs.GetString("MINVEST_1"));
             Assert.Equal(1, User.m_UserInfo.TodayCompleteInest);
@@ -351,8 +332,7 @@ public class HelperShopTests
             Assert.Equal(2, User.m_UserInfo.TodayShopBuyCar);
 
             // 印尼版: 视频行以上的车用兑换币买, 价格随买的次数涨
-            typeof(VersionSwitch).GetField("mVersion", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                .SetValue(VersionSwitch.Instance, VersionSwitch.Version.IndonesiaVersion);
+            SetVersion(VersionSwitch.Version.IndonesiaVersion);
             ConverCoin.Instace.GetCoin = 1000;
             Click(button(4));       // (400 + 100 × 4) × (1 + 0)
             cars.Add(4);
@@ -374,7 +354,7 @@ public class HelperShopTests
             User.setUnlockCarLv(5);
             view.ClickShop();
             Assert.Equal("解锁6级车后开放", LastTip());
-            Assert.Null(GameObject.Find("Canvas/UIPanelCavas/Shop(Clone)"));
+            Assert.Null(Panel("Shop"));
 
             User.setUnlockCarLv(6);
             view.ClickShop();

@@ -1,12 +1,12 @@
 using UnityEngine;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 玩家数据: 买车花金币(不够时不变), 合成得经验升级, 存档后重新启动读到同样的数据和车辆
 /// </summary>
 public class PlayerDataTests
 {
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
     static CarControl Cars => ControlsBase<CarControl>.Instance;
 
     /// <summary>新玩家的游戏, 从 0 金币开始</summary>

@@ -1,10 +1,10 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 奖励: 运钞车, 车位礼盒, 热气球, 红包雨, 金币不足看视频, 转盘, 车辆等级目标, 升级宝箱 (jobs.md J6–J9, J12, J13, J24, J25)。
@@ -12,19 +12,8 @@ using Xunit;
 /// </summary>
 public class RewardTests
 {
-    const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
     const string UI = "Canvas/GameView/UI/";
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
-    static UserInfo Info => User.m_UserInfo;
     static double Coins => ConverCoin.Instace.GetCoin;
-
-    static GameView Start(Action<UserInfo> user, params CarInfo[] cars)
-    {
-        var info = new UserInfo { NoFristEnterLoading = true };
-        user(info);
-        BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info, m_dictCarInfo = cars.ToDictionary(c => c.Id) });
-        return TestWorld.Start();
-    }
 
     static T Peek<T>() where T : BasePanel { return Assert.IsType<T>(UIPanelManager.Instance.GetPeekPanel()); }
 
@@ -32,13 +21,8 @@ public class RewardTests
     static void Tap(Component c)
     {
         Assert.True(c.transform.IsShowCanvasGroup(), c.name + " 没有显示");
-        c.GetComponent<Button>().onClick.Invoke();
+        Click(c);
         EngineLoop.RunFrames(2);
-    }
-
-    static string Tip()
-    {
-        return GameObject.Find("Canvas/UIPanelCavas").transform.Cast<Transform>().Last(t => t.name == "TipsView(Clone)").Find("content").GetComponent<Text>().text;
     }
 
     static Transform Slot(int i) { return GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + i).transform; }
@@ -153,7 +137,7 @@ public class RewardTests
             Tap(balloon);
             Assert.False(balloon.IsShowCanvasGroup());
             Tap(Peek<SurpriseBox>().Btn2);     // 看视频: 4 个车盒翻倍
-            Assert.Equal("获取8个惊喜礼盒", Tip());
+            Assert.Equal("获取8个惊喜礼盒", LastTip());
             Assert.Equal(1, Info.TodayBallom);
             EngineLoop.RunSeconds(8.5f);       // 每秒落一个
             Assert.Equal(8, Enumerable.Range(1, 15).Count(i => Slot(i).Find("Gift(Clone)") != null));
@@ -177,7 +161,7 @@ public class RewardTests
             Start(u => { });
             var red = GameObject.Find(UI + "RedPack").transform;
             Tap(red);
-            Assert.Equal("还未到领取时间", Tip());
+            Assert.Equal("还未到领取时间", LastTip());
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
             WaitFor(() => red.Find("Image").IsShowCanvasGroup(), 115);   // 第一档 2 分钟
 
@@ -259,7 +243,7 @@ public class RewardTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { u.Lv = 6; u.Diamond = 7; }, new CarInfo { Id = 1, parkId = 1, Lv = 5 });
+            var view = Start(u => { u.Lv = 6; u.Diamond = 7; }, new[] { 5 });
             view.ClickWheel();
             var wheel = Peek<LuckyWheelView>();
             EngineLoop.RunFrames(1);
@@ -276,7 +260,7 @@ public class RewardTests
 
             Info.TodayFreeLottery = 10;
             wheel.ClickFree();
-            Assert.Equal("该时段免费次数已用尽", Tip());
+            Assert.Equal("该时段免费次数已用尽", LastTip());
             Spin(wheel.ClickDiamond);
             Assert.Equal(2, Info.Diamond);
             wheel.ClickDiamond();   // 钻石不够
@@ -296,7 +280,7 @@ public class RewardTests
             logic.Invoke(wheel, null);
             EngineLoop.RunFrames(1);
             Tap(Peek<SurpriseBox>().Btn2);
-            Assert.Equal("获取6个惊喜礼盒", Tip());
+            Assert.Equal("获取6个惊喜礼盒", LastTip());
 
             // 下一个时段 (上次转的时间在更早的时段): 次数重来
             Tap(wheel.CloseBtn);
@@ -360,7 +344,7 @@ public class RewardTests
             Assert.False(box.Show.IsShowCanvasGroup());
 
             Tap(box);
-            Assert.Equal("请先升级吧", Tip());
+            Assert.Equal("请先升级吧", LastTip());
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
         });
     }

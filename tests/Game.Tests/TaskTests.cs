@@ -1,8 +1,8 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 每日任务, 成就, 七日签到, 在线奖励, 以及提示可以领取的红点 (J14–J17, J37)。
@@ -10,32 +10,7 @@ using Xunit;
 /// </summary>
 public class TaskTests
 {
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
-    static UserInfo Info => User.m_UserInfo;
-
-    /// <summary>
-    /// 老玩家 (不是第一次进入, 没有引导) 像 example 那样启动游戏。user: 写一份新存档 (null: 用存档目录里的);
-    /// days: 服务器答的时间是几天之后; before: 取得游戏时间之后、场景加载之前写入的存储。
-    /// </summary>
-    static GameView Start(Action<UserInfo> user, int days = 0, Action before = null)
-    {
-        if (user != null)
-        {
-            var info = new UserInfo { NoFristEnterLoading = true };
-            user(info);
-            BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info });
-        }
-        MainScene.RunInitMethods();
-        Assert.True(MainScene.WaitServerTime(10));
-        if (days != 0) TestWorld.SetClock(GameClock.GetGameTime.AddDays(days));
-        before?.Invoke();
-        MainScene.Build();
-        EngineLoop.RunSeconds(6);
-        return GameView.Instance;
-    }
-
     static T Peek<T>() where T : BasePanel { return UIPanelManager.Instance.GetPeekPanel() as T; }
-    static string Text(Transform t, string path) { return t.Find(path).GetComponent<Text>().text; }
     static bool Shown(Component c) { return c.transform.IsShowCanvasGroup(); }
 
     /// <summary>任务面板里标题为 title 的行 (没有则 null)</summary>
@@ -119,7 +94,7 @@ public class TaskTests
         });
         TestWorld.Play(() =>
         {
-            var view = Start(null);
+            var view = Start();
             Assert.Equal(30, Info.TodayMergeCar);
             Assert.Equal(1, Info.LoginGameDays);
             OpenTasks(view);
@@ -129,7 +104,7 @@ public class TaskTests
         }, save);
         TestWorld.Play(() =>
         {
-            var view = Start(null, 1);
+            var view = Start(days: 1);
             Assert.Equal(0, Info.TodayMergeCar + Info.TodayFreeLottery);
             Assert.Equal(2, Info.LoginGameDays);
             // 新的一天: 昨天领过的任务又从 0 开始
@@ -169,7 +144,7 @@ public class TaskTests
         });
         TestWorld.Play(() =>
         {
-            Start(null);
+            Start();
             var data = AchieveTask.Instance.mAchievedata;
             Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { data.GetIndex_unlockCar(), data.GetIndex_MergeCar(), data.GetIndex_Ads(), data.GetIndex_Lv() });
             Assert.False(TaskInfo.AchieveTaskView());
@@ -196,7 +171,7 @@ public class TaskTests
 
             // 游戏时钟到了第二天: 今天是第 2 天
             weal.CloseBtn.onClick.Invoke();
-            TestWorld.SetClock(GameClock.GetGameTime.AddDays(1));
+            Later(24 * 3600);
             weal = OpenWeal(view);
             Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             weal.GetBtn.onClick.Invoke();
@@ -211,7 +186,7 @@ public class TaskTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { }, 0, () =>
+            var view = Start(u => { }, before: () =>
             {
                 PlayerPrefs.SetInt("SIGNIN_LASTDAY", 6);
                 PlayerPrefs.SetString("SIGNIN_LASTTime", GameClock.GetGameTime.AddDays(-1).ToString());
@@ -225,7 +200,7 @@ public class TaskTests
             Assert.False(string.IsNullOrEmpty(FuliCheck.SignInTime_7));
 
             weal.CloseBtn.onClick.Invoke();
-            TestWorld.SetClock(GameClock.GetGameTime.AddDays(1));
+            Later(24 * 3600);
             weal = OpenWeal(view);
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             Assert.Equal("第7天", Text(weal.transform, "BG/SignIn/seven/index"));
@@ -240,7 +215,7 @@ public class TaskTests
         string save = TestWorld.Play(() =>
         {
             // 今天已玩了 296 秒; 加载 6 秒后过了 5 分钟
-            var view = Start(u => { }, 0, () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 296));
+            var view = Start(u => { }, before: () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 296));
             var weal = OpenWeal(view);
             var button = weal.transform.Find("BG/OnLine/Button");
             Assert.True(button.IsShowCanvasGroup());
@@ -259,12 +234,12 @@ public class TaskTests
         TestWorld.Play(() =>
         {
             // 同一天重开: 5 分钟的已领过; 第二天: 四个都重新计时
-            var view = Start(null);
+            var view = Start();
             Assert.StartsWith("04:", Text(OpenWeal(view).transform, "BG/OnLine/CountTime/time"));
         }, save);
         TestWorld.Play(() =>
         {
-            var view = Start(null, 1);
+            var view = Start(days: 1);
             var weal = OpenWeal(view);
             Assert.False(weal.transform.Find("BG/OnLine/Button").IsShowCanvasGroup());
             Assert.StartsWith("04:5", Text(weal.transform, "BG/OnLine/CountTime/time"));
@@ -278,8 +253,8 @@ public class TaskTests
     {
         TestWorld.Play(() =>
         {
-            Start(u => { u.Lv = 6; u.UnlockCarLv = 12; u.GetLvRewardIndex = 4; u.ConverCoin = 250000; }, 0,
-                () => PlayerPrefs.SetString("MINVEST_1", GameClock.GetGameTime.AddMinutes(-31).ToString()));
+            Start(u => { u.Lv = 6; u.UnlockCarLv = 12; u.GetLvRewardIndex = 4; u.ConverCoin = 250000; },
+                before: () => PlayerPrefs.SetString("MINVEST_1", GameClock.GetGameTime.AddMinutes(-31).ToString()));
             Info.TodayWatchAd = 3;
             EngineLoop.RunSeconds(10);
             Assert.True(Shown(UnityEngine.Object.FindObjectOfType<FuliCheck>().RedPoint));

@@ -1,11 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
+using static TestWorld;
 
 /// <summary>
 /// 提现的条件与拒绝, 提现记录, 钱包, 个人设置, 地图, 退出, 新手引导, QA 面板, 按钮音效与合成振动。
@@ -13,25 +13,7 @@ using Xunit;
 /// </summary>
 public class WithdrawProfileTests
 {
-    const BindingFlags Any = BindingFlags.NonPublic | BindingFlags.Instance;
-    static UserBaseInfoControl User => ControlsBase<UserBaseInfoControl>.Instance;
     static BasePanel Peek => UIPanelManager.Instance.GetPeekPanel();
-
-    /// <summary>老玩家 (不是第一次进入, 没有引导) 带 user 的存档、场景里的版本设置启动游戏</summary>
-    static GameView Start(Action<UserInfo> user, VersionSwitch.Version version = VersionSwitch.Version.Red,
-        VersionSwitch.Withdraw withdraw = VersionSwitch.Withdraw.True)
-    {
-        var info = new UserInfo { NoFristEnterLoading = true };
-        user?.Invoke(info);
-        BayatGames.SaveGamePro.SaveGame.Save("GAME_USERINFO", new SaveDataManager.SaveData { m_UserInfo = info });
-        Assert.True(MainScene.Start());
-        typeof(VersionSwitch).GetField("mVersion", Any).SetValue(VersionSwitch.Instance, version);
-        typeof(VersionSwitch).GetField("MWithdraw", Any).SetValue(VersionSwitch.Instance, withdraw);
-        EngineLoop.RunSeconds(6);
-        return GameView.Instance;
-    }
-
-    static void Click(Transform t) { t.GetButton().onClick.Invoke(); }
 
     static StringWriter CaptureLog()
     {
@@ -41,15 +23,6 @@ public class WithdrawProfileTests
     }
 
     static int Count(StringWriter log, string text) { return Regex.Matches(log.ToString(), Regex.Escape(text)).Count; }
-
-    /// <summary>最近弹出的提示</summary>
-    static string LastTip()
-    {
-        var canvas = GameObject.Find("Canvas/UIPanelCavas").transform;
-        for (int i = canvas.childCount - 1; i >= 0; i--)
-            if (canvas.GetChild(i).name == "TipsView(Clone)") return canvas.GetChild(i).Find("content").GetText().text;
-        return null;
-    }
 
     /// <summary>打开提现界面, 补上预制体里的 8 个金额项、车辆等级与每日任务两个条件行</summary>
     static WithdrawPanel OpenWithdraw(Action open)
@@ -138,7 +111,7 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(null, withdraw: VersionSwitch.Withdraw.Three);
+            var view = Start(u => { }, withdraw: VersionSwitch.Withdraw.Three);
             WeChatSdk.Payout.Accept = true;
             WithdrawManager.Init();
             WithdrawManager.PushWithdraw(0.5f, ok => { });  // 受理了, 但本地没记下 (应答前退出)
@@ -191,7 +164,7 @@ public class WithdrawProfileTests
             prefab.SwitchSprites = new[] { new Sprite { name = "on" }, new Sprite { name = "off" } };
             prefab.WeChatSprites = new[] { new Sprite { name = "login" }, new Sprite { name = "logged" } };
             prefab.ID.text = "ID:10086";
-            var view = Start(null, VersionSwitch.Version.New, VersionSwitch.Withdraw.Enable);
+            var view = Start(u => { }, version: VersionSwitch.Version.New, withdraw: VersionSwitch.Withdraw.Enable);
             var log = CaptureLog();
             Click(GameObject.Find("Canvas/GameView/UI/Anchor_Top/Avatar").transform);
             var panel = (IDSettingPanel)Peek;
@@ -254,7 +227,7 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            Start(null);
+            Start(u => { });
             var log = CaptureLog();
             foreach (var button in new Func<QuitPanel, Transform>[] { q => q.No, q => q.Close, q => q.Yes })
             {
@@ -317,7 +290,7 @@ public class WithdrawProfileTests
         TestWorld.Play(() =>
         {
             EngineLoop.ScenePlaceholder("QA");
-            Start(null);
+            Start(u => { });
             Click(GameObject.Find("QA").transform);
             var panel = (EditorPanel)Peek;
             EngineLoop.RunFrames(1);
