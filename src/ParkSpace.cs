@@ -251,7 +251,7 @@ public class ParkSpace : MonoBehaviour, IDropHandler
                 return;
             }
 
-            ViewBase<GameView>.Instance.m_IsChange = true;
+            ViewBase<GameView>.Instance.m_IsChange = false;     //拖动的车被合并掉, 不再飞回车位
 
             ViewBase<GameView>.Instance.Vibration();        //振动
             AudioManager.PlayEffectAudio("merger");         //播放合并音效

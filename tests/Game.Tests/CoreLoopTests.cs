@@ -101,6 +101,8 @@ public class CoreLoopTests
             EngineLoop.RunSeconds(1);
             Assert.Equal(110, ConverCoin.Instace.GetCoin);
 
+            Parks[3].OnTouchUp();           // 叫回路上的车: 停着的车合成后, 拖动结束时不再让它飞回车位
+            EngineLoop.RunSeconds(1);
             Drag(3, Parks[4]);
             EngineLoop.RunSeconds(1);
             Assert.Equal(new[] { 0, 2, 0, 2 }, new[] { Lv(1), Lv(2), Lv(3), Lv(4) });
