@@ -53,7 +53,6 @@ public class CarControl : ControlsBase<CarControl>
     public void Clear()
     {
         m_dictCarObj.Clear();
-        m_dictBeachCarObj.Clear();
         m_ObjThemeId = ControlsBase<UserBaseInfoControl>.Instance.getThemeId();
     }
 
@@ -66,10 +65,9 @@ public class CarControl : ControlsBase<CarControl>
         {
             return ControlsBase<UserBaseInfoControl>.Instance.getThemeId();
         }
-        Dictionary<int, Car> cars = m_ObjThemeId == 0 ? m_dictCarObj : m_dictBeachCarObj;
         Dictionary<int, CarInfo> infos = m_ObjThemeId == 0 ? m_dictCarInfo : m_dictBeachCarInfo;
         infos.Clear();
-        foreach (var item in cars)
+        foreach (var item in m_dictCarObj)
         {
             infos.Add(item.Key, new CarInfo { Id = item.Key, parkId = item.Value.m_ParkSpaceId, Lv = item.Value.m_CarLv, price = item.Value.m_CarPrice });
         }
