@@ -1,11 +1,16 @@
 // 启动: 做 Unity 加载场景时的那一部分 (example 与测试共用)。
 // 运行 [RuntimeInitializeOnLoadMethod] 方法, 等 GameClock 取得服务器时间 (原先的加载场景), 再放主场景的根对象
-// (占位对象, 带场景里挂的脚本)。场景里只补脚本会数的对象: 停车位与跑道起点。
+// (占位对象, 带场景里挂的脚本)。场景与预制体里只补编辑器设的、工作要用的: 脚本会数或按下标取的对象 (车位, 跑道起点,
+// 模板行, 图片数组), 场景挂的组件, 按钮的监听 (像编辑器那样设为持久监听器), 以及场景的版本设置。
 using System;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 public static class MainScene
 {
@@ -23,9 +28,13 @@ public static class MainScene
         return true;
     }
 
-    /// <summary>Unity 在第一个场景加载后调用的 [RuntimeInitializeOnLoadMethod] 静态方法 (GameClock.Init, EditorPanel.AddQA)。</summary>
+    /// <summary>
+    /// Unity 在第一个场景加载后调用的 [RuntimeInitializeOnLoadMethod] 静态方法 (GameClock.Init, EditorPanel.AddQA)。
+    /// QA 版 (设置 GAME_QA 非空) 的第一个场景里有名为 "QA" 的按钮。
+    /// </summary>
     public static void RunInitMethods()
     {
+        if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_QA"))) EngineLoop.ScenePlaceholder("QA");
         var methods = typeof(GameView).Assembly.GetTypes()
             .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             .Where(m => m.IsDefined(typeof(RuntimeInitializeOnLoadMethodAttribute), false));
@@ -49,7 +58,14 @@ public static class MainScene
     {
         EngineLoop.ScenePlaceholder("Canvas/UIPanelCavas");
         EngineLoop.ScenePlaceholder("Canvas").AddComponent<AddBtnPressComponent>();   // 给画布下所有按钮加按钮音效
-        EngineLoop.ScenePlaceholder("VersionSwitch").AddComponent<VersionSwitch>();
+        // 场景里 VersionSwitch 的版本与提现版本: 设置 GAME_VERSION, GAME_WITHDRAW (值名; 没有设时用组件的默认值)
+        var version = EngineLoop.ScenePlaceholder("VersionSwitch").AddComponent<VersionSwitch>();
+        foreach (var setting in new[] { "GAME_VERSION:mVersion", "GAME_WITHDRAW:MWithdraw" }.Select(p => p.Split(':')))
+        {
+            var value = Environment.GetEnvironmentVariable(setting[0]);
+            var field = typeof(VersionSwitch).GetField(setting[1], BindingFlags.Instance | BindingFlags.NonPublic);
+            if (!string.IsNullOrEmpty(value)) field.SetValue(version, Enum.Parse(field.FieldType, value));
+        }
         EngineLoop.ScenePlaceholder("ReckonTime").AddComponent<ReckonTime>();
         EngineLoop.ScenePlaceholder("CheckRun").AddComponent<Atom.CheckRun>();
         EngineLoop.ScenePlaceholder("LvInfoRes").AddComponent<LvInfoRes>();
@@ -59,14 +75,30 @@ public static class MainScene
         for (int i = 1; i <= ParkSpaceCount; i++) AddParkSpace("ParkSpace_" + i, carPark.transform);
         // 预制体上挂的界面脚本 (没有别的代码 GetComponent 它们): 加载界面, 离线收益界面与商店
         Resources.Load<GameObject>("Prefab/Load/Loading").AddComponent<LoadingView>();
-        Resources.Load<GameObject>("Prefab/Collect/Collect").AddComponent<CollectView>();
+        var collect = Resources.Load<GameObject>("Prefab/Collect/Collect").AddComponent<CollectView>();
+        OnClick(collect, "Double", collect.ClickDouble);
+        OnClick(collect, "Close", collect.ClickClose);
         Resources.Load<GameObject>("Prefab/Load/SwitchTheme").AddComponent<SwitchTheme>();                  // 切换主题的加载界面
-        Resources.Load<GameObject>("Prefab/New/CurrencyExchange").AddComponent<CurrencyExchangeView>();    // 兑换界面
+        var exchange = Resources.Load<GameObject>("Prefab/New/CurrencyExchange").AddComponent<CurrencyExchangeView>();    // 兑换界面
+        OnClick(exchange, "Exchange", exchange.ClickExchange);
+        OnClick(exchange, "Max", exchange.ClickMax);
+        OnClick(exchange, "Min", exchange.ClickMin);
+        OnClick(exchange, "Add", exchange.ClickAdd);
+        OnClick(exchange, "Sub", exchange.ClickSub);
+        var speedUp = Resources.Load<GameObject>("Prefab/Panel/SpeedUpView").GetComponent<SpeedUpView>();
+        OnClick(speedUp, "NewPanel/Ad", speedUp.ClickAd);
+        OnClick(speedUp, "NewPanel/Diamond", speedUp.ClickDiamond);
+        var wheel = Resources.Load<GameObject>("Prefab/Panel/LuckyWheelView").GetComponent<LuckyWheelView>();
+        OnClick(wheel, "FreeBtn", wheel.ClickFree);
+        OnClick(wheel, "Diamond", wheel.ClickDiamond);
+        var gift = Resources.Load<GameObject>("Prefab/Gift/Gift").GetComponent<Atom.Gift>();   // 车位上的礼盒
+        OnClick(gift, "", gift.ClickGift);
         // 解锁提示的图标按下标取 (Icons/Tittles[0..6]), 飞向按名字找的功能按钮
         var unlock = Resources.Load<GameObject>("Prefab/Panel/UnlockPanel").GetComponent<UnlockPanel>();
         unlock.Icons = unlock.Tittles = Enumerable.Range(0, 7).Select(i => new Sprite { name = "unlock_" + i }).ToArray();
         Resources.Load<GameObject>("Prefab/Shop/Shop").AddComponent<ShopView>();
-        Resources.Load<GameObject>("Prefab/RoadCar/Pig").AddComponent<PigBonus>();   // 运钞车
+        var pig = Resources.Load<GameObject>("Prefab/RoadCar/Pig").AddComponent<PigBonus>();   // 运钞车
+        OnClick(pig, "", pig.ClickBonus);
         // 奖励面板的标题图按下标取 (TitleIcons[1..14])
         Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons =
             Enumerable.Range(0, 15).Select(i => new Sprite { name = "title_" + i }).ToArray();
@@ -89,21 +121,64 @@ public static class MainScene
         weal.GetBtn = weal.transform.Find("BG/SignIn/GetBtn").GetComponent<UnityEngine.UI.Button>();
         weal.GetBtnSprites = Sprites("weal_get_", 2); weal.TodayBtnSprite = Sprites("weal_today_", 2);
         weal.Sprites_minute = Sprites("weal_minute_", 4); weal.Sprites_isGet = Sprites("weal_isget_", 2);
+        // 助手, 投资, 汽车商店, 提现, 个人设置与地图面板: 脚本按下标取或复制的行 (子节点 0..n-1, 或按名字), 图片数组, 提现的条件行
+        var helper = Resources.Load<GameObject>("Prefab/Panel/HelperPanel").GetComponent<HelperPanel>();
+        foreach (var rows in new[] { "BG/RewardClickArea:3", "BG/PeopleChange:3", "BG/WorkView/Viewport/Content:3", "BG/SercetaryView/Viewport/Content:1", "BG/SkipView/Viewport/Content:1" })
+            for (int i = 0; i < int.Parse(rows.Split(':')[1]); i++) helper.transform.Find(rows.Split(':')[0] + "/" + i);
+        helper.mPeopleShow = new[] { "One", "Two", "Three" }.Select(n => helper.transform.Find("BG/Show/" + n)).ToArray();
+        helper.ButtonStatue = Sprites("helper_state_", 3); helper.ButtonBGIcons = Sprites("helper_btn_", 2); helper.RewardIcons = Sprites("helper_reward_", 3);
+        helper.PeopleAvatar = Sprites("helper_avatar_", 3); helper.PeopleChange = Sprites("helper_change_", 2); helper.SkipStatues = Sprites("helper_skip_", 2);
+        helper.transform.Find("BG/SkipView/Viewport/Content/0").GetComponent<Image>().sprite = new Sprite { name = "skip_1" };
+        var invest = Resources.Load<GameObject>("Prefab/Panel/InvestPanel").GetComponent<InvestPanel>();
+        invest.transform.Find("BG/Scroll View/Viewport/Content/0");
+        invest.Icons = Sprites("invest_", 6); invest.NameIcons = Sprites("invest_name_", 6); invest.IconType = Sprites("invest_type_", 2);
+        var carShop = Resources.Load<GameObject>("Prefab/Panel/CarShopPanel").GetComponent<CarShopPanel>();
+        carShop.transform.Find("BG/Scroll View/Viewport/Content/0");
+        carShop.Sprite_Btns = Sprites("shop_btn_", 2); carShop.Sprite_BtnStatue = Sprites("shop_state_", 3);
+        carShop.Sprite_Btn_video = Sprites("shop_video_btn_", 2); carShop.VideoSprites = Sprites("shop_video_", 2);
+        var withdraw = Resources.Load<GameObject>("Prefab/Panel/WithdrawPanel").GetComponent<WithdrawPanel>();
+        withdraw.ConverCoinSprites = Sprites("withdraw_btn_", 2); withdraw.NewPeopleIcons = Sprites("withdraw_new_", 2);
+        foreach (float value in GarnoDorInfo.Value_true) withdraw.Area.Find(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        withdraw.Tx_area.Find("Items/CarLv").gameObject.AddComponent<Condition_CarUnlockLv>();
+        withdraw.Tx_area.Find("Items/Task").gameObject.AddComponent<Condition_TaskComplete>();
+        var profile = Resources.Load<GameObject>("Prefab/Panel/IDSettingPanel").GetComponent<IDSettingPanel>();
+        foreach (var sw in new[] { profile.SoundBtn, profile.MusicBtn }) { sw.Find("bg"); sw.Find("bar"); }   // 开关的底图与滑块
+        profile.SwitchSprites = new[] { new Sprite { name = "on" }, new Sprite { name = "off" } };
+        profile.WeChatSprites = new[] { new Sprite { name = "login" }, new Sprite { name = "logged" } };
+        profile.ID.text = "ID:10086";
+        Resources.Load<GameObject>("Prefab/Panel/MapPanel").transform.Find("Scroll View/Viewport/Content/item");   // 地图项模板
         var gameView = EngineLoop.ScenePlaceholder("Canvas/GameView").AddComponent<GameView>();
         UnityEngine.Object.Destroy(gameView.CarPacks); // 占位填的空子节点; 停车场即 CarPacks
         gameView.CarPacks = carPark;
         for (int i = 1; i <= StartPointCount; i++)
             gameView.m_StartList.Add(gameView.m_StartArea.transform.Find("Start_" + i).gameObject);
 
+        gameView.m_Recycl.gameObject.AddComponent<Recycl>();   // 回收站接住拖来的车
+
         EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/buyBtn").AddComponent<BuyCar>();
-        foreach (var name in new[] { "Helper", "Invest", "Invest_coin", "carShop", "wheelBtn", "task", "speedup" })
-            EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/" + name);
+        // 底栏的功能按钮 (解锁提示按这些名字找), 各带按等级解锁的图标
+        var bottom = EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom");
+        OnClick(bottom, "Helper", gameView.Click_Helper, LevelUnlockInfo.Unlock_Helper);
+        OnClick(bottom, "Invest", gameView.Click_Invest, LevelUnlockInfo.Unlock_Invest);
+        OnClick(bottom, "Invest_coin", gameView.Click_Invest, LevelUnlockInfo.Unlock_Invest);
+        OnClick(bottom, "carShop", gameView.Click_CarShop, LevelUnlockInfo.Unlock_CarShop);
+        OnClick(bottom, "wheelBtn", gameView.ClickWheel, LevelUnlockInfo.Unlock_TurnTable);
+        OnClick(bottom, "task", gameView.ClickTask, LevelUnlockInfo.Unlock_Task);
+        OnClick(bottom, "speedup", gameView.ClickSpeedUp, LevelUnlockInfo.Unlock_SpeedUp);
+        OnClick(bottom, "Weal", gameView.Click_Weal);
+        OnClick(bottom, "Map", gameView.Click_Map);
+        OnClick(bottom, "Tixian", gameView.Click_Tixian);
+        OnClick(bottom, "Wallet", gameView.Click_Wallet);
+        OnClick(bottom, "GetMaxCar", gameView.Click_GetMaxCar);
+        OnClick(bottom, "CarGold", gameView.ClickCarGold);
+        OnClick(gameView.m_ShopBtn, "", gameView.ClickShop);
+        UnityEventTools.AddIntPersistentListener(gameView.m_NormalBtn.GetComponent<Button>().onClick, gameView.ClickTheme, 0);
+        UnityEventTools.AddIntPersistentListener(gameView.m_BeachBtn.GetComponent<Button>().onClick, gameView.ClickTheme, 1);
         var ui = "Canvas/GameView/UI/";
         EngineLoop.ScenePlaceholder(ui + "LvBox").AddComponent<LvBox>();
         EngineLoop.ScenePlaceholder(ui + "ListenBuyCar").AddComponent<ListenBuyCar>();
         EngineLoop.ScenePlaceholder(ui + "ConvertCoinListener").AddComponent<ConvertCoinListener>();
         EngineLoop.ScenePlaceholder(ui + "CheckCarUnlockLV").AddComponent<CheckCarUnlockLV>();
-        EngineLoop.ScenePlaceholder(ui + "PeopleLvListener").AddComponent<PeopleLvListener>();
         EngineLoop.ScenePlaceholder(ui + "TaskInfo").AddComponent<TaskInfo>();
         EngineLoop.ScenePlaceholder(ui + "FuliCheck").AddComponent<FuliCheck>();
         EngineLoop.ScenePlaceholder(ui + "ZhuanpanCheck").AddComponent<ZhuanpanCheck>();
@@ -116,6 +191,15 @@ public static class MainScene
         EngineLoop.ScenePlaceholder(ui + "Anchor_Top/Avatar").AddComponent<Avatar>().Avatars = new[] { new Sprite { name = "avatar_1" } };
         return gameView;
     }
+
+    /// <summary>编辑器设的点击: root 下 path 处的按钮 (path 为空即 root 自己) 调用 handler; lockLv: 按钮上按玩家等级解锁的图标。</summary>
+    static void OnClick(Component root, string path, UnityAction handler, int lockLv = 0)
+    {
+        var button = path == "" ? root.transform : root.transform.Find(path);
+        UnityEventTools.AddPersistentListener(button.GetComponent<Button>().onClick, handler);
+        if (lockLv > 0) button.gameObject.AddComponent<PeopleLvListener>().UnlockLv = lockLv;
+    }
+    static void OnClick(GameObject root, string path, UnityAction handler, int lockLv = 0) { OnClick(root.transform, path, handler, lockLv); }
 
     /// <summary>
     /// 一个车位: 不是占位对象, 因为脚本按有无子节点 "Car(Clone)" 判断车位上有没有车 (占位对象的 Find 会造出它)。
@@ -132,7 +216,15 @@ public static class MainScene
         Child(lvShow, "Text").gameObject.AddComponent<UnityEngine.UI.Text>();
         Child(lvShow, "Image");
         Child(slot.transform, "Light").gameObject.AddComponent<UnityEngine.UI.Image>();
-        slot.AddComponent<ParkSpace>();
+        var park = slot.AddComponent<ParkSpace>();
+        // 场景里车位的 EventTrigger: 按下与抬起
+        var trigger = slot.AddComponent<EventTrigger>();
+        foreach (var pair in new[] { (EventTriggerType.PointerDown, (UnityAction)park.OnTouchDown), (EventTriggerType.PointerUp, park.OnTouchUp) })
+        {
+            var entry = new EventTrigger.Entry { eventID = pair.Item1 };
+            UnityEventTools.AddVoidPersistentListener(entry.callback, pair.Item2);
+            trigger.triggers.Add(entry);
+        }
     }
 
     static Sprite[] Sprites(string name, int count)

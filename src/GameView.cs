@@ -121,6 +121,8 @@ public class GameView : ViewBase<GameView>
 
     void Update()
     {
+        // 返回键弹出退出框
+        if (Input.GetKeyDown(KeyCode.Escape) && !(UIPanelManager.Instance.GetPeekPanel() is QuitPanel)) UIPanelManager.Instance.PushPanel(PanelType.QuitPanel);
         #region 加速倒计时
         if (m_IsSpeedUp)
         {

@@ -230,7 +230,7 @@ public class ParkSpace : MonoBehaviour, IDropHandler
             ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[parkSpaceId].m_CarId = 0;//原始车位号为0，即没车
             m_IsRun = ControlsBase<CarControl>.Instance.m_dictCarObj[m_CarId].m_IsRun;     //车在路上的标记随车换到新车位
 
-            ViewBase<GameView>.Instance.m_PickCarId = 0;        //释放变量
+            ResetPick();        //释放变量并存档
             ViewBase<GameView>.Instance.m_IsTouchCar = false;
         }
         else if (m_CarId == ViewBase<GameView>.Instance.m_PickCarId)      //如果是同一辆车，换不换得解释

@@ -178,7 +178,8 @@ namespace UnityEngine
             if (!ReferenceEquals(o, null)) { object c; return map.TryGetValue(o, out c) ? c : o; }
             var type = v.GetType();
             if (type.IsValueType || v is string) return v;
-            if (v is Events.UnityEventBase || depth > 10) return Skip;
+            if (v is Events.UnityEventBase ev) return ev.CloneFor(t => { object c; return t is Object && map.TryGetValue(t, out c) ? c : t; });
+            if (depth > 10) return Skip;
             if (type.IsArray)
             {
                 var a = (Array)v;

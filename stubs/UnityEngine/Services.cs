@@ -1,5 +1,5 @@
 // 替身: Unity 的静态服务 Debug, Time, Screen, Input, Application, PlayerPrefs, Resources (与 TextAsset)。
-// 没有窗口与输入设备: Screen 为固定的 1080x1920 竖屏, Input 无输入 (宿主/测试可设 mousePosition、anyKeyDown)。
+// 没有窗口与输入设备: Screen 为固定的 1080x1920 竖屏, Input 无输入 (宿主/测试可设 mousePosition、anyKeyDown, 按下的键 keyDown)。
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -59,10 +59,16 @@ namespace UnityEngine
         /// <summary>指针的屏幕坐标 (替身: 宿主/测试设置)。</summary>
         public static Vector3 mousePosition { get; set; }
         /// <summary>替身: 宿主/测试设为 true 后只在下一帧内为 true。</summary>
-        public static bool anyKeyDown { get; set; }
-        internal static void EndFrame() { anyKeyDown = false; }
-        internal static void Clear() { anyKeyDown = false; mousePosition = Vector3.zero; }
+        public static bool anyKeyDown { get { return s_AnyKeyDown || keyDown != null; } set { s_AnyKeyDown = value; } }
+        static bool s_AnyKeyDown;
+        /// <summary>替身: 宿主/测试设的键只在下一帧内算按下 (同时 anyKeyDown)。</summary>
+        public static KeyCode? keyDown { get; set; }
+        public static bool GetKeyDown(KeyCode key) { return keyDown == key; }
+        internal static void EndFrame() { s_AnyKeyDown = false; keyDown = null; }
+        internal static void Clear() { EndFrame(); mousePosition = Vector3.zero; }
     }
+
+    public enum KeyCode { None = 0, Escape = 27 }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
 

@@ -35,24 +35,20 @@ public class BridgeTests
     {
         TestWorld.Play(() =>
         {
-            TestWorld.Start();
-            TestWorld.SetWithdraw(VersionSwitch.Withdraw.Three);
-            ConverCoin.Instace.GetCoin = 5000;
-            UIPanelManager.Instance.PushPanel(PanelType.WithdrawPanel);
+            TestWorld.Start(u => { u.UnlockCarLv = 10; u.DayTaskCompletes = 9; u.ConverCoin = 5000; }, withdraw: VersionSwitch.Withdraw.Three);
+            TestWorld.ClickBottom("Tixian");
             var panel = (WithdrawPanel)UIPanelManager.Instance.GetPeekPanel();
-            panel.ConverCoinSprites = panel.NewPeopleIcons = new Sprite[2];
-            var amount = panel.Area.Find("0.3");   // 第一个金额 0.3 元
             EngineLoop.RunFrames(1);
 
-            amount.GetButton().onClick.Invoke();
-            panel.mConvort.GetButton().onClick.Invoke();
+            TestWorld.Click(panel.Area.Find("0.3"));   // 第一个金额 0.3 元
+            TestWorld.Click(panel.mConvort);
             EngineLoop.RunFrames(1);
             Assert.Equal(5000, ConverCoin.Instace.GetCoin);
             Assert.False(WithdrawManager.IsHaveWithdrawLog(0.3f));
 
             WeChatSdk.Payout.Accept = true;
             EngineLoop.RunSeconds(1.1f);   // 1 秒内的再次点击被挡
-            panel.mConvort.GetButton().onClick.Invoke();
+            TestWorld.Click(panel.mConvort);
             EngineLoop.RunFrames(1);
             Assert.Equal(2000, ConverCoin.Instace.GetCoin);
             Assert.True(WithdrawManager.IsHaveWithdrawLog(0.3f));

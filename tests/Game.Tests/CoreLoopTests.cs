@@ -19,22 +19,6 @@ public class CoreLoopTests
     /// <summary>车位上车的等级, 空车位为 0</summary>
     static int Lv(int park) => Parks[park].m_CarId == 0 ? 0 : Cars[Parks[park].m_CarId].m_CarLv;
 
-    /// <summary>
-    /// 把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位 (EventTrigger), 车开始拖动,
-    /// 抬起 (按下的车位), 放下 (目标), 车结束拖动。
-    /// </summary>
-    static void Drag(int from, IDropHandler target)
-    {
-        var e = new PointerEventData(EventSystem.current);
-        Car car = Cars[Parks[from].m_CarId];
-        Parks[from].OnTouchDown();
-        car.OnBeginDrag(e);
-        car.OnDrag(e);
-        Parks[from].OnTouchUp();
-        target.OnDrop(e);
-        car.OnEndDrag(e);
-    }
-
     // J1 新玩家: 引导第 1、2 步点买车按钮, 开局金币正好买两辆 1 级车, 价格随购买次数上涨
     [Fact]
     public void BuyButtonSpendsThePriceAndParksTheCarInTheFirstFreeSlot()
@@ -101,7 +85,7 @@ public class CoreLoopTests
             EngineLoop.RunSeconds(1);
             Assert.Equal(110, ConverCoin.Instace.GetCoin);
 
-            Parks[3].OnTouchUp();           // 叫回路上的车: 停着的车合成后, 拖动结束时不再让它飞回车位
+            TapSlot(3);                     // 叫回路上的车: 停着的车合成后, 拖动结束时不再让它飞回车位
             EngineLoop.RunSeconds(1);
             Drag(3, Parks[4]);
             EngineLoop.RunSeconds(1);
@@ -115,14 +99,19 @@ public class CoreLoopTests
         });
     }
 
-    // J3 拖到空车位是换位, 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位; 车位上的车仍可从路上叫回
+    // J3 拖到空车位是换位 (马上重启也在新车位), 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位; 车位上的车仍可从路上叫回
     [Fact]
     public void DraggingACarMovesItToAnEmptySlotOrSwapsItWithAnotherLevel()
     {
-        TestWorld.Play(() =>
+        string save = TestWorld.Play(() =>
         {
             Start(u => { u.Gold = 0; u.UnlockCarLv = 2; }, new[] { 1, 2 });      // 两辆车都在路上
             Drag(1, Parks[3]);
+            Assert.Equal(new[] { 0, 2, 1 }, new[] { Lv(1), Lv(2), Lv(3) });
+        });
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start();
             Assert.Equal(new[] { 0, 2, 1 }, new[] { Lv(1), Lv(2), Lv(3) });
             Drag(3, Parks[2]);
             Drag(2, Parks[2]);
@@ -133,12 +122,10 @@ public class CoreLoopTests
             Assert.Equal("2:1 3:2", string.Join(" ", saved.OrderBy(c => c.parkId).Select(c => c.parkId + ":" + c.Lv)));
 
             // 点车位把它的车从路上叫回来
-            Parks[2].OnTouchDown();
-            Parks[2].OnTouchUp();
-            Parks[3].OnTouchDown();
-            Parks[3].OnTouchUp();
+            TapSlot(2);
+            TapSlot(3);
             Assert.Empty(ControlsBase<RoadControl>.Instance.m_dictRoadCarObj);
-        });
+        }, save);
     }
 
     // J4 把车拖到回收站卖得价格的 1/100; 解锁等级的车不收
@@ -149,10 +136,9 @@ public class CoreLoopTests
         {
             GameView view = Start(u => { u.Gold = 0; u.UnlockCarLv = 3; }, new[] { 2, 3 });
             double gold = User.getGold();
-            Recycl bin = view.m_Recycl.GetComponent<Recycl>();
-            Parks[1].OnTouchDown();
+            var bin = view.m_Recycl;
+            TapSlot(1);
             Assert.Equal("可获得:2", view.m_Recycl.transform.Find("Text").GetComponent<Text>().text);
-            Parks[1].OnTouchUp();
 
             Drag(1, bin);
             Assert.Equal(gold + 2, User.getGold());
@@ -209,16 +195,16 @@ public class CoreLoopTests
         string save = TestWorld.Play(() =>
         {
             GameView view = Start(u => { u.Gold = 0; u.Lv = 7; u.Diamond = 3; }, new[] { 1 });
-            view.ClickSpeedUp();
+            ClickBottom("speedup");
             var panel = Assert.IsType<SpeedUpView>(UIPanelManager.Instance.GetPeekPanel());
-            panel.ClickAd();
+            Click(panel, "NewPanel/Ad");
             EngineLoop.RunFrames(1);
             Assert.Equal(3600, view.m_SpeedUpTime, 0);
             Assert.Equal(2, Time.timeScale);
             Assert.Equal("X2", view.m_SpeedMultiple.text);
             Assert.Equal("2/秒", view.m_SecondGold.text);
 
-            panel.ClickDiamond();
+            Click(panel, "NewPanel/Diamond");
             Assert.Equal(3750, view.m_SpeedUpTime, 0);
             Assert.Equal(0, User.m_UserInfo.Diamond);
         });
@@ -238,18 +224,18 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             GameView view = Start(u => { u.Gold = 0; u.Lv = 6; }, new[] { 1 });
-            view.ClickSpeedUp();
+            ClickBottom("speedup");
             Assert.Equal("7级解锁", LastTip());
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
 
             User.setLv(7);
-            view.ClickSpeedUp();
+            ClickBottom("speedup");
             var panel = (SpeedUpView)UIPanelManager.Instance.GetPeekPanel();
             AdSdk.Ads.FailNext = true;
-            panel.ClickAd();
+            Click(panel, "NewPanel/Ad");
             EngineLoop.RunFrames(1);
             Assert.Equal("广告未展示或跳过", LastTip());
-            panel.ClickDiamond();
+            Click(panel, "NewPanel/Diamond");
             Assert.False(view.m_IsSpeedUp);
             Assert.Equal(1, Time.timeScale);
         });
@@ -267,8 +253,8 @@ public class CoreLoopTests
             double reward = double.Parse(collect.m_Gold.text);
             Assert.InRange(reward, 600 * 1.9, 610 * 1.9);
             double gold = User.getGold();
-            collect.Btn_one.onClick.Invoke();
-            collect.ClickClose();
+            Click(collect.Btn_one);
+            Click(collect, "Close");
             Assert.InRange(User.getGold() - gold, reward - 0.5, reward + 0.5);   // 文本是取整后的金额
         });
     }
@@ -300,7 +286,7 @@ public class CoreLoopTests
             Away(10 * 3600);
             var collect = Object.FindObjectOfType<CollectView>();
             double gold = User.getGold();
-            collect.ClickDouble();
+            Click(collect, "Double");
             EngineLoop.RunFrames(1);
             Assert.Equal(gold + 43200, User.getGold());
         });
@@ -354,29 +340,29 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             GameView view = Start(u => { u.Gold = 500; u.UnlockCarLv = 19; }, new[] { 1, 2 });
-            view.ClickTheme(1);
+            Click(view.m_BeachBtn.transform);
             Assert.Equal("解锁20级车后开放", LastTip());
             Assert.Equal(0, User.getThemeId());
 
             User.setUnlockCarLv(20);
             double gold = User.getGold();
-            view.ClickTheme(1);
+            Click(view.m_BeachBtn.transform);
             Assert.Equal(1, User.getThemeId());
             Assert.NotNull(Object.FindObjectOfType<SwitchTheme>());
             Assert.Equal(new[] { 0, 0 }, new[] { Lv(1), Lv(2) });
             Assert.Equal(0, Sender.Gold.Value);
             User.addGold(100);
-            view.BuyCar2(1);        // 买车按钮调用的
+            Click(BuyButton);
             Assert.Equal(1, Lv(1));
             Assert.Equal(0, User.getBeachGold());
             Assert.Equal(gold, User.getGold());
             EngineLoop.RunSeconds(6);
 
-            view.ClickTheme(0);
+            Click(view.m_NormalBtn.transform);
             Assert.Equal(new[] { 1, 2 }, new[] { Lv(1), Lv(2) });
             Assert.Equal(gold, Sender.Gold.Value);
             EngineLoop.RunSeconds(6);
-            view.ClickTheme(1);
+            Click(view.m_BeachBtn.transform);
             Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
         });
     }
@@ -388,24 +374,24 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             GameView view = Start(u => { u.Gold = 30000; u.UnlockCarLv = 9; });
-            view.ClickCarGold();
+            ClickBottom("CarGold");
             Assert.Equal("解锁10级车后开放", LastTip());
             User.setUnlockCarLv(10);
-            view.ClickCarGold();
+            ClickBottom("CarGold");
             EngineLoop.RunFrames(1);
             var exchange = Object.FindObjectOfType<CurrencyExchangeView>();
             var amount = exchange.CarGold;
-            exchange.ClickMax();
+            Click(exchange, "Max");
             Assert.Equal("3", amount.text);
-            exchange.ClickSub();
+            Click(exchange, "Sub");
             Assert.Equal("2", amount.text);
-            exchange.ClickAdd();
-            exchange.ClickAdd();        // 4 个要 40000, 不够
+            Click(exchange, "Add");
+            Click(exchange, "Add");     // 4 个要 40000, 不够
             Assert.Equal("3", amount.text);
-            exchange.ClickMin();
+            Click(exchange, "Min");
             Assert.Equal("1", amount.text);
-            exchange.ClickAdd();
-            exchange.ClickExchange();
+            Click(exchange, "Add");
+            Click(exchange, "Exchange");
             Assert.Equal(10000, User.getGold());
             Assert.Equal(2, User.m_UserInfo.CarGold);
             Assert.NotNull(Panel("ShowReward"));

@@ -16,8 +16,7 @@ public class DataTableTests
 
     static void Lookups(VersionSwitch.Version version)
     {
-        TestWorld.Start();
-        TestWorld.SetVersion(version);
+        TestWorld.Start(version: version);
 
         // 车: 1 级和 90 级的收益与价格, 价格随购买次数上涨, 最后一行 (次数 100) 也读得到
         var car = (CarPrice)Activator.CreateInstance(typeof(CarPrice), true);

@@ -9,38 +9,16 @@ using static TestWorld;
 
 /// <summary>
 /// 助手 (送花, 亲密度奖励, 换助手, 服装, 打工), 鲜花, 投资, 汽车商店与旧商店: 在启动好的游戏里点按钮、跑帧。
-/// 占位预制体没有行与图片数组: 测试像编辑器那样把脚本读的行 (模板行) 和图片数组放进面板预制体, 面板自己的代码再接上按钮。
+/// 面板预制体里的行 (模板行) 与图片数组由 MainScene 补上, 面板自己的代码再接上按钮。
 /// </summary>
 public class HelperShopTests
 {
-    static Sprite[] Sprites(int n) { return Enumerable.Range(0, n).Select(i => new Sprite { name = "s" + i }).ToArray(); }
-
-    /// <summary>面板预制体 Prefab/Panel/&lt;T&gt; 上的脚本; rows: "路径:个数" 为预制体里的行 (子节点 0..个数-1)。</summary>
-    static T Prefab<T>(params string[] rows) where T : Component
-    {
-        var prefab = Resources.Load<GameObject>("Prefab/Panel/" + typeof(T).Name).transform;
-        foreach (var parts in rows.Select(r => r.Split(':')))
-            for (int i = 0; i < (parts.Length > 1 ? int.Parse(parts[1]) : 1); i++) prefab.Find(parts[0] + "/" + i);
-        return prefab.gameObject.AddComponent<T>();
-    }
-
-    static void LayOutHelperPanel()
-    {
-        var p = Prefab<HelperPanel>("BG/RewardClickArea:3", "BG/PeopleChange:3", "BG/WorkView/Viewport/Content:3",
-            "BG/SercetaryView/Viewport/Content", "BG/SkipView/Viewport/Content");
-        p.mPeopleShow = new[] { "One", "Two", "Three" }.Select(n => p.transform.Find("BG/Show/" + n)).ToArray();
-        p.ButtonStatue = Sprites(3); p.ButtonBGIcons = Sprites(2); p.RewardIcons = Sprites(3);
-        p.PeopleAvatar = Sprites(3); p.PeopleChange = Sprites(2); p.SkipStatues = Sprites(2);
-        p.transform.Find("BG/SkipView/Viewport/Content/0").GetComponent<Image>().sprite = new Sprite();
-    }
-
     /// <summary>启动游戏, 玩家升到 lv 级, 点助手按钮; 返回助手面板</summary>
     static Transform OpenHelper(int lv)
     {
-        var view = TestWorld.Start();
-        LayOutHelperPanel();
+        TestWorld.Start();
         User.setLv(lv);
-        view.Click_Helper();
+        ClickBottom("Helper");
         EngineLoop.RunSeconds(1.1f);    // Start 接按钮, 1 秒后 WorkInit
         return Panel("HelperPanel");
     }
@@ -208,11 +186,9 @@ public class HelperShopTests
     /// <summary>启动游戏, 3 级, 点投资按钮; 返回投资行 (行 i 为投资 id i+1)</summary>
     static Transform OpenInvest()
     {
-        var view = TestWorld.Start();
-        var p = Prefab<InvestPanel>("BG/Scroll View/Viewport/Content");
-        p.Icons = Sprites(6); p.NameIcons = Sprites(6); p.IconType = Sprites(2);
+        TestWorld.Start();
         User.setLv(3);
-        view.Click_Invest();
+        ClickBottom("Invest");
         EngineLoop.RunFrames(1);
         return Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content");
     }
@@ -271,7 +247,7 @@ public class HelperShopTests
             UIPanelManager.Instance.PopPanel();
             var today = new InvestIdData.InvestData { LastTime = GameClock.GetGameTime, mInvesetId = new Dictionary<int, int> { { 3, 100 } } };
             SaveGame.Save("INVEST_ID_DATA", today);
-            GameView.Instance.Click_Invest();
+            ClickBottom("Invest");
             EngineLoop.RunFrames(1);
             Click(Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content").GetChild(2).Find("Button"));
             Assert.Equal("今日该项目投资机会已用完", LastTip());
@@ -279,7 +255,7 @@ public class HelperShopTests
             UIPanelManager.Instance.PopPanel();
             today.LastTime = today.LastTime.AddDays(-1);
             SaveGame.Save("INVEST_ID_DATA", today);
-            GameView.Instance.Click_Invest();
+            ClickBottom("Invest");
             EngineLoop.RunFrames(1);
             Assert.Equal("今日剩余投资次数:100", Text(Panel("InvestPanel").Find("BG/Scroll View/Viewport/Content").GetChild(2), "InvestNumber"));
         });
@@ -287,15 +263,13 @@ public class HelperShopTests
 
     // ---------------- J22 汽车商店, J23 旧商店 ----------------
 
-    /// <summary>解锁 5 级车的 5 级玩家打开汽车商店; 返回 lv 级车的购买按钮</summary>
+    /// <summary>解锁 5 级车的 5 级玩家 (印尼版) 打开汽车商店; 返回 lv 级车的购买按钮</summary>
     static Func<int, Transform> OpenCarShop()
     {
-        var view = TestWorld.Start();
-        var p = Prefab<CarShopPanel>("BG/Scroll View/Viewport/Content");
-        p.Sprite_Btns = Sprites(2); p.Sprite_BtnStatue = Sprites(3); p.Sprite_Btn_video = Sprites(2); p.VideoSprites = Sprites(2);
+        TestWorld.Start(version: VersionSwitch.Version.IndonesiaVersion);
         User.setLv(5);
         User.setUnlockCarLv(5);
-        view.Click_CarShop();
+        ClickBottom("carShop");
         var rows = Panel("CarShopPanel").Find("BG/Scroll View/Viewport/Content");
         return lv => rows.GetChild(lv - 1).Find("Button");
     }
@@ -332,7 +306,6 @@ public class HelperShopTests
             Assert.Equal(2, User.m_UserInfo.TodayShopBuyCar);
 
             // 印尼版: 视频行以上的车用兑换币买, 价格随买的次数涨
-            SetVersion(VersionSwitch.Version.IndonesiaVersion);
             ConverCoin.Instace.GetCoin = 1000;
             Click(button(4));       // (400 + 100 × 4) × (1 + 0)
             cars.Add(4);
@@ -352,12 +325,12 @@ public class HelperShopTests
         {
             var view = TestWorld.Start();
             User.setUnlockCarLv(5);
-            view.ClickShop();
+            Click(view.m_ShopBtn.transform);
             Assert.Equal("解锁6级车后开放", LastTip());
             Assert.Null(Panel("Shop"));
 
             User.setUnlockCarLv(6);
-            view.ClickShop();
+            Click(view.m_ShopBtn.transform);
             EngineLoop.RunFrames(1);
             var content = Panel("Shop").Find("BG/Content");
             Assert.Equal(6, content.childCount);

@@ -55,12 +55,12 @@ public class RewardTests
             Assert.Same(view.m_CarRoad.transform, pig.transform.parent);
 
             double gold = User.getGold(), coins = Coins;
-            for (int i = 0; i < 8; i++) pig.ClickBonus();
+            for (int i = 0; i < 8; i++) Click(pig);
             Assert.Equal(gold + 8 * LvInfo.Instance.Get_CashTruckCoin(), User.getGold());
 
             // 已点 8 次: 特别奖励, 存着的抽签 > 50 给清点货币, 要看视频
             PlayerPrefs.SetInt("GAME_COINCAR_LAST", 80);
-            pig.ClickBonus();
+            Click(pig);
             var panel = Peek<ConvertCoinGetPanel>();
             AdSdk.Ads.FailNext = true;
             Tap(panel.mBtn3);
@@ -88,7 +88,7 @@ public class RewardTests
         {
             Start(u => u.Lv = 3);   // 3 级的一套: 3 车盒, 6 金币盒, 1 兑换币盒, 15 秒落一个到第一个空车位
             WaitFor(() => Slot(1).Find("Gift(Clone)") != null, 16);
-            Slot(1).Find("Gift(Clone)").GetComponent<Atom.Gift>().ClickGift();
+            Click(Slot(1).Find("Gift(Clone)"));
             EngineLoop.RunSeconds(1.1f);
             Assert.Equal(1, Slot(1).Find("Car(Clone)").GetComponent<Car>().m_CarLv);
             Assert.Equal(1, Info.GetCarCount[0]);
@@ -244,26 +244,26 @@ public class RewardTests
         TestWorld.Play(() =>
         {
             var view = Start(u => { u.Lv = 6; u.Diamond = 7; }, new[] { 5 });
-            view.ClickWheel();
+            ClickBottom("wheelBtn");
             var wheel = Peek<LuckyWheelView>();
             EngineLoop.RunFrames(1);
-            for (int i = 0; i < 3; i++) Spin(wheel.ClickFree);
+            for (int i = 0; i < 3; i++) Spin(() => Click(wheel.FreeBtn));
             Assert.Equal(3, Info.TodayFreeLottery);
             Assert.True(wheel.FreeBtn.transform.Find("Image").gameObject.activeSelf);   // 第 4 次要看视频
             AdSdk.Ads.FailNext = true;
-            wheel.ClickFree();
+            Click(wheel.FreeBtn);
             EngineLoop.RunSeconds(5.1f);
             Assert.Same(wheel, UIPanelManager.Instance.GetPeekPanel());
             Assert.Equal(3, Info.TodayFreeLottery);
-            Spin(wheel.ClickFree);
+            Spin(() => Click(wheel.FreeBtn));
             Assert.Equal(4, Info.TodayFreeLottery);
 
             Info.TodayFreeLottery = 10;
-            wheel.ClickFree();
+            Click(wheel.FreeBtn);
             Assert.Equal("该时段免费次数已用尽", LastTip());
-            Spin(wheel.ClickDiamond);
+            Spin(() => Click(wheel, "Diamond"));
             Assert.Equal(2, Info.Diamond);
-            wheel.ClickDiamond();   // 钻石不够
+            Click(wheel, "Diamond");   // 钻石不够
             EngineLoop.RunSeconds(5.1f);
             Assert.Same(wheel, UIPanelManager.Instance.GetPeekPanel());
 
@@ -285,7 +285,7 @@ public class RewardTests
             // 下一个时段 (上次转的时间在更早的时段): 次数重来
             Tap(wheel.CloseBtn);
             PlayerPrefsExtension.SetPlayerPrefsString("LOTTERY_TIME", GameClock.GetGameTime.AddDays(-1).DateTimeToString());
-            view.ClickWheel();
+            ClickBottom("wheelBtn");
             EngineLoop.RunFrames(1);
             Assert.Equal(0, Info.TodayFreeLottery);
         });
@@ -296,8 +296,8 @@ public class RewardTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { u.UnlockCarLv = 20; u.GetUnlockRewardLv_20 = 1; });
-            view.Click_GetMaxCar();
+            Start(u => { u.UnlockCarLv = 20; u.GetUnlockRewardLv_20 = 1; });
+            ClickBottom("GetMaxCar");
             EngineLoop.RunFrames(1);
             Func<int, Image> btn = lv => Peek<MergeTargetPanel>().transform.Find("BG/Show/" + lv + "/Btn").GetComponent<Image>();
             Assert.True(btn(10).enabled && btn(10).raycastTarget);   // 到了, 没领
@@ -314,7 +314,7 @@ public class RewardTests
             Assert.Equal(coins + 1000, Coins);
             Assert.Equal(1, Info.GetUnlockRewardLv_10);
 
-            view.Click_GetMaxCar();   // 视频领取后出栈两次, 目标面板也关了; 再打开
+            ClickBottom("GetMaxCar");   // 视频领取后出栈两次, 目标面板也关了; 再打开
             EngineLoop.RunFrames(1);
             Assert.False(btn(10).enabled);
         });

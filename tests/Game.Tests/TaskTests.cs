@@ -36,15 +36,15 @@ public class TaskTests
         EngineLoop.RunSeconds(1.1f);
     }
 
-    static void OpenTasks(GameView view)
+    static void OpenTasks()
     {
-        view.ClickTask();
+        ClickBottom("task");
         EngineLoop.RunFrames(1);
     }
 
-    static WealPanel OpenWeal(GameView view)
+    static WealPanel OpenWeal()
     {
-        view.Click_Weal();
+        ClickBottom("Weal");
         EngineLoop.RunFrames(1);
         return Peek<WealPanel>();
     }
@@ -56,12 +56,12 @@ public class TaskTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => u.Lv = 3);
-            OpenTasks(view);
+            Start(u => u.Lv = 3);
+            OpenTasks();
             Assert.Null(Peek<TaskView>());   // 4 级才解锁
             User.setLv(4);
             Info.TodayWatchAd = 10;
-            OpenTasks(view);
+            OpenTasks();
 
             // "观看视频10次": 500 兑换币, 1 秒后再给 5 朵花; 没完成的行按钮不可点
             Assert.Equal("10/10", Text(Row("观看视频10次"), "progress/Text"));
@@ -74,7 +74,7 @@ public class TaskTests
 
             // 重开面板: 领过的行不再出现, 同样进度的 "观看视频3次" 仍可领
             Peek<TaskView>().CloseBtn.onClick.Invoke();
-            OpenTasks(view);
+            OpenTasks();
             EngineLoop.RunFrames(1);
             Assert.Null(Row("观看视频10次"));
             Assert.NotNull(Row("观看视频3次"));
@@ -94,21 +94,21 @@ public class TaskTests
         });
         TestWorld.Play(() =>
         {
-            var view = Start();
+            Start();
             Assert.Equal(30, Info.TodayMergeCar);
             Assert.Equal(1, Info.LoginGameDays);
-            OpenTasks(view);
+            OpenTasks();
             ClaimRow("免费抽奖3次", false);
             Assert.Equal(300, ConverCoin.Instace.GetCoin);
             SaveDataManager.Instance.SaveDate();
         }, save);
         TestWorld.Play(() =>
         {
-            var view = Start(days: 1);
+            Start(days: 1);
             Assert.Equal(0, Info.TodayMergeCar + Info.TodayFreeLottery);
             Assert.Equal(2, Info.LoginGameDays);
             // 新的一天: 昨天领过的任务又从 0 开始
-            OpenTasks(view);
+            OpenTasks();
             Assert.Equal("0/3", Text(Row("免费抽奖3次"), "progress/Text"));
             Assert.False(DayTask.Instance.IsReceiveReward(2));
         }, save);
@@ -121,8 +121,8 @@ public class TaskTests
     {
         string save = TestWorld.Play(() =>
         {
-            var view = Start(u => u.Lv = 5);
-            OpenTasks(view);
+            Start(u => u.Lv = 5);
+            OpenTasks();
             Peek<TaskView>().transform.Find("background/AchieveBtn").GetComponent<Button>().onClick.Invoke();
             EngineLoop.RunFrames(1);
             // 没达到的行点了没有反应
@@ -158,8 +158,8 @@ public class TaskTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { });
-            var weal = OpenWeal(view);
+            Start(u => { });
+            var weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             weal.GetBtn.onClick.Invoke();
             Claim();
@@ -172,7 +172,7 @@ public class TaskTests
             // 游戏时钟到了第二天: 今天是第 2 天
             weal.CloseBtn.onClick.Invoke();
             Later(24 * 3600);
-            weal = OpenWeal(view);
+            weal = OpenWeal();
             Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             weal.GetBtn.onClick.Invoke();
             Claim();
@@ -186,12 +186,12 @@ public class TaskTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { }, before: () =>
+            Start(u => { }, before: () =>
             {
                 PlayerPrefs.SetInt("SIGNIN_LASTDAY", 6);
                 PlayerPrefs.SetString("SIGNIN_LASTTime", GameClock.GetGameTime.AddDays(-1).ToString());
             });
-            var weal = OpenWeal(view);
+            var weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/seven/index"));
             weal.GetBtn.onClick.Invoke();
             Claim();
@@ -201,7 +201,7 @@ public class TaskTests
 
             weal.CloseBtn.onClick.Invoke();
             Later(24 * 3600);
-            weal = OpenWeal(view);
+            weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
             Assert.Equal("第7天", Text(weal.transform, "BG/SignIn/seven/index"));
         });
@@ -215,8 +215,8 @@ public class TaskTests
         string save = TestWorld.Play(() =>
         {
             // 今天已玩了 296 秒; 加载 6 秒后过了 5 分钟
-            var view = Start(u => { }, before: () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 296));
-            var weal = OpenWeal(view);
+            Start(u => { }, before: () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 296));
+            var weal = OpenWeal();
             var button = weal.transform.Find("BG/OnLine/Button");
             Assert.True(button.IsShowCanvasGroup());
 
@@ -234,13 +234,13 @@ public class TaskTests
         TestWorld.Play(() =>
         {
             // 同一天重开: 5 分钟的已领过; 第二天: 四个都重新计时
-            var view = Start();
-            Assert.StartsWith("04:", Text(OpenWeal(view).transform, "BG/OnLine/CountTime/time"));
+            Start();
+            Assert.StartsWith("04:", Text(OpenWeal().transform, "BG/OnLine/CountTime/time"));
         }, save);
         TestWorld.Play(() =>
         {
-            var view = Start(days: 1);
-            var weal = OpenWeal(view);
+            Start(days: 1);
+            var weal = OpenWeal();
             Assert.False(weal.transform.Find("BG/OnLine/Button").IsShowCanvasGroup());
             Assert.StartsWith("04:5", Text(weal.transform, "BG/OnLine/CountTime/time"));
         }, save);
@@ -275,9 +275,8 @@ public class TaskTests
         TestWorld.Play(() =>
         {
             // 解锁车 25 级: 只看 20 级的里程碑 (已领), 10 级的没领也不亮
-            var view = Start(u => { u.Lv = 3; u.UnlockCarLv = 25; u.GetUnlockRewardLv_20 = 1; });
-            var helper = EngineLoop.ScenePlaceholder("Canvas/GameView/UI/Anchor_Bottom/Helper").AddComponent<PeopleLvListener>();
-            helper.UnlockLv = 4;
+            Start(u => { u.Lv = 3; u.UnlockCarLv = 25; u.GetUnlockRewardLv_20 = 1; });
+            var helper = GameObject.Find("Canvas/GameView/UI/Anchor_Bottom/task").GetComponent<PeopleLvListener>();
             Info.TodayWatchAd = 3;
             EngineLoop.RunSeconds(1.5f);
             var task = UnityEngine.Object.FindObjectOfType<TaskInfo>();
@@ -291,13 +290,13 @@ public class TaskTests
             EngineLoop.RunSeconds(1);
             Assert.True(Shown(task.mIcon));
             Assert.Same(helper.UnlockSprite, helper.GetComponent<Image>().sprite);
-            OpenTasks(view);
+            OpenTasks();
             ClaimRow("观看视频3次", false);
             Peek<TaskView>().CloseBtn.onClick.Invoke();
 
             // 签到后, 在线奖励还没到: 红点换成倒计时
             Assert.True(Shown(fuli.RedPoint));
-            var weal = OpenWeal(view);
+            var weal = OpenWeal();
             weal.GetBtn.onClick.Invoke();
             Claim();
             weal.CloseBtn.onClick.Invoke();

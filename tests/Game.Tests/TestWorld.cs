@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
@@ -68,9 +69,9 @@ public static class TestWorld
         if (!MainScene.WaitServerTime(10)) throw new Xunit.Sdk.XunitException("没有取得服务器时间");
         if (days != 0) Later(days * 24 * 3600);
         before?.Invoke();
+        Environment.SetEnvironmentVariable("GAME_VERSION", version?.ToString());       // 场景的版本设置, 同 example
+        Environment.SetEnvironmentVariable("GAME_WITHDRAW", withdraw?.ToString());
         MainScene.Build();
-        if (version != null) SetVersion(version.Value);
-        if (withdraw != null) SetWithdraw(withdraw.Value);
         EngineLoop.RunSeconds(6);
         return GameView.Instance;
     }
@@ -84,12 +85,6 @@ public static class TestWorld
 
     /// <summary>游戏时间过去 seconds 秒 (时钟拨快, 像服务器给了那时的时间)</summary>
     public static void Later(double seconds) { SetClock(GameClock.GetGameTime.AddSeconds(seconds)); }
-
-    /// <summary>场景里 VersionSwitch 的版本 (红包版, 金币版, ...)</summary>
-    public static void SetVersion(VersionSwitch.Version version) { typeof(VersionSwitch).GetField("mVersion", Any).SetValue(VersionSwitch.Instance, version); }
-
-    /// <summary>场景里 VersionSwitch 的提现版本</summary>
-    public static void SetWithdraw(VersionSwitch.Withdraw withdraw) { typeof(VersionSwitch).GetField("MWithdraw", Any).SetValue(VersionSwitch.Instance, withdraw); }
 
     /// <summary>弹出的面板 "Canvas/UIPanelCavas/&lt;name&gt;(Clone)" (没有则 null)</summary>
     public static Transform Panel(string name) { return GameObject.Find("Canvas/UIPanelCavas/" + name + "(Clone)")?.transform; }
@@ -108,6 +103,47 @@ public static class TestWorld
     {
         var b = c.GetComponent<Button>();
         if (b.isActiveAndEnabled && b.interactable) b.onClick.Invoke();
+    }
+
+    /// <summary>点场景里 path 处的按钮 (如 "Canvas/GameView/UI/Anchor_Bottom/Helper")</summary>
+    public static void Click(string path) { Click(GameObject.Find(path).transform); }
+
+    /// <summary>点 root 下 path 处的按钮 (面板或预制体里的按钮)</summary>
+    public static void Click(Component root, string path) { Click(root.transform.Find(path)); }
+
+    /// <summary>主界面底栏的按钮</summary>
+    public static void ClickBottom(string name) { Click("Canvas/GameView/UI/Anchor_Bottom/" + name); }
+
+    /// <summary>像 EventSystem 那样把指针事件送给对象上所有的处理器 (如车位的 EventTrigger)</summary>
+    public static void Send<T>(Component at, Action<T> handle) where T : class, IEventSystemHandler
+    {
+        foreach (var h in at.GetComponents<Component>().OfType<T>().ToList()) handle(h);
+    }
+
+    /// <summary>
+    /// 把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位, 车开始拖动, 拖动, 抬起 (按下的车位),
+    /// 放下 (目标), 车结束拖动。
+    /// </summary>
+    public static void Drag(int from, Component target)
+    {
+        var e = new PointerEventData(EventSystem.current);
+        var slot = GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + from).transform;
+        var car = slot.Find("Car(Clone)");
+        Send<IPointerDownHandler>(slot, h => h.OnPointerDown(e));
+        Send<IBeginDragHandler>(car, h => h.OnBeginDrag(e));
+        Send<IDragHandler>(car, h => h.OnDrag(e));
+        Send<IPointerUpHandler>(slot, h => h.OnPointerUp(e));
+        Send<IDropHandler>(target, h => h.OnDrop(e));
+        Send<IEndDragHandler>(car, h => h.OnEndDrag(e));
+    }
+
+    /// <summary>点一下车位 (按下, 抬起): 叫回路上的车</summary>
+    public static void TapSlot(int slot)
+    {
+        var e = new PointerEventData(EventSystem.current);
+        var at = GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + slot).transform;
+        Send<IPointerDownHandler>(at, h => h.OnPointerDown(e));
+        Send<IPointerUpHandler>(at, h => h.OnPointerUp(e));
     }
 
     [Serializable]

@@ -9,7 +9,7 @@ using static TestWorld;
 
 /// <summary>
 /// 提现的条件与拒绝, 提现记录, 钱包, 个人设置, 地图, 退出, 新手引导, QA 面板, 按钮音效与合成振动。
-/// 预制体里的子节点 (金额项, 条件行, 地图项, 开关) 由测试在面板 Start 之前补上, 像预制体带着它们。
+/// 预制体里的子节点 (金额项, 条件行, 地图项, 开关) 由 MainScene 补上。
 /// </summary>
 public class WithdrawProfileTests
 {
@@ -24,17 +24,12 @@ public class WithdrawProfileTests
 
     static int Count(StringWriter log, string text) { return Regex.Matches(log.ToString(), Regex.Escape(text)).Count; }
 
-    /// <summary>打开提现界面, 补上预制体里的 8 个金额项、车辆等级与每日任务两个条件行</summary>
-    static WithdrawPanel OpenWithdraw(Action open)
+    /// <summary>点主界面的提现按钮</summary>
+    static WithdrawPanel OpenWithdraw()
     {
-        open();
-        var panel = (WithdrawPanel)Peek;
-        panel.ConverCoinSprites = panel.NewPeopleIcons = new Sprite[2];
-        foreach (float value in GarnoDorInfo.Value_true) panel.Area.Find(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
-        panel.Tx_area.Find("Items/CarLv").gameObject.AddComponent<Condition_CarUnlockLv>();
-        panel.Tx_area.Find("Items/Task").gameObject.AddComponent<Condition_TaskComplete>();
+        ClickBottom("Tixian");
         EngineLoop.RunFrames(1);
-        return panel;
+        return (WithdrawPanel)Peek;
     }
 
     [Fact]
@@ -42,9 +37,9 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { u.UnlockCarLv = 9; u.DayTaskCompletes = 9; u.ConverCoin = 4000; }, withdraw: VersionSwitch.Withdraw.Three);
+            Start(u => { u.UnlockCarLv = 9; u.DayTaskCompletes = 9; u.ConverCoin = 4000; }, withdraw: VersionSwitch.Withdraw.Three);
             WeChatSdk.Payout.Accept = true;     // 支付替身受理: 拒绝只来自游戏自己的检查
-            var panel = OpenWithdraw(view.Click_Tixian);
+            var panel = OpenWithdraw();
             var button = panel.mConvort.GetButton();
 
             Click(panel.Area.Find("0.3"));      // 0.3 元: 车辆 10 级, 每日任务 9 个
@@ -73,11 +68,11 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { u.UnlockCarLv = 45; u.DayTaskCompletes = 260; u.ConverCoin = 300000; }, withdraw: VersionSwitch.Withdraw.Three);
+            Start(u => { u.UnlockCarLv = 45; u.DayTaskCompletes = 260; u.ConverCoin = 300000; }, withdraw: VersionSwitch.Withdraw.Three);
             WeChatSdk.Payout.Accept = true;
             WithdrawManager.Init();
             WithdrawManager.AddDataToLocalLog(0.3f, GameClock.GetGameTime, GameClock.GetGameTime);   // 以前提过 0.3 元
-            var panel = OpenWithdraw(view.Click_Tixian);
+            var panel = OpenWithdraw();
 
             Click(panel.Area.Find("0.3"));      // 新人专享只能一次
             Assert.Equal("新人奖励只能领取一次", LastTip());
@@ -92,9 +87,9 @@ public class WithdrawProfileTests
         });
         TestWorld.Play(() =>
         {
-            var view = Start(u => u.ConverCoin = 1000000);     // 场景默认的假提现版本
+            Start(u => u.ConverCoin = 1000000);     // 场景默认的假提现版本
             WeChatSdk.Payout.Accept = true;
-            var panel = OpenWithdraw(view.Click_Tixian);
+            var panel = OpenWithdraw();
             Assert.Equal("40元", panel.Area.GetChild(0).Find("Text").GetText().text);
             Click(panel.Area.GetChild(0));
             Click(panel.mConvort);
@@ -111,13 +106,13 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => { }, withdraw: VersionSwitch.Withdraw.Three);
+            Start(u => { }, withdraw: VersionSwitch.Withdraw.Three);
             WeChatSdk.Payout.Accept = true;
             WithdrawManager.Init();
             WithdrawManager.PushWithdraw(0.5f, ok => { });  // 受理了, 但本地没记下 (应答前退出)
             EngineLoop.RunFrames(1);
             Assert.False(WithdrawManager.IsHaveWithdrawLog(0.5f));
-            var panel = OpenWithdraw(view.Click_Tixian);
+            var panel = OpenWithdraw();
 
             Click(panel.WithdrawLogBtn);
             var log = (PushLogPanel)Peek;
@@ -138,10 +133,10 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => u.ConverCoin = 8000);
+            Start(u => u.ConverCoin = 8000);
             ConverCoin.Instace.UpdateCoins(new ConverCoin.ConverCoinInfo { Describe = "合成奖励", Data = "2020/1/1 10:00:00", number = 5000 });
             ConverCoin.Instace.UpdateCoins(new ConverCoin.ConverCoinInfo { Describe = "现金兑换", Data = "2020/1/1 11:00:00", number = -3000 });
-            view.Click_Wallet();
+            ClickBottom("Wallet");
             var wallet = (WalletPanel)Peek;
             EngineLoop.RunFrames(1);
             Assert.Equal("10000", wallet.Coins.GetText().text);
@@ -158,13 +153,7 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            // 预制体里: 两个开关各有底图和滑块, 开关图, 微信文案图, ID 文字
-            var prefab = Resources.Load<GameObject>("Prefab/Panel/IDSettingPanel").GetComponent<IDSettingPanel>();
-            foreach (var sw in new[] { prefab.SoundBtn, prefab.MusicBtn }) { sw.Find("bg"); sw.Find("bar"); }
-            prefab.SwitchSprites = new[] { new Sprite { name = "on" }, new Sprite { name = "off" } };
-            prefab.WeChatSprites = new[] { new Sprite { name = "login" }, new Sprite { name = "logged" } };
-            prefab.ID.text = "ID:10086";
-            var view = Start(u => { }, version: VersionSwitch.Version.New, withdraw: VersionSwitch.Withdraw.Enable);
+            Start(u => { }, version: VersionSwitch.Version.New, withdraw: VersionSwitch.Withdraw.Enable);
             var log = CaptureLog();
             Click(GameObject.Find("Canvas/GameView/UI/Anchor_Top/Avatar").transform);
             var panel = (IDSettingPanel)Peek;
@@ -202,10 +191,9 @@ public class WithdrawProfileTests
     {
         TestWorld.Play(() =>
         {
-            var view = Start(u => u.Lv = 12);
-            view.Click_Map();
+            Start(u => u.Lv = 12);
+            ClickBottom("Map");
             var content = Peek.transform.Find("Scroll View/Viewport/Content");
-            content.Find("item");               // 预制体里的地图项模板
             EngineLoop.RunFrames(1);
             Assert.Equal(3, content.childCount);
             Func<string> colors = () => string.Join(" ", Enumerable.Range(0, 3).Select(i => content.GetChild(i).GetImage().color)
@@ -221,9 +209,9 @@ public class WithdrawProfileTests
         });
     }
 
-    /// <summary>src 里没有打开退出框的代码: 直接把 QuitPanel 入栈</summary>
+    /// <summary>返回键弹出退出框 (已弹出时不再弹)</summary>
     [Fact]
-    public void QuitDialogQuitsOnYesAndReturnsOnNoAndClose()
+    public void BackKeyOpensTheQuitDialogWhichQuitsOnYesAndReturnsOnNoAndClose()
     {
         TestWorld.Play(() =>
         {
@@ -231,8 +219,10 @@ public class WithdrawProfileTests
             var log = CaptureLog();
             foreach (var button in new Func<QuitPanel, Transform>[] { q => q.No, q => q.Close, q => q.Yes })
             {
-                UIPanelManager.Instance.PushPanel(PanelType.QuitPanel);
+                Input.keyDown = KeyCode.Escape;
+                EngineLoop.RunFrames(1);
                 var quit = (QuitPanel)Peek;
+                Input.keyDown = KeyCode.Escape;
                 EngineLoop.RunFrames(1);
                 Click(button(quit));
                 EngineLoop.RunFrames(1);
@@ -275,22 +265,19 @@ public class WithdrawProfileTests
     /// <summary>把 from 车位的车拖到 to 车位的车上 (同级即合成)</summary>
     static void Merge(int from, int to)
     {
-        var parks = ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj;
-        var pointer = new PointerEventData(EventSystem.current);
-        parks[from].OnTouchDown();
-        ControlsBase<CarControl>.Instance.m_dictCarObj[parks[from].m_CarId].OnBeginDrag(pointer);
-        parks[to].OnDrop(pointer);
+        Drag(from, ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[to]);
         EngineLoop.RunSeconds(1);
     }
 
-    /// <summary>QA 版的第一个场景里有名为 "QA" 的按钮: 启动时的 AddQA 把它接到 EditorPanel</summary>
+    /// <summary>QA 版 (GAME_QA) 的第一个场景里有名为 "QA" 的按钮: 启动时的 AddQA 把它接到 EditorPanel</summary>
     [Fact]
     public void QaObjectOpensTheCheatPanelWhoseButtonsEditTheSave()
     {
         TestWorld.Play(() =>
         {
-            EngineLoop.ScenePlaceholder("QA");
+            Environment.SetEnvironmentVariable("GAME_QA", "1");
             Start(u => { });
+            Environment.SetEnvironmentVariable("GAME_QA", null);
             Click(GameObject.Find("QA").transform);
             var panel = (EditorPanel)Peek;
             EngineLoop.RunFrames(1);
