@@ -99,9 +99,10 @@ public static class MainScene
         Resources.Load<GameObject>("Prefab/Shop/Shop").AddComponent<ShopView>();
         var pig = Resources.Load<GameObject>("Prefab/RoadCar/Pig").AddComponent<PigBonus>();   // 运钞车
         OnClick(pig, "", pig.ClickBonus);
-        // 奖励面板的标题图按下标取 (TitleIcons[1..14])
-        Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().TitleIcons =
-            Enumerable.Range(0, 15).Select(i => new Sprite { name = "title_" + i }).ToArray();
+        // 奖励面板的标题图按下标取 (TitleIcons[1..14]); 单倍领取按钮 mBtn1 是引导指着的 Btn1
+        var reward = Resources.Load<GameObject>("Prefab/Panel/ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>();
+        reward.TitleIcons = Enumerable.Range(0, 15).Select(i => new Sprite { name = "title_" + i }).ToArray();
+        reward.mBtn1 = reward.transform.Find("Btn1").GetComponent<Button>();
         // 车辆等级目标: 4 个目标按 90, 50, 20, 10 排在 BG/Show, 进度点 BG/Slider/Points 与 Lv 同序; 图片数组按下标取
         var target = Resources.Load<GameObject>("Prefab/Panel/MergeTargetPanel").GetComponent<MergeTargetPanel>();
         foreach (var lv in new[] { 90, 50, 20, 10 })
@@ -190,6 +191,29 @@ public static class MainScene
         guide.TextIcons = Enumerable.Range(1, guide.MaxGuideStep).Select(i => new Sprite { name = "guide_" + i }).ToArray();
         EngineLoop.ScenePlaceholder(ui + "Anchor_Top/Avatar").AddComponent<Avatar>().Avatars = new[] { new Sprite { name = "avatar_1" } };
         return gameView;
+    }
+
+    /// <summary>像 EventSystem 那样把指针事件送给对象上所有的处理器 (如车位的 EventTrigger)</summary>
+    public static void Send<T>(Component at, Action<T> handle) where T : class, IEventSystemHandler
+    {
+        foreach (var h in at.GetComponents<Component>().OfType<T>().ToList()) handle(h);
+    }
+
+    /// <summary>
+    /// 手指把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位, 车开始拖动, 拖动, 抬起 (按下的车位),
+    /// 放下 (目标), 车结束拖动。
+    /// </summary>
+    public static void Drag(int from, Component target)
+    {
+        var e = new PointerEventData(EventSystem.current);
+        var slot = GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + from).transform;
+        var car = slot.Find("Car(Clone)");
+        Send<IPointerDownHandler>(slot, h => h.OnPointerDown(e));
+        Send<IBeginDragHandler>(car, h => h.OnBeginDrag(e));
+        Send<IDragHandler>(car, h => h.OnDrag(e));
+        Send<IPointerUpHandler>(slot, h => h.OnPointerUp(e));
+        Send<IDropHandler>(target, h => h.OnDrop(e));
+        Send<IEndDragHandler>(car, h => h.OnEndDrag(e));
     }
 
     /// <summary>编辑器设的点击: root 下 path 处的按钮 (path 为空即 root 自己) 调用 handler; lockLv: 按钮上按玩家等级解锁的图标。</summary>

@@ -1,8 +1,11 @@
 // 启动示例: 像 Unity 那样启动游戏 (MainScene), 再跑命令行给的秒数的帧; 游戏的 Debug 日志打印到控制台。
-// 用法: mono Example.exe [秒数, 默认 30] [点购买按钮的次数, 默认 0: 加载界面结束后每秒点一次, 如引导所示]。
+// 用法: mono Example.exe [秒数, 默认 30] [点购买按钮的次数, 默认 0: 加载界面结束后每秒点一次, 如引导所示] [要点的按钮的场景路径 ...:
+// 买车之后每秒点一个, 如 Canvas/GameView/UI/Anchor_Bottom/Helper, Canvas/UIPanelCavas/HelperPanel(Clone)/BG/Close;
+// drag:1:2 把 1 号车位的车拖到 2 号车位上, drag:1:bin 拖到回收站; key:Escape 按返回键]。
 // 游戏服务器地址取环境变量 GAME_SERVER, 存档目录取 GAME_DATA_DIR (下一次运行从这里的存档开始)。
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +15,7 @@ public static class Program
     {
         float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 30f;
         int taps = args.Length > 1 ? int.Parse(args[1]) : 0;
+        var clicks = new System.Collections.Generic.Queue<string>(args.Skip(2));
         Console.WriteLine("GAME_SERVER=" + Environment.GetEnvironmentVariable("GAME_SERVER") + " data=" + Application.persistentDataPath);
         if (!MainScene.Start())
         {
@@ -23,11 +27,35 @@ public static class Program
         for (float t = 0; t < seconds; t += 1f)
         {
             EngineLoop.RunSeconds(Math.Min(1f, seconds - t));
+            if (Application.quitRequested) break;      // 游戏要退出 (退出框的"是")
             if (taps > 0 && Car.IsLoaded)
             {
                 taps--;
                 Console.WriteLine("[点击] buyBtn");
                 GameObject.Find("buyBtn").GetComponent<Button>().onClick.Invoke();
+            }
+            else if (taps == 0 && clicks.Count > 0 && Car.IsLoaded)
+            {
+                var path = clicks.Dequeue();
+                if (path.StartsWith("drag:"))
+                {
+                    var slots = path.Split(':');
+                    Console.WriteLine("[拖动] " + slots[1] + " → " + slots[2]);
+                    MainScene.Drag(int.Parse(slots[1]), slots[2] == "bin" ? (Component)GameView.Instance.m_Recycl : GameObject.Find("ParkSpace_" + slots[2]).transform);
+                    continue;
+                }
+                if (path.StartsWith("key:"))
+                {
+                    Console.WriteLine("[按键] " + path.Substring(4));
+                    Input.keyDown = (KeyCode)Enum.Parse(typeof(KeyCode), path.Substring(4));
+                    continue;
+                }
+                var button = GameObject.Find(path)?.GetComponent<Button>();
+                Console.WriteLine("[点击] " + path + (button == null ? ": 没有这个对象" : button.isActiveAndEnabled && button.interactable ? "" : ": 按钮关着"));
+                if (button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+                EngineLoop.RunFrames(1);
+                var tip = GameObject.Find("Canvas/UIPanelCavas").transform.Cast<Transform>().LastOrDefault(c => c.name == "TipsView(Clone)");
+                Console.WriteLine("  → 面板 " + UIPanelManager.Instance.GetPeekPanel()?.name + ", 提示 " + tip?.Find("content").GetComponent<Text>().text);
             }
         }
         PrintState("运行 " + seconds + " 秒后");

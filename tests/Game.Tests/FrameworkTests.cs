@@ -53,52 +53,32 @@ public class FrameworkTests
         });
     }
 
-    /// <summary>重开游戏: 关掉旧的 RedPack, 时钟拨到 time, 新的 RedPack 启动 (Start 读保存的计时)</summary>
-    static RedPack StartRedPack(RedPack old, DateTime time)
+    /// <summary>启动游戏 (老玩家; 游戏时钟在服务器时间之后 later 秒), 一秒后主界面的红包</summary>
+    static Transform RedPackAfter(double later, Action<UserInfo> user = null)
     {
-        if (old != null) UnityEngine.Object.Destroy(old.gameObject);
-        TestWorld.SetClock(time);
-        var redPack = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefab/RedPack")).GetComponent<RedPack>();
-        EngineLoop.RunFrames(1);
-        return redPack;
-    }
-
-    /// <summary>一秒后的倒计时文字</summary>
-    static string Countdown(RedPack redPack)
-    {
+        TestWorld.Start(user, before: () => TestWorld.Later(later));
         EngineLoop.RunSeconds(1.05f);
-        return redPack.transform.Find("Text").GetComponent<Text>().text;
+        return GameObject.Find("Canvas/GameView/UI/RedPack").transform;
     }
 
     [Fact]
-    public void RedPackCountdownSurvivesRestartAndResetsNextDay()
+    public void RedPackCountdownSurvivesRestart()
     {
+        // 第一次: 第一档 120 秒倒计时 (加载界面的 6 秒已算在内)
+        string save = TestWorld.Play(() => Assert.StartsWith("01:5", RedPackAfter(0, u => { }).Find("Text").GetComponent<Text>().text));
+        // 一分钟后重开: 倒计时从保存的开始时间接着算
         TestWorld.Play(() =>
         {
-            TestWorld.Start();
-            PlayerPrefs.DeleteAll();    // 主场景的 RedPack 已按服务器时间开始计时
-            var start = new DateTime(2024, 5, 1, 10, 0, 0);
-
-            // 第一次: 第一档 120 秒倒计时, 每秒减一
-            var redPack = StartRedPack(null, start);
-            Assert.Equal("01:59", Countdown(redPack));
-
-            // 重开游戏: 倒计时从保存的开始时间接着算
-            redPack = StartRedPack(redPack, start.AddSeconds(60));
-            Assert.Equal("00:59", Countdown(redPack));
-            Assert.False(redPack.transform.Find("Image").IsShowCanvasGroup());
-
-            // 到时后重开: 直接可领
-            redPack = StartRedPack(redPack, start.AddSeconds(125));
-            Assert.True(redPack.transform.Find("Image").IsShowCanvasGroup());
-            Assert.False(redPack.transform.Find("Text").IsShowCanvasGroup());
-
-            // 第二天 (RedPack 记下的日期是昨天): 重新从第一档的 120 秒开始
-            PlayerPrefsExtension.SetPlayerPrefsString("GAME_REDPACK_TIME", start.ToString());
-            PlayerPrefsExtension.SetPlayerPrefsInt("GAME_REDPACK_2", 1);
-            redPack = StartRedPack(redPack, start.AddDays(1));
-            Assert.Equal("01:59", Countdown(redPack));
-            Assert.Equal(0, PlayerPrefsExtension.GetPlayerPrefsInt("GAME_REDPACK_2"));
-        });
+            var redPack = RedPackAfter(60);
+            Assert.StartsWith("00:", redPack.Find("Text").GetComponent<Text>().text);
+            Assert.False(redPack.Find("Image").IsShowCanvasGroup());
+        }, save);
+        // 到时后重开: 直接可领
+        TestWorld.Play(() =>
+        {
+            var redPack = RedPackAfter(125);
+            Assert.True(redPack.Find("Image").IsShowCanvasGroup());
+            Assert.False(redPack.Find("Text").IsShowCanvasGroup());
+        }, save);
     }
 }

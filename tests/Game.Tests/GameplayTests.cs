@@ -38,7 +38,7 @@ public class GameplayTests
             Assert.True(view.m_Brand_2.activeSelf);
 
             // 车位收回一辆后, 跑道显示 7/8
-            parks[1].OnTouchUp();
+            TapSlot(1);
             Assert.Equal(7, road.Count);
             Assert.Equal("7/8", view.m_BrandTxt.text);
         });
@@ -66,19 +66,14 @@ public class GameplayTests
     {
         TestWorld.Play(() =>
         {
-            TestWorld.Start();
+            TestWorld.Start(u => u.Lv = 5);
             TestWorld.SetClock(new DateTime(2020, 1, 1, 0, 0, 0, 500));    // 开工时刻只存到秒: 2.5 秒前正好是整秒
-            // 0 号助手 10 秒一圈, 2.5 秒前开工
+            // 0 号助手 10 秒一圈, 2.5 秒前开工; 打开面板 1 秒后 WorkInit 画打工条
             PlayerPrefsExtension.SetPlayerPrefsString("helper0", GameClock.GetGameTime.AddSeconds(-2.5).DateTimeToString());
-            UIPanelManager.Instance.PushPanel(PanelType.HelperPanel);
-            var panel = (HelperPanel)UIPanelManager.Instance.GetPeekPanel();
-            EngineLoop.RunFrames(1);
-            // 一行打工条 (占位面板没有行; WorkInit 对每行这样调用)
-            var row = panel.transform.Find("BG/WorkView/Item");
-            var bar = row.Find("Image").GetComponent<Image>();
-            typeof(HelperPanel).GetMethod("SettingWorkAni", Any).Invoke(panel, new object[] { row.Find("RewardShow/Text").GetComponent<Text>(), bar, 0, 10 });
-            EngineLoop.RunFrames(1);
-            Assert.InRange(bar.fillAmount, 0.24f, 0.3f);
+            ClickBottom("Helper");
+            EngineLoop.RunSeconds(1.1f);
+            var bar = Panel("HelperPanel").Find("BG/WorkView/Viewport/Content/0/Image").GetComponent<Image>();
+            Assert.InRange(bar.fillAmount, 0.33f, 0.4f);
         });
     }
 }

@@ -114,36 +114,16 @@ public static class TestWorld
     /// <summary>主界面底栏的按钮</summary>
     public static void ClickBottom(string name) { Click("Canvas/GameView/UI/Anchor_Bottom/" + name); }
 
-    /// <summary>像 EventSystem 那样把指针事件送给对象上所有的处理器 (如车位的 EventTrigger)</summary>
-    public static void Send<T>(Component at, Action<T> handle) where T : class, IEventSystemHandler
-    {
-        foreach (var h in at.GetComponents<Component>().OfType<T>().ToList()) handle(h);
-    }
-
-    /// <summary>
-    /// 把车位 from 上的车拖到 target 上, 按 Unity 发事件的顺序: 按下车位, 车开始拖动, 拖动, 抬起 (按下的车位),
-    /// 放下 (目标), 车结束拖动。
-    /// </summary>
-    public static void Drag(int from, Component target)
-    {
-        var e = new PointerEventData(EventSystem.current);
-        var slot = GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + from).transform;
-        var car = slot.Find("Car(Clone)");
-        Send<IPointerDownHandler>(slot, h => h.OnPointerDown(e));
-        Send<IBeginDragHandler>(car, h => h.OnBeginDrag(e));
-        Send<IDragHandler>(car, h => h.OnDrag(e));
-        Send<IPointerUpHandler>(slot, h => h.OnPointerUp(e));
-        Send<IDropHandler>(target, h => h.OnDrop(e));
-        Send<IEndDragHandler>(car, h => h.OnEndDrag(e));
-    }
+    /// <summary>把车位 from 上的车拖到 target 上 (MainScene.Drag)</summary>
+    public static void Drag(int from, Component target) { MainScene.Drag(from, target); }
 
     /// <summary>点一下车位 (按下, 抬起): 叫回路上的车</summary>
     public static void TapSlot(int slot)
     {
         var e = new PointerEventData(EventSystem.current);
         var at = GameObject.Find("Canvas/GameView/GameView/CarPark/ParkSpace_" + slot).transform;
-        Send<IPointerDownHandler>(at, h => h.OnPointerDown(e));
-        Send<IPointerUpHandler>(at, h => h.OnPointerUp(e));
+        MainScene.Send<IPointerDownHandler>(at, h => h.OnPointerDown(e));
+        MainScene.Send<IPointerUpHandler>(at, h => h.OnPointerUp(e));
     }
 
     [Serializable]
