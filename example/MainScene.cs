@@ -75,6 +75,7 @@ public static class MainScene
         for (int i = 1; i <= ParkSpaceCount; i++) AddParkSpace("ParkSpace_" + i, carPark.transform);
         // 预制体上挂的界面脚本 (没有别的代码 GetComponent 它们): 加载界面, 离线收益界面与商店
         Resources.Load<GameObject>("Prefab/Load/Loading").AddComponent<LoadingView>();
+        // 预制体里编辑器设的按钮: 离线收益的双倍与关闭, 兑换, 加速, 转盘, 礼盒, 运钞车
         var collect = Resources.Load<GameObject>("Prefab/Collect/Collect").AddComponent<CollectView>();
         OnClick(collect, "Double", collect.ClickDouble);
         OnClick(collect, "Close", collect.ClickClose);

@@ -49,8 +49,7 @@ public class PlayerDataTests
             view.BuyCar2(8);
             view.BuyCar2(8);
             // 把 1 号车拖到 2 号车上: 合成 9 级车, 得 9 点经验, 1 级升 2 级要 8 点
-            view.m_PickCarId = 1;
-            ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[2].OnDrop(null);
+            TestWorld.Drag(1, ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[2]);
             Assert.Equal(2, User.getLv());
             Assert.Equal(2, Sender.PlayerLv.Value);
             Assert.Equal(1f / 16, User.GetScheduleExp());
