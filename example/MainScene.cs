@@ -125,8 +125,8 @@ public static class MainScene
         weal.Sprites_minute = Sprites("weal_minute_", 4); weal.Sprites_isGet = Sprites("weal_isget_", 2);
         // 助手, 投资, 汽车商店, 提现, 个人设置与地图面板: 脚本按下标取或复制的行 (子节点 0..n-1, 或按名字), 图片数组, 提现的条件行
         var helper = Resources.Load<GameObject>("Prefab/Panel/HelperPanel").GetComponent<HelperPanel>();
-        foreach (var rows in new[] { "BG/RewardClickArea:3", "BG/PeopleChange:3", "BG/WorkView/Viewport/Content:3", "BG/SercetaryView/Viewport/Content:1", "BG/SkipView/Viewport/Content:1" })
-            for (int i = 0; i < int.Parse(rows.Split(':')[1]); i++) helper.transform.Find(rows.Split(':')[0] + "/" + i);
+        foreach (var rows in new[] { "BG/RewardClickArea:3", "BG/PeopleChange:3", "BG/WorkView/Viewport/Content:3", "BG/SercetaryView/Viewport/Content:1", "BG/SkipView/Viewport/Content:1" }.Select(r => r.Split(':')))
+            for (int i = 0; i < int.Parse(rows[1]); i++) helper.transform.Find(rows[0] + "/" + i);
         helper.mPeopleShow = new[] { "One", "Two", "Three" }.Select(n => helper.transform.Find("BG/Show/" + n)).ToArray();
         helper.ButtonStatue = Sprites("helper_state_", 3); helper.ButtonBGIcons = Sprites("helper_btn_", 2); helper.RewardIcons = Sprites("helper_reward_", 3);
         helper.PeopleAvatar = Sprites("helper_avatar_", 3); helper.PeopleChange = Sprites("helper_change_", 2); helper.SkipStatues = Sprites("helper_skip_", 2);
@@ -192,6 +192,15 @@ public static class MainScene
         guide.TextIcons = Enumerable.Range(1, guide.MaxGuideStep).Select(i => new Sprite { name = "guide_" + i }).ToArray();
         EngineLoop.ScenePlaceholder(ui + "Anchor_Top/Avatar").AddComponent<Avatar>().Avatars = new[] { new Sprite { name = "avatar_1" } };
         return gameView;
+    }
+
+    /// <summary>手指点按钮: 像引擎一样, 关掉的按钮收不到点击。返回点到了没有。</summary>
+    public static bool Click(Component c)
+    {
+        var b = c.GetComponent<Button>();
+        if (!b.isActiveAndEnabled || !b.interactable) return false;
+        b.onClick.Invoke();
+        return true;
     }
 
     /// <summary>像 EventSystem 那样把指针事件送给对象上所有的处理器 (如车位的 EventTrigger)</summary>

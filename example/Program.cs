@@ -51,8 +51,7 @@ public static class Program
                     continue;
                 }
                 var button = GameObject.Find(path)?.GetComponent<Button>();
-                Console.WriteLine("[点击] " + path + (button == null ? ": 没有这个对象" : button.isActiveAndEnabled && button.interactable ? "" : ": 按钮关着"));
-                if (button != null && button.isActiveAndEnabled && button.interactable) button.onClick.Invoke();
+                Console.WriteLine("[点击] " + path + (button == null ? ": 没有这个对象" : MainScene.Click(button) ? "" : ": 按钮关着"));
                 EngineLoop.RunFrames(1);
                 var tip = GameObject.Find("Canvas/UIPanelCavas").transform.Cast<Transform>().LastOrDefault(c => c.name == "TipsView(Clone)");
                 Console.WriteLine("  → 面板 " + UIPanelManager.Instance.GetPeekPanel()?.name + ", 提示 " + tip?.Find("content").GetComponent<Text>().text);

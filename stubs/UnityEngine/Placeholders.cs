@@ -178,7 +178,7 @@ namespace UnityEngine
             if (!ReferenceEquals(o, null)) { object c; return map.TryGetValue(o, out c) ? c : o; }
             var type = v.GetType();
             if (type.IsValueType || v is string) return v;
-            if (v is Events.UnityEventBase ev) return ev.CloneFor(t => { object c; return t is Object && map.TryGetValue(t, out c) ? c : t; });
+            if (v is Events.UnityEventBase ev) return ev.CloneFor(target => CopyValue(target, map, depth));
             if (depth > 10) return Skip;
             if (type.IsArray)
             {

@@ -276,20 +276,20 @@ public class TaskTests
         {
             // 解锁车 25 级: 只看 20 级的里程碑 (已领), 10 级的没领也不亮
             Start(u => { u.Lv = 3; u.UnlockCarLv = 25; u.GetUnlockRewardLv_20 = 1; });
-            var helper = GameObject.Find("Canvas/GameView/UI/Anchor_Bottom/task").GetComponent<PeopleLvListener>();
+            var taskLock = GameObject.Find("Canvas/GameView/UI/Anchor_Bottom/task").GetComponent<PeopleLvListener>();
             Info.TodayWatchAd = 3;
             EngineLoop.RunSeconds(1.5f);
             var task = UnityEngine.Object.FindObjectOfType<TaskInfo>();
             var fuli = UnityEngine.Object.FindObjectOfType<FuliCheck>();
             Assert.False(Shown(UnityEngine.Object.FindObjectOfType<CheckCarUnlockLV>().Points));
             Assert.False(Shown(task.mIcon));   // 任务 4 级才解锁
-            Assert.Same(helper.LockSprite, helper.GetComponent<Image>().sprite);
-            Assert.Equal("4级解锁", Text(helper.transform, "Text"));
+            Assert.Same(taskLock.LockSprite, taskLock.GetComponent<Image>().sprite);
+            Assert.Equal("4级解锁", Text(taskLock.transform, "Text"));
 
             User.setLv(4);
             EngineLoop.RunSeconds(1);
             Assert.True(Shown(task.mIcon));
-            Assert.Same(helper.UnlockSprite, helper.GetComponent<Image>().sprite);
+            Assert.Same(taskLock.UnlockSprite, taskLock.GetComponent<Image>().sprite);
             OpenTasks();
             ClaimRow("观看视频3次", false);
             Peek<TaskView>().CloseBtn.onClick.Invoke();

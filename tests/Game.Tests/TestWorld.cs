@@ -99,11 +99,7 @@ public static class TestWorld
     }
 
     /// <summary>点按钮: 像引擎一样, 关掉的按钮收不到点击</summary>
-    public static void Click(Component c)
-    {
-        var b = c.GetComponent<Button>();
-        if (b.isActiveAndEnabled && b.interactable) b.onClick.Invoke();
-    }
+    public static void Click(Component c) { MainScene.Click(c); }
 
     /// <summary>点场景里 path 处的按钮 (如 "Canvas/GameView/UI/Anchor_Bottom/Helper")</summary>
     public static void Click(string path) { Click(GameObject.Find(path).transform); }
