@@ -194,11 +194,11 @@ public static class MainScene
         return gameView;
     }
 
-    /// <summary>手指点按钮: 像引擎一样, 关掉的按钮收不到点击。返回点到了没有。</summary>
+    /// <summary>手指点按钮: 像引擎一样, 关掉的按钮和被 CanvasGroup 藏起的按钮收不到点击。返回点到了没有。</summary>
     public static bool Click(Component c)
     {
         var b = c.GetComponent<Button>();
-        if (!b.isActiveAndEnabled || !b.interactable) return false;
+        if (!b.isActiveAndEnabled || !b.IsInteractable()) return false;
         b.onClick.Invoke();
         return true;
     }

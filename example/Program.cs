@@ -31,8 +31,7 @@ public static class Program
             if (taps > 0 && Car.IsLoaded)
             {
                 taps--;
-                Console.WriteLine("[点击] buyBtn");
-                GameObject.Find("buyBtn").GetComponent<Button>().onClick.Invoke();
+                Console.WriteLine("[点击] buyBtn" + (MainScene.Click(GameObject.Find("buyBtn").transform) ? "" : ": 按钮关着"));
             }
             else if (taps == 0 && clicks.Count > 0 && Car.IsLoaded)
             {
@@ -64,9 +63,11 @@ public static class Program
     static void PrintState(string when)
     {
         var user = ControlsBase<UserBaseInfoControl>.Instance;
-        Console.WriteLine("== " + when + ": 金币 " + user.getGold() + ", 等级 " + user.getLv() + ", 解锁车辆 " + user.getUnlockCarLv()
+        var buy = GameObject.Find("buyBtn").transform;
+        Console.WriteLine("== " + when + ": 主题 " + user.getThemeId() + ", 金币 " + user.getGold() + ", 海滩金币 " + user.getBeachGold() + ", 等级 " + user.getLv() + ", 解锁车辆 " + user.getUnlockCarLv()
+            + ", 买车按钮 " + (buy.IsShowCanvasGroup() ? buy.GetComponent<BuyCar>().CarLvText.text + " 级 " + buy.GetText("num").text : "藏起")
             + ", 车位 " + ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj.Count
-            + ", 车 " + ControlsBase<CarControl>.Instance.m_dictCarObj.Count
+            + ", 车 " + ControlsBase<CarControl>.Instance.m_dictCarObj.Count + ", 地图 " + MapContral.Intance.UsingMapID
             + ", 首次进入 " + !user.m_UserInfo.NoFristEnterLoading + ", 引导步 " + PlayerPrefs.GetInt("GAME_GUIDESTEP", 0));
     }
 }

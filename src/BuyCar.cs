@@ -42,8 +42,7 @@ public class BuyCar : MonoBehaviour
         mBtn = this.GetComponent<Button>();
         mBtn.onClick.RemoveAllListeners();
         Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ => {
-            RefreshView(ControlsBase<UserBaseInfoControl>.Instance.getGold());
-            Sender.Gold.Value = ControlsBase<UserBaseInfoControl>.Instance.getGold();
+            RefreshView(Sender.Gold.Value);     // 当前主题的金币 (海滩主题是海滩金币)
             Sender.Gold.Subscribe(value => { RefreshView(value); });
         }).AddTo(this);
 
@@ -74,7 +73,7 @@ public class BuyCar : MonoBehaviour
     {
         // Searches downward from unlock-1 to unlock-7, floored at 1. Unlock 10 searches 9..3;
         // unlock 3 searches 2..1; unlock 2 or lower searches only level 1.
-        int unlockCarLv = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();//解锁车辆
+        int unlockCarLv = ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0 ? ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() : ControlsBase<UserBaseInfoControl>.Instance.getBeachUnlockCarLv();//解锁车辆
         int BuyOffsetValue = unlockCarLv - 1;//购买偏移
         int limitOffsetValue = unlockCarLv - 7;//极限购买
 

@@ -35,7 +35,7 @@ public class ListenBuyCar : MonoBehaviour
     {
         // Tracks five levels below the unlocked one, with a minimum of 1: unlocked 8 gives level
         // 3, and unlocked 4 gives 1.
-        int carlv = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 5;
+        int carlv = (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0 ? ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() : ControlsBase<UserBaseInfoControl>.Instance.getBeachUnlockCarLv()) - 5;
         carlv = carlv <= 0 ? 1 : carlv;
         double price = CarPrice.Instacen.GetCarPrice(carlv);
         double curretProgressValue = Sender.Gold.Value;

@@ -156,13 +156,16 @@ public class MapContral : IMap
             if (id == item.Value.ID)
             {
                 // Locked or unknown ids are ignored, and choosing the map already in use does
-                // nothing.
+                // nothing. The chosen map becomes the only one in use and is saved as MapID.
                 if (item.Value.IsUnlock)
                 {
                     if (item.Value.Using)
                     {
                         return;
                     }
+                    foreach (var map in mDic_map.Values) map.Using = map == item.Value;
+                    ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.MapID = item.Value.ID;
+                    SaveDataManager.Instance.SaveDate();
                     Sender.IsUpdateScense.Value = true;
                     HourseLv = item.Value.HourseLv;
                     UsingMapID = item.Value.ID;

@@ -30,7 +30,7 @@ public class CoreLoopTests
             Assert.Equal(207, User.getGold());
             Assert.Equal(100, CarPrice.Instacen.GetCarPrice(1));
 
-            BuyButton.onClick.Invoke();
+            Click(BuyButton);
             EngineLoop.RunFrames(1);
             Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
             Assert.Equal(107, User.getGold());
@@ -38,7 +38,7 @@ public class CoreLoopTests
             Assert.Equal("1/秒", view.m_SecondGold.text);
             Assert.Equal(2, GuidePanel.Instance.GetGuideIndex);
 
-            BuyButton.onClick.Invoke();
+            Click(BuyButton);
             Assert.Equal(new[] { 1, 1 }, new[] { Lv(1), Lv(2) });
             Assert.Equal(0, User.getGold());
             Assert.Equal("2/秒", view.m_SecondGold.text);
@@ -52,8 +52,8 @@ public class CoreLoopTests
         TestWorld.Play(() =>
         {
             TestWorld.Start();
-            BuyButton.onClick.Invoke();
-            BuyButton.onClick.Invoke();
+            Click(BuyButton);
+            Click(BuyButton);
             EngineLoop.RunSeconds(1);       // 两辆车都上了路
             Drag(1, Parks[2]);
             EngineLoop.RunSeconds(2);
@@ -81,8 +81,11 @@ public class CoreLoopTests
             EngineLoop.RunSeconds(1);
             var panel = Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>();
             Assert.Equal("110", panel.RewardShow.text);     // 2 级车的 UnlockReward
-            panel.mBtn1.onClick.Invoke();                   // 单倍领取: 红包版付兑换币
+            EngineLoop.RunSeconds(2.1f);
+            Click(panel.mBtn1);                   // 单倍领取 (2 秒后显示): 红包版付兑换币
             EngineLoop.RunSeconds(1);
+            Assert.Equal(110, ConverCoin.Instace.GetCoin);
+            Refused(panel.mBtn1);                 // 关掉的框点不到, 不再付
             Assert.Equal(110, ConverCoin.Instace.GetCoin);
 
             TapSlot(3);                     // 叫回路上的车: 停着的车合成后, 拖动结束时不再让它飞回车位
@@ -175,14 +178,14 @@ public class CoreLoopTests
             Start(u => { u.Gold = 6400; u.UnlockCarLv = 10; }, new[] { 0, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1, 1 });   // 7 级 6400, 8 级 12800
             double gold = User.getGold();
             Assert.Equal("7", GameObject.Find("buyBtn").GetComponent<BuyCar>().CarLvText.text);
-            BuyButton.onClick.Invoke();
+            Click(BuyButton);
             Assert.Equal(7, Lv(1));
             Assert.Equal(gold - 6400, User.getGold());
             Assert.False(BuyButton.transform.IsShowCanvasGroup());
 
             User.addGold(1e6);
             gold = User.getGold();
-            BuyButton.onClick.Invoke();
+            Click(BuyButton);
             Assert.Equal("没有更多空间", LastTip());
             Assert.Equal(gold, User.getGold());
         });
@@ -305,7 +308,7 @@ public class CoreLoopTests
             Assert.Equal("3", lvUp.mLv.text);
             Assert.Equal(3, Sender.PlayerLv.Value);
 
-            lvUp.Btn.onClick.Invoke();
+            Click(lvUp.Btn);
             var unlock = Assert.IsType<UnlockPanel>(UIPanelManager.Instance.GetPeekPanel());
             Assert.Equal("unlock_4", unlock.Icon.sprite.name);     // 理财
             EngineLoop.RunSeconds(4);
@@ -324,7 +327,7 @@ public class CoreLoopTests
             Drag(1, Parks[2]);
             EngineLoop.RunFrames(1);
             Assert.Equal(2, User.getLv());
-            ((UpPeopleLvPanel)UIPanelManager.Instance.GetPeekPanel()).Btn.onClick.Invoke();
+            Click(((UpPeopleLvPanel)UIPanelManager.Instance.GetPeekPanel()).Btn);
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
 
             User.addExp(1000000);
@@ -351,7 +354,10 @@ public class CoreLoopTests
             Assert.NotNull(Object.FindObjectOfType<SwitchTheme>());
             Assert.Equal(new[] { 0, 0 }, new[] { Lv(1), Lv(2) });
             Assert.Equal(0, Sender.Gold.Value);
-            User.addGold(100);
+            Refused(BuyButton);                 // 海滩金币买不起: 按钮藏起
+            User.addGold(100);                  // 海滩 1 级车 (海滩解锁等级 1, 不看普通主题的 20)
+            Assert.Equal("1", BuyButton.GetComponent<BuyCar>().CarLvText.text);
+            Assert.Equal(view.GoldConversion(100), Text(BuyButton.transform, "num"));
             Click(BuyButton);
             Assert.Equal(1, Lv(1));
             Assert.Equal(0, User.getBeachGold());
@@ -364,6 +370,14 @@ public class CoreLoopTests
             EngineLoop.RunSeconds(6);
             Click(view.m_BeachBtn.transform);
             Assert.Equal(new[] { 1, 0 }, new[] { Lv(1), Lv(2) });
+        });
+        // 存档在海滩主题: 启动后按海滩的金币和车辆等级, 普通主题的金币再多也买不起
+        TestWorld.Play(() =>
+        {
+            Start(u => { u.Gold = 1e6; u.UnlockCarLv = 20; u.ThemeId = 1; });
+            Assert.Equal(0, Sender.Gold.Value);
+            Refused(BuyButton);
+            Assert.EndsWith("Lv1", Object.FindObjectOfType<ListenBuyCar>().mTextShow.text);
         });
     }
 

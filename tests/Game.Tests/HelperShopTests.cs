@@ -68,7 +68,7 @@ public class HelperShopTests
             Assert.True(helper.Find("BG/Show/One/baobao").IsShowCanvasGroup());
 
             // 领过的行不再付钱
-            Click(RewardButton(helper, 30));
+            Refused(RewardButton(helper, 30));
             EngineLoop.RunSeconds(1.1f);
             Assert.Equal(gold + 5000, User.getGold());
         });
@@ -106,7 +106,8 @@ public class HelperShopTests
             Assert.Equal("晶晶", helper.GetComponent<HelperPanel>().PeopleName.text);
             Assert.True(helper.Find("BG/Show/Two").IsShowCanvasGroup());
 
-            // 服装: 只有 1 号能穿
+            // 服装 (点开服装页): 只有 1 号能穿
+            Click(helper.Find("BG/RewardClickArea/1"));
             Click(helper.Find("BG/SkipView/Viewport/Content").GetChild(1));
             Assert.Equal("该服装敬请期待", LastTip());
             Assert.Equal(1, PlayerPrefs.GetInt("HELPER_JINGJING_SECRETARYUSINGSKIP", 1));
@@ -165,7 +166,6 @@ public class HelperShopTests
             }
             Assert.Equal(3, User.m_UserInfo.TodayAdHelperProp);
             Assert.Equal(90, PlayerPrefs.GetInt("HELPER_MIER_SECRETARY"));
-            UIPanelManager.Instance.PopPanel();
 
             // 晶晶打工 10 分钟得 10 朵花, 领取时看视频翻倍
             Click(helper.Find("BG/RewardClickArea/2"));
@@ -285,8 +285,7 @@ public class HelperShopTests
             var cars = CarLevels();
             User.addGold(-User.getGold());
             // 5 级车未解锁: 按钮关着
-            Click(button(5));
-            Assert.False(button(5).GetComponent<Button>().enabled);
+            Refused(button(5));
             // 解锁等级 -2 的 3 级车: 看视频免费
             Click(button(3));
             EngineLoop.RunFrames(1);

@@ -19,20 +19,22 @@ public class TaskTests
         return Peek<TaskView>().m_Layout.transform.Cast<Transform>().FirstOrDefault(r => r && Text(r, "Title") == title);
     }
 
-    /// <summary>点行的按钮, 在弹出的兑换币框里单倍领取; 有第二个奖励 (鲜花) 的, 1 秒后在鲜花框里领取</summary>
+    /// <summary>点行的按钮, 在弹出的兑换币框里单倍领取; 有第二个奖励 (鲜花) 的, 1 秒后弹出鲜花框, 在那里领取</summary>
     static void ClaimRow(string title, bool flowers)
     {
-        Row(title).Find("Button").GetComponent<Button>().onClick.Invoke();
+        Click(Row(title).Find("Button"));
         Claim();
         if (!flowers) return;
-        Peek<AddFlowerPanel>().Btn1.GetComponent<Button>().onClick.Invoke();
+        EngineLoop.RunSeconds(2.1f);    // 单倍领取 2 秒后才显示
+        Click(Peek<AddFlowerPanel>().Btn1);
         EngineLoop.RunSeconds(0.5f);
     }
 
     /// <summary>兑换币框 (RC-C) 的单倍领取</summary>
     static void Claim()
     {
-        Peek<ConvertCoinGetPanel>().mBtn1.onClick.Invoke();
+        EngineLoop.RunSeconds(2.1f);    // 单倍领取 2 秒后才显示
+        Click(Peek<ConvertCoinGetPanel>().mBtn1);
         EngineLoop.RunSeconds(1.1f);
     }
 
@@ -73,7 +75,7 @@ public class TaskTests
             Assert.Null(Row("观看视频10次"));
 
             // 重开面板: 领过的行不再出现, 同样进度的 "观看视频3次" 仍可领
-            Peek<TaskView>().CloseBtn.onClick.Invoke();
+            Click(Peek<TaskView>().CloseBtn);
             OpenTasks();
             EngineLoop.RunFrames(1);
             Assert.Null(Row("观看视频10次"));
@@ -123,15 +125,15 @@ public class TaskTests
         {
             Start(u => u.Lv = 5);
             OpenTasks();
-            Peek<TaskView>().transform.Find("background/AchieveBtn").GetComponent<Button>().onClick.Invoke();
+            Click(Peek<TaskView>().transform.Find("background/AchieveBtn"));
             EngineLoop.RunFrames(1);
             // 没达到的行点了没有反应
-            Row("合成车辆10次").Find("Button").GetComponent<Button>().onClick.Invoke();
+            Click(Row("合成车辆10次").Find("Button"));
             Assert.IsType<TaskView>(UIPanelManager.Instance.GetPeekPanel());
 
             Info.UnlockCar_10 = 1; Info.CountMergeCar = 10; Info.CountAds = 5;
-            Peek<TaskView>().transform.Find("background/DayBtn").GetComponent<Button>().onClick.Invoke();
-            Peek<TaskView>().transform.Find("background/AchieveBtn").GetComponent<Button>().onClick.Invoke();
+            Click(Peek<TaskView>().transform.Find("background/DayBtn"));
+            Click(Peek<TaskView>().transform.Find("background/AchieveBtn"));
             EngineLoop.RunFrames(1);
             ClaimRow("合成10级车1次", true);
             ClaimRow("合成车辆10次", false);
@@ -161,20 +163,20 @@ public class TaskTests
             Start(u => { });
             var weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
-            weal.GetBtn.onClick.Invoke();
+            Click(weal.GetBtn);
             Claim();
             Assert.Equal(300, ConverCoin.Instace.GetCoin);
             Assert.Equal(1, PlayerPrefs.GetInt("SIGNIN_LASTDAY"));
             // 同一天再点: 不弹领取框
-            weal.GetBtn.onClick.Invoke();
+            Click(weal.GetBtn);
             Assert.Same(weal, UIPanelManager.Instance.GetPeekPanel());
 
             // 游戏时钟到了第二天: 今天是第 2 天
-            weal.CloseBtn.onClick.Invoke();
+            Click(weal.CloseBtn);
             Later(24 * 3600);
             weal = OpenWeal();
             Assert.Equal("已签到", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
-            weal.GetBtn.onClick.Invoke();
+            Click(weal.GetBtn);
             Claim();
             Assert.Equal(300 + 500, ConverCoin.Instace.GetCoin);
             Assert.Equal(2, PlayerPrefs.GetInt("SIGNIN_LASTDAY"));
@@ -193,13 +195,13 @@ public class TaskTests
             });
             var weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/seven/index"));
-            weal.GetBtn.onClick.Invoke();
+            Click(weal.GetBtn);
             Claim();
             Assert.Equal(5000, ConverCoin.Instace.GetCoin);
             Assert.Equal(1, Info.SignInDays);
             Assert.False(string.IsNullOrEmpty(FuliCheck.SignInTime_7));
 
-            weal.CloseBtn.onClick.Invoke();
+            Click(weal.CloseBtn);
             Later(24 * 3600);
             weal = OpenWeal();
             Assert.Equal("Today", Text(weal.transform, "BG/SignIn/Six/Day_1/index"));
@@ -221,10 +223,11 @@ public class TaskTests
             Assert.True(button.IsShowCanvasGroup());
 
             // 关掉领取框: 没有领, 还可以再领
-            button.GetComponent<Button>().onClick.Invoke();
-            Peek<ConvertCoinGetPanel>().mClose.onClick.Invoke();
+            Click(button);
+            EngineLoop.RunSeconds(2.1f);    // 关闭键 2 秒后才显示
+            Click(Peek<ConvertCoinGetPanel>().mClose);
             Assert.Equal(0, ConverCoin.Instace.GetCoin);
-            button.GetComponent<Button>().onClick.Invoke();
+            Click(button);
             Claim();
             Assert.Equal(100, ConverCoin.Instace.GetCoin);
             Assert.Equal("1-0-0-0", PlayerPrefs.GetString(TimeExtension.GetToday() + "ONLINEREWARD"));
@@ -292,14 +295,14 @@ public class TaskTests
             Assert.Same(taskLock.UnlockSprite, taskLock.GetComponent<Image>().sprite);
             OpenTasks();
             ClaimRow("观看视频3次", false);
-            Peek<TaskView>().CloseBtn.onClick.Invoke();
+            Click(Peek<TaskView>().CloseBtn);
 
             // 签到后, 在线奖励还没到: 红点换成倒计时
             Assert.True(Shown(fuli.RedPoint));
             var weal = OpenWeal();
-            weal.GetBtn.onClick.Invoke();
+            Click(weal.GetBtn);
             Claim();
-            weal.CloseBtn.onClick.Invoke();
+            Click(weal.CloseBtn);
             EngineLoop.RunSeconds(1);
             Assert.False(Shown(task.mIcon));
             Assert.False(Shown(fuli.RedPoint));

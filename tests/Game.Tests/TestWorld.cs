@@ -98,8 +98,11 @@ public static class TestWorld
         return tip == null ? null : Text(tip, "content");
     }
 
-    /// <summary>点按钮: 像引擎一样, 关掉的按钮收不到点击</summary>
-    public static void Click(Component c) { MainScene.Click(c); }
+    /// <summary>点按钮, 它得点得到 (MainScene.Click: 关掉的、被 CanvasGroup 藏起的按钮收不到点击)</summary>
+    public static void Click(Component c) { Xunit.Assert.True(MainScene.Click(c), c.name + " 点不到"); }
+
+    /// <summary>点按钮, 它该点不到</summary>
+    public static void Refused(Component c) { Xunit.Assert.False(MainScene.Click(c), c.name + " 不该点得到"); }
 
     /// <summary>点场景里 path 处的按钮 (如 "Canvas/GameView/UI/Anchor_Bottom/Helper")</summary>
     public static void Click(string path) { Click(GameObject.Find(path).transform); }

@@ -55,8 +55,7 @@ public class WithdrawProfileTests
             Click(panel.Area.Find("0.5"));      // 0.5 元: 车辆 17 级, 每日任务 40 个, 5000 币 (只有 4000)
             Assert.False(button.interactable);
             Assert.Equal(new[] { "车辆等级需达到17级", "每日任务完成总数需要到达40" }.OrderBy(s => s), panel.Tx_text.text.Split('\n').OrderBy(s => s));
-            panel.mConvort.GetButton().onClick.Invoke();
-            Assert.Equal("钱币不足", LastTip());
+            Refused(panel.mConvort);            // 钱币不够: 按钮失活
             EngineLoop.RunFrames(1);
             Assert.Equal(4000, ConverCoin.Instace.GetCoin);
             Assert.False(WithdrawManager.IsHaveWithdrawLog(0.5f));
@@ -189,7 +188,7 @@ public class WithdrawProfileTests
     [Fact]
     public void MapPanelUnlocksMapsByPlayerLevelAndMarksTheOneInUse()
     {
-        TestWorld.Play(() =>
+        string save = TestWorld.Play(() =>
         {
             Start(u => u.Lv = 12);
             ClickBottom("Map");
@@ -206,7 +205,25 @@ public class WithdrawProfileTests
             Assert.True(content.GetChild(1).Find("Using").IsShowCanvasGroup());
             Assert.False(content.GetChild(0).Find("Using").IsShowCanvasGroup());
             Assert.Equal(2, MapContral.Intance.UsingMapID);
+            Click(content.GetChild(0));         // 切回 1, 再切到 2
+            Assert.Equal(1, MapContral.Intance.UsingMapID);
+            Click(content.GetChild(1));
+            Assert.Equal(2, MapContral.Intance.UsingMapID);
+
+            // 关掉再打开: 标着选中的地图
+            Click(Peek, "Close");
+            EngineLoop.RunFrames(1);
+            ClickBottom("Map");
+            content = Peek.transform.Find("Scroll View/Viewport/Content");
+            EngineLoop.RunFrames(1);
+            Assert.Equal("open using locked", colors());
         });
+        // 重启: 还是选中的地图
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start();
+            Assert.Equal(2, MapContral.Intance.UsingMapID);
+        }, save);
     }
 
     /// <summary>返回键弹出退出框 (已弹出时不再弹)</summary>
@@ -251,7 +268,7 @@ public class WithdrawProfileTests
             Assert.Equal(3, guide.GetGuideIndex);
             Merge(1, 2);
             Assert.Equal(4, guide.GetGuideIndex);
-            ((ConvertCoinGetPanel)Peek).mBtn1.onClick.Invoke();     // 合成奖励: 单倍领取
+            Click(((ConvertCoinGetPanel)Peek).mBtn1);     // 合成奖励: 单倍领取
             EngineLoop.RunFrames(1);
             Assert.True(GuidePanel.Instance == null);
         });

@@ -1,5 +1,5 @@
 // 替身: UnityEngine.UI (Graphic, Image, Text, Button, Toggle, 布局组, 网格效果, GraphicRaycaster)。
-// 不渲染、不排版: 只保存脚本设置的值; 点击即 button.onClick.Invoke()。
+// 不渲染、不排版: 只保存脚本设置的值; 点击即 button.onClick.Invoke() (IsInteractable 时)。
 using System.Collections.Generic;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -41,6 +41,16 @@ namespace UnityEngine.UI
     {
         bool m_Interactable = true;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+        /// <summary>
+        /// 能否点击 (同 Unity 的 IsInteractable): 自己 interactable, 且自己和上层启用的 CanvasGroup 都可交互、
+        /// 挡射线 (blocksRaycasts 为 false 时点击穿过它)。HideCanvasGroup 藏起的按钮和关着的面板点不到。
+        /// </summary>
+        public bool IsInteractable()
+        {
+            for (var t = transform; t != null; t = t.parent)
+                foreach (var g in t.GetComponents<CanvasGroup>()) if (g.enabled && (!g.interactable || !g.blocksRaycasts)) return false;
+            return m_Interactable;
+        }
     }
 
     public class Button : Selectable
