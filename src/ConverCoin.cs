@@ -440,9 +440,9 @@ public class ConverCoin
                     if (n == 0)
                     {
                         Util.Singleton<AdControl>.Instance.UMStatistics("TaskReward_noAd");
-                        if (!ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.Today_TaskReward_Ad2)
+                        if (!ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.Today_TaskReward_noAd2)
                         {
-                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.Today_TaskReward_Ad2 = true;
+                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.Today_TaskReward_noAd2 = true;
                             Util.Singleton<AdControl>.Instance.UMStatistics("TaskReward_noAd2");
                         }
                     }
@@ -547,9 +547,10 @@ public class ConverCoin
         {
             coin = coins;
         }
-        int index = 0;
-        // Takes the first entry whose redTotal exceeds the balance, so table order decides the
-        // band. Example: with entries 1000 then 5000, a balance of 3000 picks 5000.
+        int index = mList_RedTotal.Count - 1;
+        // Takes the first entry whose redTotal exceeds the balance, or the last entry when none
+        // does, so table order decides the band. Example: with entries 1000 then 5000, a balance
+        // of 3000 picks 5000.
         for (int i = 0; i < mList_RedTotal.Count; i++)
         {
             if (coin < mList_RedTotal[i].redTotal)

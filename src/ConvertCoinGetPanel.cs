@@ -72,6 +72,7 @@ public class ConvertCoinGetPanel : BasePanel {
 
     private Transform mRedTitle;
     private Transform mCoinTitle; 
+    private IDisposable mCoinShow;
 
     private static double mRandValue;
 
@@ -176,7 +177,12 @@ public class ConvertCoinGetPanel : BasePanel {
         string coinStr = ViewBase<GameView>.Instance.GoldConversion(mAddCoins);
         RewardShow.text = coinStr;
         // CountCoins1 shows the value abbreviated by GetConverCoinStr, so 250000 shows as "250K".
-        Sender.ConverCoin.Subscribe(value =>
+        // The last opening's subscription is disposed first, so a reused panel keeps only one.
+        if (null != mCoinShow)
+        {
+            mCoinShow.Dispose();
+        }
+        mCoinShow = Sender.ConverCoin.Subscribe(value =>
         {
             //获取方式1
             CountCoins1.text = ConvertCoinListener.GetConverCoinStr(value);
@@ -373,7 +379,6 @@ public class ConvertCoinGetPanel : BasePanel {
             Singleton<AdControl>.Instance.ShowRwAd(mVideoADKey, () => {
 
                 Callback_times(4);
-                UIPanelManager.Instance.PopPanel();
 
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
@@ -401,7 +406,6 @@ public class ConvertCoinGetPanel : BasePanel {
             Singleton<AdControl>.Instance.ShowRwAd(mVideoADKey, () => {
 
                 Callback_times(1);
-                UIPanelManager.Instance.PopPanel();
 
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;

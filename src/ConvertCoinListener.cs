@@ -17,7 +17,7 @@ public class ConvertCoinListener:MonoBehaviour
             Sender.ConverCoin.Subscribe(value =>
             {
                 mtext.text = GetConverCoinStr(value);
-            });
+            }).AddTo(this);
         }).AddTo(this);
     }
 

@@ -47,7 +47,7 @@ public class InverstCheck : MonoBehaviour
                 RedPoint.ShowCanvasGroup();
             else
                 RedPoint.HideCanvasGroup();
-        });
+        }).AddTo(this);
     }
 
     private void GetData()

@@ -314,12 +314,14 @@ public class InvestPanel : BasePanel
                 var mtext = InvestingButton.Find("CountTime").GetText();
                 mtext.text = suplusTime.Second_TransFrom_Math();
                 // Ticks every 1/SpeedUpInvest seconds, which is 1 s at the default of 1. Once the
-                // remaining time has reached 0, the next tick reruns CheckInvest, which switches
-                // the row to the collect state.
-                Observable.Interval(TimeSpan.FromSeconds(1 / SpeedUpInvest)).Subscribe(_ =>
+                // remaining time has reached 0, the next tick stops this countdown and reruns
+                // CheckInvest, which switches the row to the collect state.
+                IDisposable countdown = null;
+                countdown = Observable.Interval(TimeSpan.FromSeconds(1 / SpeedUpInvest)).Subscribe(_ =>
                 {
                     if (suplusTime <= 0)
                     {
+                        countdown.Dispose();
                         CheckInvest(mtrans, id);
                         return;
                     }

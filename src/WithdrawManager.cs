@@ -36,7 +36,7 @@ public class WithdrawManager {
             return;
         }
         Debug.Log("清除所有的数据");
-        // mIsInit stays true and the same object is kept; only its stored data is cleared.
+        // mIsInit stays true and the same object is kept; its log is cleared, stored and in memory.
         mWithdrawInfo.CleanData();
     }
 

@@ -218,10 +218,9 @@ public class WithdrawPanel : BasePanel
                         return;
                     }
 
+                    DateTime starttime = GameClock.GetGameTime;
                     WithdrawManager.PushWithdraw(pushValue, callback =>
                     {
-                        DateTime starttime = GameClock.GetGameTime;
-
                         if (callback)
                         {
                             DateTime endtime = GameClock.GetGameTime;
@@ -319,7 +318,7 @@ public class WithdrawPanel : BasePanel
             {
                 mChangeItem.GetButton().onClick.Invoke();
             }
-        });
+        }).AddTo(this);
     }
 
 

@@ -116,8 +116,9 @@ namespace Withdraw
         //清除数据
         public void CleanData()
         {
-            // Only the stored copy is removed; mDic keeps its entries until reloaded.
+            // Both the stored copy and the in-memory log are emptied.
             SaveGame.Delete("GAME_WITHDRWA");
+            mDic.Clear();
         }
 
         /// <summary>

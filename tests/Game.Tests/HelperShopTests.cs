@@ -183,10 +183,10 @@ public class HelperShopTests
 
     // ---------------- J21 投资 ----------------
 
-    /// <summary>启动游戏, 3 级, 点投资按钮; 返回投资行 (行 i 为投资 id i+1)</summary>
-    static Transform OpenInvest()
+    /// <summary>启动游戏 (场景的版本设置), 3 级, 点投资按钮; 返回投资行 (行 i 为投资 id i+1)</summary>
+    static Transform OpenInvest(VersionSwitch.Version? version = null, VersionSwitch.Withdraw? withdraw = null)
     {
-        TestWorld.Start();
+        TestWorld.Start(version: version, withdraw: withdraw);
         User.setLv(3);
         ClickBottom("Invest");
         EngineLoop.RunFrames(1);
@@ -219,6 +219,38 @@ public class HelperShopTests
             EngineLoop.RunSeconds(0.6f);
             Assert.True(row.Find("Button").IsShowCanvasGroup());
             Assert.Equal("今日剩余投资次数:99", Text(row, "InvestNumber"));
+
+            Click(row.Find("Button"));              // 同一行再投: 上一次的倒计时已停, 倒计时不越开越多
+            EngineLoop.RunSeconds(1.1f);
+            Assert.Equal(1, InvestTimers());
+            EngineLoop.RunSeconds(3);
+            Assert.Equal(1, InvestTimers());
+        });
+    }
+
+    /// <summary>投资面板开着的计时器 (UniRx 替身里回调属于 InvestPanel 的)</summary>
+    static int InvestTimers()
+    {
+        var timer = typeof(UniRx.Observable).Assembly.GetType("UniRx.FrameTimer");
+        var active = (System.Collections.IEnumerable)timer.GetField("active", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        return active.Cast<object>().Select(t => timer.GetField("observer", Any).GetValue(t)).Count(o => o != null
+            && ((Delegate)o.GetType().GetField("onNext", Any).GetValue(o)).Method.DeclaringType.DeclaringType == typeof(InvestPanel));
+    }
+
+    [Fact]
+    public void CoinEditionCollectsDoubleByVideoAndReturnsToTheInvestPanel()
+    {
+        TestWorld.Play(() =>
+        {
+            var row = OpenInvest(VersionSwitch.Version.Coin, VersionSwitch.Withdraw.CashOut).GetChild(0);   // 金币版领取: 双倍奖励看视频
+            Click(row.Find("Button"));
+            Later(30 * 60);
+            EngineLoop.RunSeconds(2.1f);
+            Click(row.Find("GetButton"));
+            Click(Panel("ConvertCoinGetPanel").GetComponent<ConvertCoinGetPanel>().mBtn2);
+            EngineLoop.RunFrames(2);
+            Assert.Equal("", PlayerPrefs.GetString("MINVEST_1"));
+            Assert.Equal("InvestPanel(Clone)", Peek());   // 只关奖励面板
         });
     }
 

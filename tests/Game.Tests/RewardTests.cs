@@ -314,9 +314,7 @@ public class RewardTests
             Assert.Equal(coins + 1000, Coins);
             Assert.Equal(1, Info.GetUnlockRewardLv_10);
 
-            ClickBottom("GetMaxCar");   // 视频领取后出栈两次, 目标面板也关了; 再打开
-            EngineLoop.RunFrames(1);
-            Assert.False(btn(10).enabled);
+            Assert.False(btn(10).enabled);   // 视频领取只关奖励面板, 回到目标面板, 已领
         });
     }
 
