@@ -175,11 +175,11 @@ public class Helper
         if (mDic_Secretary.ContainsKey(id))
             mDic_Secretary[id].IsGetReward = true;
         else
-            mDic_GetSecretaryRewardInfo.Add(id, new GetSecretaryRewardInfo()
+            mDic_GetSecretaryRewardInfo[id] = new GetSecretaryRewardInfo()
             {
                 ID = id,
                 IsGetReward = true
-            });
+            };
 
         SaveData();
     }

@@ -145,7 +145,7 @@ public class HelperPanel : BasePanel
         {
             Debug.Log("更新面板亲密度");
             transform.Find("BG/People/Value").GetText().text = value.ToString();
-        });
+        }).AddTo(this);
 
 
 
@@ -465,6 +465,8 @@ public class HelperPanel : BasePanel
             bool isSetSewelry = mSewelryData.GetSewelryStatue(mUsingHelper.ID, mdata.ID);
             mdata.IsGetReward = isSetSewelry;
         }
+        // A reused row drops the listener of its earlier setup (e.g. the helper shown before).
+        foreach (var old in mtran.GetComponents<SecretaryListener>()) Destroy(old);
         if (!mdata.IsGetReward)
         {
             var listener = mtran.gameObject.AddComponent<SecretaryListener>();
@@ -627,12 +629,11 @@ public class HelperPanel : BasePanel
                                 Util.Singleton<AdControl>.Instance.ShowRwAd(mVideoKey, () =>
                                 {
                                     GameGain.Instance.GetGain_coin += (int)mdata.rewardNmber;
-
+                                    mdele();
                                 }, () =>
                                 {
                                     ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
                                 });
-                                mdele();
                             }
                             else
                             {
@@ -661,7 +662,10 @@ public class HelperPanel : BasePanel
         }
         else
         {
-            // Already-claimed rows get the claimed look and move to the end.
+            // Already-claimed rows get the claimed look and move to the end. A reused row also
+            // drops the click handler left by its earlier setup.
+            mtran.Find("Button").GetButton().onClick.RemoveAllListeners();
+            mtran.Find("Button").GetButton().enabled = false;
             mtran.transform.Find("Button").GetImage().enabled = false;
             var btnImage = mtran.transform.Find("Button").transform.Find("Image").GetImage();
             btnImage.sprite = ButtonStatue[2];
@@ -864,7 +868,7 @@ public class HelperPanel : BasePanel
         {
             Debug.Log("鲜花数字发生改动..."+value);
             mPropText.text = "x" + value;
-        });
+        }).AddTo(this);
         var group = transform.Find("BG/ShowProp").GetComponent<HorizontalLayoutGroup>();
         // Toggling the layout group forces a rebuild so the row fits the new text width.
         group.enabled = false;
@@ -1036,6 +1040,8 @@ public class HelperPanel : BasePanel
             // Outfit keys must run from 1 to Count, since row i reads key i + 1.
             int id = i + 1;
             PeopleSkip dicValue = mDic_Skip[id];
+            // A reused row drops the listener of its earlier setup (e.g. the helper shown before).
+            foreach (var old in mSkipItem.GetComponents<SecretaryListener>()) Destroy(old);
             var listener = mSkipItem.gameObject.AddComponent<SecretaryListener>();
             listener.IsSecrary = true;
             // Unlocks this outfit when the shared intimacy reaches its threshold, then redraws the
@@ -1802,7 +1808,7 @@ public class HelperPanel : BasePanel
                 {
                     WorkInit();
                 }
-            });
+            }).AddTo(this);
         });
 
     }
@@ -1813,8 +1819,11 @@ public class HelperPanel : BasePanel
     {
         string name = GetSewelryName(type);
         var mTran = mPeopleShow[UsingHelp.ID - 1];
-        // The jewelry layer must have a "Point" child, which gives the effect position.
-        PlayEffect(mTran.Find(name).Find("Point").position);
+        // The jewelry layer must have a "Point" child, which gives the effect position. A layer
+        // missing from the figure, which RefreshPeopleUI skips, plays no effect.
+        var layer = mTran.Find(name);
+        if (layer == null) return;
+        PlayEffect(layer.Find("Point").position);
     }
 
     void PlayEffect(Vector3 pos)

@@ -43,11 +43,11 @@ public class AchieveTask : IAchieveTask
 
     public TaskData.TaskInfo AchieveLv_GetTargetLv()
     {
-        // Returns the next target for the claimed count. An index at or past the last entry yields
-        // null. For example, with 5 entries, indexes 0–3 return an entry and 4 returns null.
+        // Returns the next target for the claimed count. An index past the last entry yields null.
+        // For example, with 5 entries, indexes 0–4 return an entry and 5 returns null.
         var list = mAchievedata.mList_LvInfo;
         var garde = mAchievedata.GetIndex_Lv();
-        if (garde >= list.Count - 1)
+        if (garde >= list.Count)
         {
             return null;
         }
@@ -57,7 +57,7 @@ public class AchieveTask : IAchieveTask
     {
         var list = mAchievedata.mList_ads;
         var garde = mAchievedata.GetIndex_Ads();
-        if (garde >= list.Count - 1)
+        if (garde >= list.Count)
         {
             return null;
         }
@@ -67,7 +67,7 @@ public class AchieveTask : IAchieveTask
     {
         var list = mAchievedata.mList_MergeCarInfo;
         var garde = mAchievedata.GetIndex_MergeCar();
-        if (garde >= list.Count - 1)
+        if (garde >= list.Count)
         {
             return null;
         }
@@ -77,7 +77,7 @@ public class AchieveTask : IAchieveTask
     {
         var list = mAchievedata.mList_UnlockCarInfo;
         var garde = mAchievedata.GetIndex_unlockCar();
-        if (garde >= list.Count - 1)
+        if (garde >= list.Count)
         {
             return null;
         }

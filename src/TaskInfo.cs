@@ -17,8 +17,9 @@ public class TaskInfo : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        // Polling starts one second after Start and then repeats every second. Both flags are
-        // refreshed before the level check, so they stay current even while the icon is hidden.
+        // Polling starts one second after Start and then repeats every second, until this object
+        // is destroyed. Both flags are refreshed before the level check, so they stay
+        // current even while the icon is hidden.
         Observable.Timer(TimeSpan.FromSeconds(1f)).Subscribe(_ =>
         {
             Observable.Interval(TimeSpan.FromSeconds(1f)).Subscribe(__ =>
@@ -41,9 +42,9 @@ public class TaskInfo : MonoBehaviour
                 }
                
 
-            });
+            }).AddTo(this);
 
-        });
+        }).AddTo(this);
     }
     public bool AcheiveBool { get; private set; }
     public bool DayBool { get; private set; }
@@ -145,8 +146,9 @@ public class TaskInfo : MonoBehaviour
                     case 7:
                       UserInfo mInfo= ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo;
                         // Type 7 picks the unlocked-car counter by the first of these numbers
-                        // found in the title. A title matching none leaves progress at 0.
-                        if (info.Title.Contains("10"))
+                        // found in the title ("100" is not taken for "10"). A title matching none
+                        // leaves progress at 0.
+                        if (info.Title.Contains("10") && !info.Title.Contains("100"))
                         {
 
                             mSchdule = mInfo.UnlockCar_10;

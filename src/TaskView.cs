@@ -517,8 +517,9 @@ public class TaskView : BasePanel
                     case 7:
                         UserInfo info_male = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo;
                         // For car-unlock tasks, the counter is chosen by the number that appears
-                        // in the title. The first match in this order wins.
-                        if (info.Title.Contains("10")) tmpPlace = info_male.UnlockCar_10;
+                        // in the title. The first match in this order wins; a title with "100" is not
+                        // taken for "10".
+                        if (info.Title.Contains("10") && !info.Title.Contains("100")) tmpPlace = info_male.UnlockCar_10;
                         else if (info.Title.Contains("20")) tmpPlace = info_male.UnlockCar_20;
                         else if (info.Title.Contains("30")) tmpPlace = info_male.UnlockCar_30;
                         else if (info.Title.Contains("40")) tmpPlace = info_male.UnlockCar_40;
@@ -599,7 +600,8 @@ public class TaskView : BasePanel
                    };
                    // RewardType 1 is coins, 2 exchange coins and 3 flowers. The second reward's
                    // dialog opens from the first one's success callback. dele receives the second
-                   // dialog's result, so the claim only counts when that dialog reports success.
+                   // dialog's result, if there is one, so the claim only counts when that dialog
+                   // reports success.
                    switch (info.RewardType)
                    {
                        case 1:
@@ -631,6 +633,9 @@ public class TaskView : BasePanel
                                                break;
                                        }
                                    }
+                                   // With no second reward, the claim completes right after the
+                                   // coin dialog.
+                                   else dele(true);
                                }
                            },false);
                            break;

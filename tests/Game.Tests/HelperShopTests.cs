@@ -85,6 +85,33 @@ public class HelperShopTests
     }
 
     [Fact]
+    public void ARowClaimedForOneHelperStaysClosedAfterSwitchingHelpers()
+    {
+        TestWorld.Play(() =>
+        {
+            // 晶晶领过 30 的奖励, 换到蜜儿 (她的 30 没领) 再换回来
+            var helper = OpenHelper(11);
+            Click(helper.Find("BG/PeopleChange/1"));
+            User.m_UserInfo.AddSecretaryProp = 31;
+            for (int i = 0; i < 30; i++) Click(helper.Find("BG/People/btn"));
+            Click(RewardButton(helper, 30));
+            EngineLoop.RunSeconds(1.1f);
+            double gold = User.getGold();
+            Click(helper.Find("BG/PeopleChange/0"));
+            EngineLoop.RunFrames(1);
+            Click(helper.Find("BG/PeopleChange/1"));
+            EngineLoop.RunFrames(1);
+            Refused(RewardButton(helper, 30));
+            // 再送一朵花: 这一行也不再亮起
+            Click(helper.Find("BG/People/btn"));
+            EngineLoop.RunFrames(1);
+            Refused(RewardButton(helper, 30));
+            EngineLoop.RunSeconds(1.1f);
+            Assert.Equal(gold, User.getGold());
+        });
+    }
+
+    [Fact]
     public void NoFlowerOpensFlowerPanelAndHelpersUnlockByPlayerLevelAndOnlyFirstOutfitIsWorn()
     {
         TestWorld.Play(() =>

@@ -153,6 +153,24 @@ public class TaskTests
         }, save);
     }
 
+    [Fact]
+    public void TheLastAchievementOfALineIsShownAndClaimedOnce()
+    {
+        TestWorld.Play(() =>
+        {
+            // 视频线已领了 6 个: 第 7 个也是最后一个
+            Start(u => { u.Lv = 5; u.CountAds = 500; },
+                before: () => PlayerPrefsExtension.SetPlayerPrefsString("ACHIEVETASK_GETREWARDDATA", "{\"ADS_index\":6}"));
+            OpenTasks();
+            Click(Peek<TaskView>().transform.Find("background/AchieveBtn"));
+            EngineLoop.RunFrames(1);
+            ClaimRow("观看视频500次", true);
+            Assert.Equal(200, ConverCoin.Instace.GetCoin);
+            Assert.Equal(7, AchieveTask.Instance.mAchievedata.GetIndex_Ads());
+            Refused(Row("观看视频500次").Find("Button"));
+        });
+    }
+
     // ---------------- J16 七日签到 ----------------
 
     [Fact]
