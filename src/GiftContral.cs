@@ -58,6 +58,7 @@ public class GiftContral : IGiftLogic
     private void AddWillGift(GiftInfo info)
     {
         mWillGiftList.Add(info);
+        Save();
     }
 
     /// <summary>
@@ -659,7 +660,7 @@ public class GiftContral : IGiftLogic
             {
                 if (lv == GiftOpenLv)
                     Reward_LvToThree();
-                else if (lv > 0 && (lv - GiftOpenLv) / 6 == 0)
+                else if (lv > 0 && (lv - GiftOpenLv) % 6 == 0)
                 {
                     Reward_AddSixLv();
                 }
@@ -668,12 +669,13 @@ public class GiftContral : IGiftLogic
     }
 
     //创建下一级礼包
-    public void Reward_LvToThree()
+    public void Reward_LvToThree(bool sixLv = false)
     {
-        // The level-3 marker makes this set a one-time grant. The set is 3 car boxes, 6 coin boxes
-        // and 1 convert coin box.
-        if (mGetRewardLv.Contains(GiftOpenLv)) return;
-        mGetRewardLv.Add(GiftOpenLv);
+        // The level-3 marker makes this set a one-time grant; a six-level set (sixLv) has its own
+        // marker, set by Reward_AddSixLv. The set is 3 car boxes, 6 coin boxes and 1 convert coin
+        // box.
+        if (!sixLv && mGetRewardLv.Contains(GiftOpenLv)) return;
+        if (!sixLv) mGetRewardLv.Add(GiftOpenLv);
         for (int i = 0; i < 3; i++)
         {
             AddWillGift(new GiftInfo() { ItemName = CarStr, Number = 1 });
@@ -688,20 +690,22 @@ public class GiftContral : IGiftLogic
             AddWillGift(new GiftInfo() { ItemName = ConvertCoinStr, Number = UnityEngine.Random.Range(25, 35) });
         }
     }
+    IDisposable mSixLv;
     //每增加6级创建一套
     public void Reward_AddSixLv()
     {
         // n counts six-level steps past GiftOpenLv, so level 15 gives n = 2 and level 9 gives 1.
-        // Each n is recorded only once in mGetRewardLv.
-        Sender.PlayerLv.Where(lv => lv > 0).Subscribe(lv =>
+        // Each level is recorded only once in mGetRewardLv. Only the latest subscription is kept.
+        mSixLv?.Dispose();
+        mSixLv = Sender.PlayerLv.Where(lv => lv > 0).Subscribe(lv =>
         {
             if ((lv - GiftOpenLv) % 6 == 0)
             {
                 int n = (lv - GiftOpenLv) / 6;
-                if (n > 0 && !mGetRewardLv.Contains(n))
+                if (n > 0 && !mGetRewardLv.Contains(lv))
                 {
-                    mGetRewardLv.Add(n);
-                    Reward_LvToThree();
+                    mGetRewardLv.Add(lv);
+                    Reward_LvToThree(true);
                 }
             }
         });

@@ -145,10 +145,14 @@ public class GuidePanel : MonoBehaviour
         }
         else
         {
+            // The step is taken at the click, so two calls on one step (a button and the any-key
+            // check on step 5) move on only once.
+            int step = ShowingIndex;
             Observable.Timer(TimeSpan.FromSeconds(delayTime))
          .Subscribe(_ =>
          {
-             ShowGuide(ShowingIndex + 1);
+             if (ShowingIndex == step)
+                 ShowGuide(step + 1);
          });
         }
     }

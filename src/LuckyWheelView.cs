@@ -205,7 +205,8 @@ public class LuckyWheelView : BasePanel
                 AdControl.Instance.ShowRwAd(mAdKey, () => {
                     Debug.Log("广告后转盘");
                     m_IsRotate = true;
-                    // The beach theme records its own ad and spin counters.
+                    // The beach theme records its own ad and spin counters; the wheel's own count
+                    // (TodayFreeLottery) goes up in both themes.
                     if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
                     {
                         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
@@ -216,6 +217,7 @@ public class LuckyWheelView : BasePanel
                     {
                         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd++;
                         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayFreeLottery++;
+                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayFreeLottery++;
                     }
                     StartLottery();
                     LotterySaveTime();
@@ -389,7 +391,7 @@ public class LuckyWheelView : BasePanel
         if (!beforeDateTime.IsNullOrEmpty())
         {
             TimeSpan ts = GameClock.GetGameTime - beforeDateTime.StringToDateTime();  //当前时间东八区（秒） -  上次保存时间东八区（秒）
-            if (ts.Seconds >= 10800 + 2)
+            if (ts.TotalSeconds >= 10800 + 2)
             {
                 AddOnce = true;
             }
@@ -461,6 +463,8 @@ public class LuckyWheelView : BasePanel
                 Observable.Timer(System.TimeSpan.FromSeconds(countSeonds)).Subscribe(delegate (long _)
                 {
                     RefreshLottery();
+                    schedule.text = (10 - ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayFreeLottery).ToString();
+                    RefreshFreeBtn();
                 }).AddTo(this);
                 CheckIsAddOnce();
             }

@@ -18,7 +18,7 @@ public class LvBox :MonoBehaviour {
         Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_=> {
             Sender.PlayerLv.Subscribe(lv=> {
                 RefreshView();
-            });
+            }).AddTo(this);
         }).AddTo(this);
 
         UIExtension.GetButton(transform).onClick.AddListener(()=> {

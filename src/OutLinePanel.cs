@@ -97,7 +97,7 @@ public class OutLinePanel : BasePanel
         double addGold = GameView.Instance.CountOffLineReward(mTime.GetCountSeconds());
         AddGolds = addGold;
         Text_reward.text = "+" + GameView.Instance.GoldConversion(addGold);
-        Text_time.text = "x" + (mTime.Seconds).SecondTransfrom();
+        Text_time.text = "x" + mTime.GetCountSeconds().SecondTransfrom();
     }
     /// <summary>
     /// 关闭面板

@@ -36,8 +36,8 @@ public class RedpackRain : BasePanel
     void Start()
     {
         UpdateText();
-        // The countdown label starts at 10, drops once a second and stops at 0.
-        int index = 10;
+        // The countdown label starts at the round's length, drops once a second and stops at 0.
+        int index = (int)RedpackRainTime;
         Observable.Interval(TimeSpan.FromSeconds(1 * Time.timeScale)).Subscribe(_ =>
          {
              index -= 1;

@@ -119,7 +119,7 @@ public class SurpriseBox : BasePanel
             Btn1.HideCanvasGroup();
             Btn2.ShowCanvasGroup();
             Observable.Timer(System.TimeSpan.FromSeconds(2.0))
-                .Subscribe(_ => { Btn3.ShowCanvasGroup(); });
+                .Subscribe(_ => { Btn3.ShowCanvasGroup(); }).AddTo(this);
         }
         else
         {

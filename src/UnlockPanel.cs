@@ -44,12 +44,13 @@ public class UnlockPanel : BasePanel
             Bg.DOScale(Vector3.one, 0.1f);
         });
 
-        // Auto-closes after 2 seconds. AddTo ties the timer to this object, so it stops if the
-        // panel is destroyed first.
+        // Auto-closes after 2 seconds if it is still the panel on top. AddTo ties the timer to this
+        // object, so it stops if the panel is destroyed first.
         Observable.Timer(TimeSpan.FromSeconds(2))
             .Subscribe(_ =>
             {
-                UIPanelManager.Instance.PopPanel();
+                if (UIPanelManager.Instance.GetPeekPanel() == this)
+                    UIPanelManager.Instance.PopPanel();
             })
             .AddTo(this);
     }
@@ -79,7 +80,7 @@ public class UnlockPanel : BasePanel
 
     /// <summary>
     /// The first unlock level matching the player level wins, in the order checked. A type set by
-    /// OpenUnlockPanel overrides it. No match leaves None, which falls to sprite index 0.
+    /// OpenUnlockPanel overrides it once. No match leaves None, which falls to sprite index 0.
     /// </summary>
     private void SetPanel()
     {
@@ -113,6 +114,7 @@ public class UnlockPanel : BasePanel
         if (mType != PanelType.None)
         {
             type = mType;
+            mType = PanelType.None;
         }
         // Icons and Tittles must share this order and hold at least 7 sprites. For example,
         // InvestPanel uses entry 4 of both.
@@ -191,7 +193,7 @@ public class UnlockPanel : BasePanel
                 break;
         }
         // With no target (WealPanel, None, or a missing object), no tween runs and the callback
-        // never fires.
+        // fires at once.
         if (targetPoint != null)
         {
             // The shrink (0.6 s) outlasts the move (0.5 s). The callback fires after 0.5 + 0.3 +
@@ -207,6 +209,10 @@ public class UnlockPanel : BasePanel
                     });
                 });
             });
+        }
+        else
+        {
+            action?.Invoke();
         }
     }
 }

@@ -393,6 +393,8 @@ public class WealPanel : BasePanel
         {            
             mCountTimeText.transform.parent.ShowCanvasGroup();            
             mAchieveBtn.HideCanvasGroup();
+            if (OnLineBtnEffect != null)
+                OnLineBtnEffect.SetActive(false);
             mCountTimeText.text = "已完成";
             return;
         }
@@ -600,7 +602,8 @@ public class WealPanel : BasePanel
             }
         }
         int runTime = ReckonTime.GetRunTime;
-        float IndexFillAmount = 0;
+        // Full once play time has reached the last target.
+        float IndexFillAmount = 1;
         for (int i = 0; i < mSliderlist.Count; i++)
         {
             if (mSliderlist[i] > runTime)

@@ -24,6 +24,8 @@ namespace Atom
         private bool mStaratClick;
         public void ClickGift()
         {
+            // Opens once: a tap and the 10-second timer can both call this.
+            if (mStaratClick) return;
             mStaratClick = true;
             // Turning off raycastTarget stops further taps on the box.
             GetComponent<Image>().raycastTarget = false;

@@ -53,6 +53,7 @@ public class CoreLoopTests
         {
             TestWorld.Start();
             Click(BuyButton);
+            EngineLoop.RunFrames(1);        // 引导每点一下进一步
             Click(BuyButton);
             EngineLoop.RunSeconds(1);       // 两辆车都上了路
             Drag(1, Parks[2]);
@@ -67,6 +68,29 @@ public class CoreLoopTests
             // 第一次合成出 2 级车的奖励 (引导第 4 步指向它的领取按钮)
             Assert.NotNull(Panel("ConvertCoinGetPanel"));
             Assert.Equal(4, GuidePanel.Instance.GetGuideIndex);
+        });
+    }
+
+    // J1–J2 引导 (TOP_BUZZ 版 7 步): 第 5 步点跳过键, 这一点也算任意键, 只进到第 6 步
+    [Fact]
+    public void GuideStepFiveMovesOnOnlyOneStepPerTap()
+    {
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start(version: VersionSwitch.Version.TOP_BUZZ);
+            Click(BuyButton);
+            EngineLoop.RunFrames(1);
+            Click(BuyButton);
+            EngineLoop.RunSeconds(1);
+            Drag(1, Parks[2]);
+            EngineLoop.RunSeconds(3);
+            Click(Panel("ConvertCoinGetPanel"), "Btn1");
+            EngineLoop.RunFrames(1);
+            Assert.Equal(5, GuidePanel.Instance.GetGuideIndex);
+            Input.anyKeyDown = true;
+            Click(GuidePanel.Instance.SkipBtn);
+            EngineLoop.RunFrames(3);
+            Assert.Equal(6, GuidePanel.Instance.GetGuideIndex);
         });
     }
 
@@ -314,6 +338,26 @@ public class CoreLoopTests
             EngineLoop.RunSeconds(4);
             Assert.Null(UIPanelManager.Instance.GetPeekPanel());
             Assert.Null(Panel("UnlockPanel"));
+        });
+    }
+
+    // J26: 点掉提示 (图标还在飞) 后打开的面板, 不被提示的自动关闭关掉
+    [Fact]
+    public void APanelOpenedAfterTappingTheUnlockNoticeAwayStaysOpen()
+    {
+        TestWorld.Play(() =>
+        {
+            Start(u => { u.Gold = 0; u.UnlockCarLv = 2; u.Lv = 2; u.Exp = 15; }, new[] { 1, 1 });
+            Drag(1, Parks[2]);
+            EngineLoop.RunFrames(1);
+            Click(((UpPeopleLvPanel)UIPanelManager.Instance.GetPeekPanel()).Btn);
+            var unlock = Assert.IsType<UnlockPanel>(UIPanelManager.Instance.GetPeekPanel());
+            EngineLoop.RunSeconds(1.1f);
+            Click(unlock);
+            EngineLoop.RunSeconds(0.5f);
+            ClickBottom("Weal");
+            EngineLoop.RunSeconds(1);
+            Assert.IsType<WealPanel>(UIPanelManager.Instance.GetPeekPanel());
         });
     }
 

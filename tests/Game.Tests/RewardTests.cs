@@ -127,6 +127,24 @@ public class RewardTests
     }
 
     [Fact]
+    public void EverySixthLevelFromNineQueuesASetThatIsKeptOverARestart()   // J7
+    {
+        string dir = TestWorld.Play(() =>
+        {
+            Start(u => u.Lv = 9);   // 第一次见到的等级是 9: 一套 10 个
+            Assert.Equal(10, Queued("mWillGiftList"));
+            User.setLv(15);
+            User.setLv(21);
+            Assert.Equal(30, Queued("mWillGiftList"));
+        });
+        TestWorld.Play(() =>
+        {
+            TestWorld.Start();
+            Assert.Equal(30, Queued("mWillGiftList"));   // 还没落下的也存着
+        }, dir);
+    }
+
+    [Fact]
     public void BalloonGivesASurpriseBoxOfCarsOrCoinsAndComesBackAfterTwoMinutes()   // J8
     {
         TestWorld.Play(() =>
@@ -288,6 +306,21 @@ public class RewardTests
             ClickBottom("wheelBtn");
             EngineLoop.RunFrames(1);
             Assert.Equal(0, Info.TodayFreeLottery);
+        });
+    }
+
+    [Fact]
+    public void LuckyWheelVideoSpinCountsInTheBeachThemeToo()   // J13
+    {
+        TestWorld.Play(() =>
+        {
+            Start(u => { u.Lv = 6; u.UnlockCarLv = 20; u.ThemeId = 1; });
+            ClickBottom("wheelBtn");
+            var wheel = Peek<LuckyWheelView>();
+            EngineLoop.RunFrames(1);
+            for (int i = 0; i < 4; i++) Spin(() => Click(wheel.FreeBtn));   // 第 4 次看视频
+            Assert.Equal(4, Info.TodayFreeLottery);
+            Assert.False(wheel.FreeBtn.transform.Find("Image").gameObject.activeSelf);
         });
     }
 

@@ -249,6 +249,19 @@ public class TaskTests
         }, save);
     }
 
+    [Fact]
+    public void OnlineBarIsFullOncePlayTimePassesTheLastTarget()
+    {
+        TestWorld.Play(() =>
+        {
+            Start(u => { }, before: () => PlayerPrefs.SetInt(TimeExtension.GetToday() + "ReckonTime_Seconds", 3600));   // 60 分钟, 都没领
+            var weal = OpenWeal();
+            Assert.Equal(1f, weal.transform.Find("BG/OnLine/BG/slider").GetComponent<Image>().fillAmount);
+            Assert.All(weal.transform.Find("BG/OnLine/BG/Points").Cast<Transform>(),
+                p => Assert.Same(weal.Sprites_isGet[0], p.Find("Image (1)").GetComponent<Image>().sprite));   // 四个点都到了, 可领
+        });
+    }
+
     // ---------------- J37 红点 ----------------
 
     [Fact]
