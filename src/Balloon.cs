@@ -22,7 +22,7 @@ public class Balloon : MonoBehaviour
                     {
                         StartBalloon();
                     }
-                });
+                }).AddTo(this);
             }
             else
             {
@@ -76,7 +76,7 @@ public class Balloon : MonoBehaviour
         Observable.Interval(System.TimeSpan.FromSeconds(mMoveTime)).Where(_ => mIsShow).Subscribe(_ => {
             PosReset();
             transform.DOLocalMoveX(-600, mMoveTime).SetEase(Ease.Linear);
-        });
+        }).AddTo(this);
     }
 
     /// <summary>
@@ -161,6 +161,6 @@ public class Balloon : MonoBehaviour
             mIsShow = true;
             this.transform.ShowCanvasGroup();
             CheckShowTip();
-        });
+        }).AddTo(this);
     }
 }

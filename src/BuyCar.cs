@@ -43,7 +43,7 @@ public class BuyCar : MonoBehaviour
         mBtn.onClick.RemoveAllListeners();
         Observable.Timer(System.TimeSpan.FromSeconds(2)).Subscribe(_ => {
             RefreshView(Sender.Gold.Value);     // 当前主题的金币 (海滩主题是海滩金币)
-            Sender.Gold.Subscribe(value => { RefreshView(value); });
+            Sender.Gold.Subscribe(value => { RefreshView(value); }).AddTo(this);
         }).AddTo(this);
 
         mBtn.onClick.AddListener(() =>

@@ -145,6 +145,7 @@ public partial class Car : MonoBehaviour, IBeginDragHandler, IEndDragHandler, ID
             return;
         }
         DOTween.Sequence().AppendInterval(0.7f * Time.timeScale).AppendCallback(() => {
+            if (WayCar == null) return;     // 0.7 秒内车已合成或销毁 (OnDestroy 连路上的车一起销毁)
             string carLvImage = mCarLv >= 55 ? "C-plane_" : "Car_Running_";
             carLvImage += mCarLv;
             Sprite sprite = ResourcesLoad.Load<Sprite>("Texture/UI/Car_Running/" + carLvImage);

@@ -59,7 +59,7 @@ public class CarPrice
         // one string per record. Fields are read by position, not name, in the order CarLv,
         // CoinBySeconds, CoinByCircle, Speed, UnlockReward; "\"CarLv\":3" yields 3. A comma or
         // colon inside a value breaks the split.
-        json = json.Replace("[", "").Replace("]", "").Replace("{", "").Replace("},", "@");
+        json = json.Replace("[", "").Replace("]", "").Replace("{", "").Replace("},", "@").Replace("}", "");
         string[] car = json.Split('@');
         mDic_carInfo = new Dictionary<double, CarPriceInfo>(car.Length);
         for (int i = 0; i < car.Length; i++) {

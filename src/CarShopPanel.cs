@@ -227,9 +227,10 @@ public class CarShopPanel : BasePanel
         double price = CarPrice.Instacen.GetCarPrice(carLv);//租金方式购买的价格
 
         bool isCoinBuyMust = false;
-        // Levels above the video level are priced in the exchange currency. With unlock level 20,
-        // mVideoEqualLv is 14, so levels 15 and up use that price.
-        if (carLv > mVideoEqualLv)
+        // In the Indonesia version, levels above the video level are priced in the exchange
+        // currency, as the click charges them. With unlock level 20, mVideoEqualLv is 14, so
+        // levels 15 and up use that price.
+        if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.IndonesiaVersion && carLv > mVideoEqualLv)
         {
             //发送用转换币购买的价格
             price = CarPrice.Instacen.GetCarPriceOnConverCoin(carLv);
@@ -307,6 +308,7 @@ public class CarShopPanel : BasePanel
             {
                 if (ViewBase<GameView>.Instance.ParkIsHaveSpace())
                 {
+                    price = CarPrice.Instacen.GetCarPriceOnConverCoin(carLv);     // 当前价格 (上一次购买后已上涨)
                     if (ConverCoin.Instace.GetCoin >= price)
                     {
                         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar++;

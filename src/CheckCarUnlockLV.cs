@@ -58,13 +58,13 @@ public class CheckCarUnlockLV : MonoBehaviour
                {
                    Points.ShowCanvasGroup();
                }
-           });
+           }).AddTo(this);
             // After a reward is claimed, Check recomputes the dot.
             Sender.UnlockCarLvGetReward.Subscribe(_1 =>
             {
                 Check();
-            });
-        });
+            }).AddTo(this);
+        }).AddTo(this);
 
 
 

@@ -16,7 +16,7 @@ public class GameClock : MonoBehaviour
     static Thread mClockThread;
 
     static DateTime mServerTime;
-    static int millisecond;
+    static float millisecond;
     static int second;
     static int minute;
     static int hour;
@@ -31,7 +31,7 @@ public class GameClock : MonoBehaviour
     {
         get
         {
-            return new DateTime(year, month, day, hour, minute, second, millisecond);
+            return new DateTime(year, month, day, hour, minute, second, (int)millisecond);
         }
     }
     /// <summary>
@@ -52,7 +52,7 @@ public class GameClock : MonoBehaviour
         GetServerTime(time =>
         {
             Debug.Log("当前时间戳: "+time);
-            // An empty response raises the failure flag instead.
+            // An empty response or a failed request raises the failure flag instead.
             if (!time.IsNullOrEmpty())
             {
                 mServerTime = TryParseExtension.TryParseDouble(TryParseExtension.AutoCheckString(time)).ConvertIntDateTime_millisecond();
@@ -78,7 +78,7 @@ public class GameClock : MonoBehaviour
         Subscribe(value => 
         {
             netSuccessed(value.text);
-        });
+        }, error => netSuccessed(null));
     }
 
     static void StartRunGameClock()
@@ -154,8 +154,9 @@ public class GameClock : MonoBehaviour
 
         // Adds 20 ms per fixed step, which matches the default 0.02 s step. At timeScale 1 there
         // are 50 steps per real second, giving 1000 ms. At timeScale 2 the steps run twice as
-        // often and add 10 ms each, so the clock still follows real time.
-        millisecond += 20 / (int)Time.timeScale;
+        // often and add 10 ms each (at 1.5, 13.3 ms; at 0.5, 40 ms), so the clock still follows
+        // real time.
+        millisecond += 20 / Time.timeScale;
         if (millisecond >= 1000)
         {
             // Subtracting instead of resetting keeps the leftover milliseconds.

@@ -679,188 +679,181 @@ public class GameView : ViewBase<GameView>
                     m_BuyCarCount = ControlsBase<UserBaseInfoControl>.Instance.getBeachBuyCarCount();
                 }
                 double price = CarPrice.Instacen.GetCarPrice(lv);
-                //点击购买时调用，更新最后一次购买车的时间
-                CarPrice.Instacen.UpdateBuyCarTime(lv);
-                if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
+                //方案2：当达到车辆等级6，商店第四辆车免费
+                if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0 && lv + 1 >= ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 2 && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6)
                 {
-                    //方案2：当达到车辆等级6，商店第四辆车免费
-                    if (lv + 1 >= ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 2 && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6)
+                    if (ControlsBase<UserBaseInfoControl>.Instance.addDiamond(-lv))
                     {
-                        if (ControlsBase<UserBaseInfoControl>.Instance.addDiamond(-lv))
+                        //购买成功时调用，更新最后一次购买车的时间
+                        CarPrice.Instacen.UpdateBuyCarTime(lv);
+                        GameObject car = CreatCar(new CarInfo { Id = carId, parkId = item.Key, Lv = lv, price = price }, item.Value.transform);
+                        car.GetComponent<Image>().DOFade(0.5f, 0);
+                        bool isFreeUpgrade = false;//是否免费升级
+                        #region 升级车辆
+                        //升级车辆
+                        if (lv == ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 4
+                            && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6 && UnityEngine.Random.Range(0, 10) == 0)
                         {
-                            GameObject car = CreatCar(new CarInfo { Id = carId, parkId = item.Key, Lv = lv, price = price }, item.Value.transform);
-                            car.GetComponent<Image>().DOFade(0.5f, 0);
-                            bool isFreeUpgrade = false;//是否免费升级
-                            #region 升级车辆
-                            //升级车辆
-                            if (lv == ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 4
-                                && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6 && UnityEngine.Random.Range(0, 10) == 0)
+                            UIPanelManager.Instance.PushPanel(PanelType.FreeUpgrade);
+                            Transform FreeUpgradeTrans = UIPanelManager.Instance.GetPeekPanel().transform;
+                            FreeUpgradeTrans.GetComponent<FreeUpgrade>().PlayAnimation(lv);
+                            FreeUpgradeTrans.transform.Find("background").Find("btn").GetComponent<Button>().onClick.AddListener(() =>
                             {
-                                UIPanelManager.Instance.PushPanel(PanelType.FreeUpgrade);
-                                Transform FreeUpgradeTrans = UIPanelManager.Instance.GetPeekPanel().transform;
-                                FreeUpgradeTrans.GetComponent<FreeUpgrade>().PlayAnimation(lv);
-                                FreeUpgradeTrans.transform.Find("background").Find("btn").GetComponent<Button>().onClick.AddListener(() =>
+                                AdControl.Instance.ShowRwAd(AdKeyInfo.GetVideoADKey("FreeUpCar", "免费升级车辆"), () =>
                                 {
-                                    AdControl.Instance.ShowRwAd(AdKeyInfo.GetVideoADKey("FreeUpCar", "免费升级车辆"), () =>
+                                    if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
                                     {
-                                        if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
-                                        {
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
-                                        }
-                                        else
-                                        {
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd++;
-                                        }
-                                        isFreeUpgrade = true;
-                                        car.GetComponent<Car>().m_CarLv += 1;
-                                        car.GetComponent<Car>().InitCar();
-                                        UIPanelManager.Instance.PopPanel();
-                                        Destroy(GameObject.Find("Shop(Clone)"));
-                                        DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
-
-                                    }, () =>
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
+                                    }
+                                    else
                                     {
-                                        ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
-                                    });
-                                });
-                            }
-                            #endregion
-                            GameObject itemCar = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Car/itemCar"));
-                            itemCar.GetComponent<Image>().sprite = ParkSpace.GetParkIcon(lv);
-                            itemCar.GetComponent<Image>().SetNativeSize();
-                            itemCar.transform.SetParent(m_BuyCarBtn.transform, false);
-                            itemCar.transform.SetParent(item.Value.transform.parent.transform, true);
-                            itemCar.transform.localScale = GameConfig.StallObjDefalutScale;
-                            itemCar.transform.DOLocalMove(item.Value.transform.localPosition + GameConfig.StallObjLocalPostion, 0.4f * Time.timeScale, false);
-                            DOTween.Sequence().AppendInterval(0.4f * Time.timeScale).AppendCallback(() =>
-                            {
-                                car.GetComponent<Image>().DOFade(1, 0);
-                            });
-                            DOTween.Sequence().AppendInterval(0.45f * Time.timeScale).AppendCallback(() =>
-                            {
-                                if (isFree | isDiscount)
-                                {
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd++;
+                                    }
+                                    isFreeUpgrade = true;
+                                    car.GetComponent<Car>().m_CarLv += 1;
+                                    car.GetComponent<Car>().InitCar();
+                                    UIPanelManager.Instance.PopPanel();
+                                    Destroy(GameObject.Find("Shop(Clone)"));
                                     DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
-                                }
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
 
-                                Destroy(itemCar);
-
+                                }, () =>
+                                {
+                                    ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
+                                });
                             });
-                            ControlsBase<CarControl>.Instance.AddCar(carId, car.GetComponent<Car>());
-                            item.Value.m_CarId = carId;
-                            //是否免费
-                            if (isFree)
-                            {
-                                break;
-                            }
-                            if (isFreeUpgrade)
-                            {
-                                lv--;
-                            }
                         }
-                        else
+                        #endregion
+                        GameObject itemCar = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Car/itemCar"));
+                        itemCar.GetComponent<Image>().sprite = ParkSpace.GetParkIcon(lv);
+                        itemCar.GetComponent<Image>().SetNativeSize();
+                        itemCar.transform.SetParent(m_BuyCarBtn.transform, false);
+                        itemCar.transform.SetParent(item.Value.transform.parent.transform, true);
+                        itemCar.transform.localScale = GameConfig.StallObjDefalutScale;
+                        itemCar.transform.DOLocalMove(item.Value.transform.localPosition + GameConfig.StallObjLocalPostion, 0.4f * Time.timeScale, false);
+                        DOTween.Sequence().AppendInterval(0.4f * Time.timeScale).AppendCallback(() =>
+                        {
+                            car.GetComponent<Image>().DOFade(1, 0);
+                        });
+                        DOTween.Sequence().AppendInterval(0.45f * Time.timeScale).AppendCallback(() =>
+                        {
+                            if (isFree | isDiscount)
+                            {
+                                DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
+                            }
+
+                            Destroy(itemCar);
+
+                        });
+                        ControlsBase<CarControl>.Instance.AddCar(carId, car.GetComponent<Car>());
+                        item.Value.m_CarId = carId;
+                        //是否免费
+                        if (isFree)
                         {
                             break;
+                        }
+                        if (isFreeUpgrade)
+                        {
+                            lv--;
                         }
                     }
                     else
                     {
-                        if (ControlsBase<UserBaseInfoControl>.Instance.addGold(-price))   //上面购买成功的同时扣掉金币
-                        {
-                            GameObject car = CreatCar(new CarInfo { Id = carId, parkId = item.Key, Lv = lv, price = price }, item.Value.transform);
-                            car.GetComponent<Image>().DOFade(0.5f, 0);
-                            bool isFreeUpgrade = false;//是否免费升级
-                            #region 升级车辆
-                            //升级车辆
-                            if (lv == ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 4
-                                && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6 && UnityEngine.Random.Range(0, 10) == 0)
-                            {
-                                UIPanelManager.Instance.PushPanel(PanelType.FreeUpgrade);
-                                Transform FreeUpgradeTrans = UIPanelManager.Instance.GetPeekPanel().transform;
-                                FreeUpgradeTrans.GetComponent<FreeUpgrade>().PlayAnimation(lv);
-                                FreeUpgradeTrans.transform.Find("background").Find("btn").GetComponent<Button>().onClick.AddListener(() =>
-                                {
-                                    AdControl.Instance.ShowRwAd(AdKeyInfo.GetVideoADKey("FreeUpCar", "免费升级车辆"), () =>
-                                    {
-                                        if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
-                                        {
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
-                                        }
-                                        else
-                                        {
-                                            ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd++;
-                                        }
-                                        isFreeUpgrade = true;
-                                        car.GetComponent<Car>().m_CarLv += 1;
-                                        car.GetComponent<Car>().InitCar();
-                                        UIPanelManager.Instance.PopPanel();
-                                        Destroy(GameObject.Find("Shop(Clone)"));
-                                        DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                                   .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
-
-                                    }, () =>
-                                    {
-                                        ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
-                                    });
-                                });
-                            }
-                            #endregion
-                            GameObject itemCar = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Car/itemCar"));
-                            itemCar.GetComponent<Image>().sprite = ParkSpace.GetParkIcon(lv);
-                            itemCar.GetComponent<Image>().SetNativeSize();
-                            itemCar.transform.SetParent(m_BuyCarBtn.transform, false);
-                            itemCar.transform.SetParent(item.Value.transform.parent.transform, true);
-                            itemCar.transform.localScale = GameConfig.StallObjDefalutScale;
-                            itemCar.transform.DOLocalMove(item.Value.transform.localPosition + GameConfig.StallObjLocalPostion, 0.4f * Time.timeScale, false);
-                            DOTween.Sequence().AppendInterval(0.4f * Time.timeScale).AppendCallback(() =>
-                            {
-                                car.GetComponent<Image>().DOFade(1, 0);
-                            });
-                            DOTween.Sequence().AppendInterval(0.45f * Time.timeScale).AppendCallback(() =>
-                            {
-                                if (isFree | isDiscount)
-                                {
-                                    DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
-                                           .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
-                                }
-
-                                Destroy(itemCar);
-
-                            });
-                            ControlsBase<CarControl>.Instance.AddCar(carId, car.GetComponent<Car>());
-                            item.Value.m_CarId = carId;
-                            //是否免费
-                            if (isFree)
-                            {
-                                break;
-                            }
-                            if (isFreeUpgrade)
-                            {
-                                lv--;
-                            }
-                        }
-                        else
-                        {
-                            break;
-                        }
+                        break;
                     }
-
                 }
                 else
                 {
-                    break;
+                    if (ControlsBase<UserBaseInfoControl>.Instance.addGold(-price))   //上面购买成功的同时扣掉金币
+                    {
+                        CarPrice.Instacen.UpdateBuyCarTime(lv);
+                        GameObject car = CreatCar(new CarInfo { Id = carId, parkId = item.Key, Lv = lv, price = price }, item.Value.transform);
+                        car.GetComponent<Image>().DOFade(0.5f, 0);
+                        bool isFreeUpgrade = false;//是否免费升级
+                        #region 升级车辆
+                        //升级车辆
+                        if (lv == ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() - 4
+                            && ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() >= 6 && UnityEngine.Random.Range(0, 10) == 0)
+                        {
+                            UIPanelManager.Instance.PushPanel(PanelType.FreeUpgrade);
+                            Transform FreeUpgradeTrans = UIPanelManager.Instance.GetPeekPanel().transform;
+                            FreeUpgradeTrans.GetComponent<FreeUpgrade>().PlayAnimation(lv);
+                            FreeUpgradeTrans.transform.Find("background").Find("btn").GetComponent<Button>().onClick.AddListener(() =>
+                            {
+                                AdControl.Instance.ShowRwAd(AdKeyInfo.GetVideoADKey("FreeUpCar", "免费升级车辆"), () =>
+                                {
+                                    if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
+                                    {
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
+                                    }
+                                    else
+                                    {
+                                        ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd++;
+                                    }
+                                    isFreeUpgrade = true;
+                                    car.GetComponent<Car>().m_CarLv += 1;
+                                    car.GetComponent<Car>().InitCar();
+                                    UIPanelManager.Instance.PopPanel();
+                                    Destroy(GameObject.Find("Shop(Clone)"));
+                                    DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                               .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
+
+                                }, () =>
+                                {
+                                    ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
+                                });
+                            });
+                        }
+                        #endregion
+                        GameObject itemCar = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Car/itemCar"));
+                        itemCar.GetComponent<Image>().sprite = ParkSpace.GetParkIcon(lv);
+                        itemCar.GetComponent<Image>().SetNativeSize();
+                        itemCar.transform.SetParent(m_BuyCarBtn.transform, false);
+                        itemCar.transform.SetParent(item.Value.transform.parent.transform, true);
+                        itemCar.transform.localScale = GameConfig.StallObjDefalutScale;
+                        itemCar.transform.DOLocalMove(item.Value.transform.localPosition + GameConfig.StallObjLocalPostion, 0.4f * Time.timeScale, false);
+                        DOTween.Sequence().AppendInterval(0.4f * Time.timeScale).AppendCallback(() =>
+                        {
+                            car.GetComponent<Image>().DOFade(1, 0);
+                        });
+                        DOTween.Sequence().AppendInterval(0.45f * Time.timeScale).AppendCallback(() =>
+                        {
+                            if (isFree | isDiscount)
+                            {
+                                DOTween.Sequence().Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale + new Vector3(0.15f, 0.15f, 0.15f), 0.15f * Time.timeScale))
+                                       .Append(car.transform.DOScale(GameConfig.StallObjDefalutScale, 0.15f * Time.timeScale));
+                            }
+
+                            Destroy(itemCar);
+
+                        });
+                        ControlsBase<CarControl>.Instance.AddCar(carId, car.GetComponent<Car>());
+                        item.Value.m_CarId = carId;
+                        //是否免费
+                        if (isFree)
+                        {
+                            break;
+                        }
+                        if (isFreeUpgrade)
+                        {
+                            lv--;
+                        }
+                    }
+                    else
+                    {
+                        break;
+                    }
                 }
                 m_BuyCarCount[lv - 1] += 1;
                 if (ViewBase<ShopView>.Instance)

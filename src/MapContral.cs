@@ -117,14 +117,14 @@ public class MapContral : IMap
     public void HourseUpdate()
     {
         var lv = Sender.PlayerLv.Value;
-        // Raises the house level of the map in use by one per call, and stops once it equals the
-        // player level. For map 1, level 5 → 6 takes the house level from 5 to 6.
-        if (HourseLv == lv) return;
+        // Sets the house level of the map in use to the player level minus its unlock level, when
+        // it differs. For map 1, level 5 → 6 takes the house level from 5 to 6; map 2 at level 15
+        // stays at 5.
         foreach (var item in mDic_map)
         {
-            if (item.Value.Using)
+            if (item.Value.Using && item.Value.HourseLv != lv - item.Value.MapUnlockLv)
             {
-                item.Value.HourseLv++;
+                item.Value.HourseLv = lv - item.Value.MapUnlockLv;
                 Sender.IsUpdateScense.Value = true;
                 HourseLv = item.Value.HourseLv;
             }
@@ -138,10 +138,12 @@ public class MapContral : IMap
         var lv = Sender.PlayerLv.Value;
         foreach (var item in mDic_map)
         {
-            // Unlocking only goes one way: no map is locked again here.
+            // Unlocking only goes one way: no map is locked again here. An unlocked map's house
+            // level follows the player level, so switching to it later applies the current one.
             if (lv >= item.Value.MapUnlockLv)
             {
                 item.Value.IsUnlock = true;
+                item.Value.HourseLv = lv - item.Value.MapUnlockLv;
             }
         }
     }

@@ -65,8 +65,8 @@ public class MovePathPoint : MonoBehaviour
         {
             int aindex = i - 1;
             Vector3 moveCenterPoint = PathPoints[aindex].position + (PathPoints[i].position - PathPoints[aindex].position) * 0.5f;
-            // A new midpoint object is created under this transform on every call, one per
-            // segment, so each rider that asks for a path adds more of them.
+            // A midpoint object is created under this transform for each segment and destroyed
+            // at the end of the segment's turn, so riders asking for paths leave none behind.
             GameObject moveCenterGo = new GameObject("CenterPoint_" + aindex + "-" + i);
             moveCenterGo.AddComponent<RectTransform>();
             moveCenterGo.transform.SetParent(this.transform);
@@ -112,6 +112,7 @@ public class MovePathPoint : MonoBehaviour
                     minDisstallPoint.GetImage().color = Color.black;
                 }
             }
+            Destroy(moveCenterGo);
         }
 
         //设置终点

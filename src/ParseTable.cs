@@ -35,7 +35,7 @@ public class ParseTable {
         str = str.Replace("{", "");
         // Brackets and braces are stripped first and each "}," becomes "@", so splitting on "@"
         // yields one record per entry, each a list of comma-separated "name:value" fields.
-        str = str.Replace("},", "@");
+        str = str.Replace("},", "@").Replace("}", "");
         string[] lines = str.Split('@');
         foreach (var l in lines)
         {

@@ -188,8 +188,8 @@ public class PeopleContral : MonoBehaviour
                     Observable.Timer(System.TimeSpan.FromSeconds(0.1f)).Subscribe(_2 =>
                     {
                         mIsMoving = true;
-                    });
-                });
+                    }).AddTo(this);
+                }).AddTo(this);
             }
         }).AddTo(this);
     }
@@ -233,7 +233,7 @@ public class PeopleContral : MonoBehaviour
         Observable.Timer(System.TimeSpan.FromSeconds(0.23f)).Subscribe(_ =>
         {
             AnimationObj.GetImage().SetNativeSize();
-        });
+        }).AddTo(this);
     }
 
     public void Run()

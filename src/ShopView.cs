@@ -61,7 +61,7 @@ public class ShopView : ViewBase<ShopView>
         {
             double price = CarPrice.Instacen.GetCarPrice(lv);
             btn.Find("Text").GetText().text = ViewBase<GameView>.Instance.GoldConversion(price);
-            btn.GetButton().interactable = ControlsBase<UserBaseInfoControl>.Instance.getGold() >= price;
+            btn.GetButton().interactable = Sender.Gold.Value >= price;     // 当前主题的金币 (海滩主题是海滩金币)
         }
     }
 

@@ -57,8 +57,10 @@ public class StallInfoSchdule : MonoBehaviour
             return;
         }
 
-        // The step per frame is fixed, so the fill time depends on frame rate. For example, a
-        // 0.02s frame with a 10s GetCoinTime gives 0.002 per frame, or 500 frames to fill.
+        // The step is recomputed from each frame's deltaTime, so the fill takes GetCoinTime seconds
+        // of game time at any frame rate. For example, a 0.02s frame with a 10s GetCoinTime gives
+        // 0.002 per frame, or 500 frames to fill.
+        CountFillAdd();
         Fill.fillAmount += mFillAdd;
         mAddTime += Time.deltaTime;
 

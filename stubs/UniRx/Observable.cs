@@ -2,7 +2,7 @@
 // 只含脚本调用到的成员。计时器在引擎替身的帧循环 (EngineLoop.FrameUpdate) 里按缩放时间 (Time.time)
 // 计时, 从订阅时起, 在走过所等时长的那一帧触发; 回调的异常记日志并结束该订阅 (如 Unity 的主线程调度)。
 // EngineLoop.Resetting 清空全部计时器。AddTo 的订阅在那个物体被销毁后不再收到任何通知。
-// Subscribe(onNext) 没有 onError: 上游的错误 (如 ObservableWWW 的请求失败) 只记日志。
+// Subscribe(onNext) 没有 onError: 上游的错误 (如 ObservableWWW 的请求失败) 只记日志; Subscribe(onNext, onError) 交给 onError。
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -26,6 +26,11 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
         {
             return Observer<T>.Connect(source, new Observer<T>(onNext, Debug.LogException, null));
+        }
+
+        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
+        {
+            return Observer<T>.Connect(source, new Observer<T>(onNext, onError, null));
         }
     }
 

@@ -166,6 +166,14 @@ public class CoreLoopTests
             double gold = User.getGold();
             EngineLoop.RunSeconds(10);
             Assert.Equal(gold + 10 + 18.8, User.getGold(), 6);
+
+            // 加速 2 倍时进度条也快一倍: 10 秒付两次
+            User.setLv(7);
+            ClickBottom("speedup");
+            Click(UIPanelManager.Instance.GetPeekPanel(), "NewPanel/Ad");
+            gold = User.getGold();
+            EngineLoop.RunSeconds(10);
+            Assert.Equal(gold + 2 * (10 + 18.8), User.getGold(), 6);
         });
     }
 
@@ -218,6 +226,20 @@ public class CoreLoopTests
             Assert.InRange(view.m_SpeedUpTime, 3700, 3750);
             Assert.Equal(2, Time.timeScale);
         }, save);
+    }
+
+    // 游戏时钟跟着真实时间走, 游戏速度不是整数倍时也一样 (1 级速度增益: 1.5 倍速)
+    [Fact]
+    public void GameClockFollowsRealTimeAtAFractionalSpeed()
+    {
+        TestWorld.Play(() =>
+        {
+            Start(u => u.GainLv = new[] { 0, 1, 0 });
+            Assert.Equal(1.5f, Time.timeScale);
+            var before = GameClock.GetGameTime;
+            EngineLoop.RunSeconds(10);
+            Assert.InRange((GameClock.GetGameTime - before).TotalSeconds, 9.9, 10.1);
+        });
     }
 
     // J10 规则: 7 级才开放; 广告没看完或钻石不够不加速

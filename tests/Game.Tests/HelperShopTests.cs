@@ -314,6 +314,23 @@ public class HelperShopTests
             Click(button(4));
             Assert.Equal("当前钱币不足", LastTip());
             Assert.Equal(200, ConverCoin.Instace.GetCoin);
+            ConverCoin.Instace.GetCoin = 1600;      // 第二辆按涨过的价格扣
+            Click(button(4));
+            Assert.Equal(0, ConverCoin.Instace.GetCoin);
+        });
+        // 别的版本: 视频行以上的车标金币价, 点了也扣金币
+        Returning(() =>
+        {
+            TestWorld.Start();
+            User.setLv(5);
+            User.setUnlockCarLv(10);        // 视频行是 7 级
+            ClickBottom("carShop");
+            var button = Panel("CarShopPanel").Find("BG/Scroll View/Viewport/Content").GetChild(7).Find("Button");
+            double price = CarPrice.Instacen.GetCarPrice(8);
+            Assert.Equal(GameView.Instance.GoldConversion(price), Text(button, "Text"));
+            User.addGold(price - User.getGold());
+            Click(button);
+            Assert.Equal(0, User.getGold());
         });
     }
 
@@ -342,6 +359,20 @@ public class HelperShopTests
             Assert.Equal(view.GoldConversion(CarPrice.Instacen.GetCarPrice(1)), Text(row, "Text"));
             Assert.False(row.GetComponent<Button>().interactable);
             Assert.True(content.GetChild(2).Find("Button/diamond").gameObject.activeSelf);     // 3 级起付钻石
+            price = CarPrice.Instacen.GetCarPrice(3);
+            Click(content.GetChild(2).Find("Button"));      // 没有钻石: 买不成, 3 级车的价格不涨
+            Assert.Equal(price, CarPrice.Instacen.GetCarPrice(3));
+        });
+        // 海滩主题: 用海滩金币买海滩的车
+        TestWorld.Play(() =>
+        {
+            var view = TestWorld.Start(u => { u.Gold = 0; u.UnlockCarLv = 20; u.ThemeId = 1; u.BeachUnlockCarLv = 6; });
+            User.addGold(CarPrice.Instacen.GetCarPrice(1));
+            Click(view.m_ShopBtn.transform);
+            EngineLoop.RunFrames(1);
+            Click(Panel("Shop").Find("BG/Content").GetChild(0).Find("Button"));
+            Assert.Equal(new[] { 1 }, CarLevels());
+            Assert.Equal(0, User.getBeachGold());
         });
     }
 }

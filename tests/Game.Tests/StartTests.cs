@@ -42,6 +42,24 @@ public class StartTests
         Assert.Equal("1:1:1 2:2:2", Cars());
     }
 
+    /// <summary>取不到服务器时间 (没有服务器): 报失败, 不让启动一直等下去</summary>
+    [Fact]
+    public void AFailedServerTimeRequestRaisesTheFailureFlag()
+    {
+        TestWorld.Play(() =>
+        {
+            string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+            Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+            try
+            {
+                MainScene.RunInitMethods();
+                Assert.False(MainScene.WaitServerTime(10));
+                Assert.True(GameClock.ServerTimeFaild.Value);
+            }
+            finally { Environment.SetEnvironmentVariable("GAME_SERVER", server); }
+        });
+    }
+
     static string Cars()
     {
         return string.Join(" ", ControlsBase<CarControl>.Instance.m_dictCarObj.OrderBy(c => c.Key)

@@ -209,6 +209,7 @@ public class WithdrawProfileTests
             Assert.Equal(1, MapContral.Intance.UsingMapID);
             Click(content.GetChild(1));
             Assert.Equal(2, MapContral.Intance.UsingMapID);
+            Assert.Equal(2, MapContral.Intance.HourseLv);       // 房屋等级 = 玩家等级 - 解锁等级
 
             // 关掉再打开: 标着选中的地图
             Click(Peek, "Close");
@@ -223,7 +224,21 @@ public class WithdrawProfileTests
         {
             TestWorld.Start();
             Assert.Equal(2, MapContral.Intance.UsingMapID);
+            Assert.Equal(2, MapContral.Intance.HourseLv);
         }, save);
+        // 9 级打开地图, 升到 18 级后切到地图 2: 房屋等级 8
+        TestWorld.Play(() =>
+        {
+            Start(u => u.Lv = 9);
+            ClickBottom("Map");
+            EngineLoop.RunFrames(1);
+            Click(Peek, "Close");
+            User.setLv(18);
+            ClickBottom("Map");
+            EngineLoop.RunFrames(1);
+            Click(Peek.transform.Find("Scroll View/Viewport/Content").GetChild(1));
+            Assert.Equal(8, MapContral.Intance.HourseLv);
+        });
     }
 
     /// <summary>返回键弹出退出框 (已弹出时不再弹)</summary>
