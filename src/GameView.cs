@@ -62,17 +62,17 @@ public class GameView : ViewBase<GameView>
     public int m_PigCount;             //运钞车产生数
     public double m_SecGold;           //每秒产生金币
     public bool m_IsChange = true;        //计算离线请求收益
-    private bool EampIsTouchCar;       //第一次触摸车牌
+    private bool mIsTouchCar;       //第一次触摸车牌
     public bool m_IsTouchCar
     {
         get
         {
-            return EampIsTouchCar;
+            return mIsTouchCar;
         }
         set
         {
 
-            EampIsTouchCar = value;
+            mIsTouchCar = value;
             Debug.Log(value);
         }
     }
@@ -97,7 +97,7 @@ public class GameView : ViewBase<GameView>
     private int m_BuyCarCount;
     private int m_MergerCarCount;
     private int m_GiftCarCount;
-    private float mPigEampTime = 0; //存储海滩主题 运钞车产生时间
+    private float mPigElapsedTime = 0; //存储海滩主题 运钞车产生时间
     #endregion
     void Start()
     {
@@ -156,16 +156,16 @@ public class GameView : ViewBase<GameView>
         //海滩主题和运钞车主题
         if (!CoinCar.Instance.mCoinCarIsRunning.Value && ControlsBase<UserBaseInfoControl>.Instance.getLv() >= 4)
         {
-            mPigEampTime += Time.deltaTime;
-            if (mPigEampTime >= mPigMaxTime)
+            mPigElapsedTime += Time.deltaTime;
+            if (mPigElapsedTime >= mPigMaxTime)
             {
-                mPigEampTime = 0;
+                mPigElapsedTime = 0;
                 ViewBase<GameView>.Instance.PigBonus();
             }
         }
         else
         {
-            mPigEampTime = 0;
+            mPigElapsedTime = 0;
         }
         #endregion 
 
@@ -207,8 +207,8 @@ public class GameView : ViewBase<GameView>
         }
         RefreshView();
         //初始化每日任务
-        DateTime NowTime = GameClock.GetGameTime;
-        string nowTime = NowTime.Year + "/" + NowTime.Month + "/" + NowTime.Day;
+        DateTime gameTime = GameClock.GetGameTime;
+        string nowTime = gameTime.Year + "/" + gameTime.Month + "/" + gameTime.Day;
         if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
         {
             m_GiftCarInterval = 80 - 2 * ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
@@ -307,17 +307,17 @@ public class GameView : ViewBase<GameView>
         int index = 0;           //记录已经有车的停车位的数量
 
         ControlsBase<CarControl>.Instance.Clear();
-        Dictionary<int, CarInfo> m_carInfoDict = ControlsBase<CarControl>.Instance.m_dictCarInfo;
+        Dictionary<int, CarInfo> carInfoDict = ControlsBase<CarControl>.Instance.m_dictCarInfo;
         if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
         {
-            m_carInfoDict = ControlsBase<CarControl>.Instance.m_dictCarInfo;
+            carInfoDict = ControlsBase<CarControl>.Instance.m_dictCarInfo;
         }
         else
         {
-            m_carInfoDict = ControlsBase<CarControl>.Instance.m_dictBeachCarInfo;
+            carInfoDict = ControlsBase<CarControl>.Instance.m_dictBeachCarInfo;
         }
         //汽车位置设置
-        foreach (var item in m_carInfoDict)
+        foreach (var item in carInfoDict)
         {
             GameObject go = CreatCar(item.Value, ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[item.Value.parkId].transform);
             if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
@@ -425,12 +425,12 @@ public class GameView : ViewBase<GameView>
         carGo.transform.SetParent(mparent, false);
         carGo.transform.localPosition = GameConfig.StallObjLocalPostion;
         carGo.transform.localScale = GameConfig.StallObjDefalutScale;
-        Car m_car = carGo.GetComponent<Car>();
-        m_car.m_CarId = mcarInfo.Id;
-        m_car.m_ParkSpaceId = mcarInfo.parkId;
-        m_car.m_CarLv = mcarInfo.Lv;
-        m_car.m_CarPrice = mcarInfo.price;
-        m_car.InitCar();
+        Car car = carGo.GetComponent<Car>();
+        car.m_CarId = mcarInfo.Id;
+        car.m_ParkSpaceId = mcarInfo.parkId;
+        car.m_CarLv = mcarInfo.Lv;
+        car.m_CarPrice = mcarInfo.price;
+        car.InitCar();
         GameObject info = Instantiate(Resources.Load<GameObject>("StallECO/Prefabs/Schdule"), carGo.transform, false);
         carGo.GetComponent<Car>().mStallInfo = info.transform;
         info.GetComponent<StallInfoSchdule>().Coins = CarPrice.Instacen.GetCarInfo(mcarInfo.Lv).CoinBySeconds;
@@ -669,14 +669,14 @@ public class GameView : ViewBase<GameView>
                         }
                     }
                 }
-                int[] m_BuyCarCount;
+                int[] buyCarCounts;
                 if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
                 {
-                    m_BuyCarCount = ControlsBase<UserBaseInfoControl>.Instance.getBuyCarCount();
+                    buyCarCounts = ControlsBase<UserBaseInfoControl>.Instance.getBuyCarCount();
                 }
                 else
                 {
-                    m_BuyCarCount = ControlsBase<UserBaseInfoControl>.Instance.getBeachBuyCarCount();
+                    buyCarCounts = ControlsBase<UserBaseInfoControl>.Instance.getBeachBuyCarCount();
                 }
                 double price = CarPrice.Instacen.GetCarPrice(lv);
                 //方案2：当达到车辆等级6，商店第四辆车免费
@@ -855,12 +855,12 @@ public class GameView : ViewBase<GameView>
                         break;
                     }
                 }
-                m_BuyCarCount[lv - 1] += 1;
+                buyCarCounts[lv - 1] += 1;
                 if (ViewBase<ShopView>.Instance)
                 {
                     ViewBase<ShopView>.Instance.RefreshView(lv - 1);
                 }
-                ControlsBase<UserBaseInfoControl>.Instance.setBuyCarCount(m_BuyCarCount);
+                ControlsBase<UserBaseInfoControl>.Instance.setBuyCarCount(buyCarCounts);
 
                 break;
             }
@@ -913,11 +913,9 @@ public class GameView : ViewBase<GameView>
                         break;
                     }
                 }
-                int[] m_BuyCarCount = ControlsBase<UserBaseInfoControl>.Instance.getBuyCarCount();
+                int[] buyCarCounts = ControlsBase<UserBaseInfoControl>.Instance.getBuyCarCount();
 
-                m_BuyCarCount = ControlsBase<UserBaseInfoControl>.Instance.getBuyCarCount();
-                double price = 0;
-                price = CarPrice.Instacen.GetCarPrice(lv);
+                double price = CarPrice.Instacen.GetCarPrice(lv);
                 if (isFree)
                 {
                     Destroy(GameObject.Find("Shop(Clone)"));
@@ -1009,12 +1007,12 @@ public class GameView : ViewBase<GameView>
                 {
                     break;
                 }
-                m_BuyCarCount[lv - 1] += 1;
+                buyCarCounts[lv - 1] += 1;
                 if (ViewBase<ShopView>.Instance)
                 {
                     ViewBase<ShopView>.Instance.RefreshView(lv - 1);
                 }
-                ControlsBase<UserBaseInfoControl>.Instance.setBuyCarCount(m_BuyCarCount);
+                ControlsBase<UserBaseInfoControl>.Instance.setBuyCarCount(buyCarCounts);
 
                 break;
             }
@@ -1073,8 +1071,7 @@ public class GameView : ViewBase<GameView>
         AudioManager.PlayEffectAudio("gold");  //收钱声
         double gold = CarPrice.Instacen.GetCarInfo(lv).CoinByCircle;
         ControlsBase<UserBaseInfoControl>.Instance.addGold(gold);
-        GameObject go = null;
-        go = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Goal/AddGold"));
+        GameObject go = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Goal/AddGold"));
         go.transform.Find("num").GetComponent<Text>().text = GoldConversion(gold);
         DOTween.Sequence().AppendCallback(() =>
         {
@@ -1102,8 +1099,7 @@ public class GameView : ViewBase<GameView>
                   .Append(m_Goal.transform.DOScale(Vector3.one, 0.15f * Time.timeScale));
 
         //通过特效
-        GameObject effect = null;
-        effect = EffectManager.Instance.Coin_bomb;
+        GameObject effect = EffectManager.Instance.Coin_bomb;
         effect.transform.SetParent(m_Goal.transform, false);
         effect.transform.localPosition = Vector3.zero;
 
@@ -1135,8 +1131,7 @@ public class GameView : ViewBase<GameView>
         AudioManager.PlayEffectAudio("gold");  //收钱声
         double gold = CarPrice.Instacen.GetCarInfo(lv).CoinByCircle;
         ControlsBase<UserBaseInfoControl>.Instance.addGold(gold);
-        GameObject go = null;
-        go = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Goal/AddGold"));
+        GameObject go = Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Goal/AddGold"));
         go.transform.Find("num").GetComponent<Text>().text = GoldConversion(gold);
         DOTween.Sequence().AppendCallback(() =>
         {
@@ -1162,8 +1157,7 @@ public class GameView : ViewBase<GameView>
                   .Append(m_Goal.transform.DOScale(Vector3.one, 0.15f * Time.timeScale));
 
         //通过特效
-        GameObject effect = null;
-        effect = EffectManager.Instance.Coin_Stall;
+        GameObject effect = EffectManager.Instance.Coin_Stall;
         effect.transform.SetParent(parent, false);
         effect.transform.localPosition = Vector3.zero + new Vector3(0, -40, 0);
         effect.transform.localScale = new Vector3(0.3f, 0.3f, 0.3f);
