@@ -14,7 +14,7 @@ using UnityEngine.UI;
 
 public static class MainScene
 {
-    /// <summary>停车位个数: 车 id 为 1..15 (GameView.BuyCar2, GiftContral), 一个车位一辆车。</summary>
+    /// <summary>停车位个数: 车 id 为 1..15 (GameView.BuyCarWithGold, GiftContral), 一个车位一辆车。</summary>
     public const int ParkSpaceCount = 15;
     /// <summary>跑道起点个数 (GameView.m_StartList, 即跑道容量)。</summary>
     public const int StartPointCount = 8;

@@ -55,7 +55,7 @@ public class BuyCar : MonoBehaviour
                 ControlsBase<PopDialogControl>.Instance.popTipsView("请先完成引导");
                 return;
             }
-            (ViewBase<GameView>.Instance).BuyCar2(BuyCarLv,false);
+            ViewBase<GameView>.Instance.BuyCarWithGold(BuyCarLv,false);
             if (GuidePanel.Instance != null)
             {
                 GuidePanel.Instance.ClickGuide(0);

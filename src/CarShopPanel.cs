@@ -293,7 +293,7 @@ public class CarShopPanel : BasePanel
                             ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
                             ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
 
-                            ViewBase<GameView>.Instance.BuyCar2(carLv, true);
+                            ViewBase<GameView>.Instance.BuyCarWithGold(carLv, true);
                             ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar++;
                         }),
                          new AndroidControl.Callback(() =>
@@ -312,7 +312,7 @@ public class CarShopPanel : BasePanel
                     if (ConverCoin.Instace.GetCoin >= price)
                     {
                         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar++;
-                        ViewBase<GameView>.Instance.BuyCar2(carLv, true);
+                        ViewBase<GameView>.Instance.BuyCarWithGold(carLv, true);
                         // The purchase is recorded before the label is refreshed, so the label
                         // shows the next price, while the deduction uses the price that was shown.
                         CarPrice.Instacen.UpdateBuyTimeOnConverCoin(carLv);
@@ -332,8 +332,8 @@ public class CarShopPanel : BasePanel
             else if (ControlsBase<UserBaseInfoControl>.Instance.getGold() >= CarPrice.Instacen.GetCarPrice(carLv))//3.普通购买
             {
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar++;
-                ViewBase<GameView>.Instance.BuyCar2(carLv);
-                // Read again after BuyCar2 so the label shows the price of the next purchase.
+                ViewBase<GameView>.Instance.BuyCarWithGold(carLv);
+                // Read again after BuyCarWithGold so the label shows the price of the next purchase.
                 btn.Find("Text").GetText().text = ViewBase<GameView>.Instance.GoldConversion(CarPrice.Instacen.GetCarPrice(carLv)); ;
             }
             else

@@ -52,15 +52,15 @@ public class EditorPanel : BasePanel
         });
         //解锁商铺+1
         UIExtension.GetButton(Btn5).onClick.AddListener(() => {
-            // The level is raised first so that getUnlockCarLv passes the new level to BuyCar2.
+            // The level is raised first so that getUnlockCarLv passes the new level to BuyCarWithGold.
             ControlsBase<UserBaseInfoControl>.Instance.setUnlockCarLv(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() + 1);
 
-            ViewBase<GameView>.Instance.BuyCar2(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv(), true);
+            ViewBase<GameView>.Instance.BuyCarWithGold(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv(), true);
         });
         //解锁商铺+5
         UIExtension.GetButton(Btn6).onClick.AddListener(() => {
             ControlsBase<UserBaseInfoControl>.Instance.setUnlockCarLv(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv() + 5);
-            ViewBase<GameView>.Instance.BuyCar2(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv(), true);
+            ViewBase<GameView>.Instance.BuyCarWithGold(ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv(), true);
         });
         //用户等级+1
         UIExtension.GetButton(Btn7).onClick.AddListener(() => {

@@ -896,7 +896,7 @@ public class GameView : ViewBase<GameView>
         return haveSpace;
     }
 
-    public void BuyCar2(int lv, bool isFree = false)
+    public void BuyCarWithGold(int lv, bool isFree = false)
     {
         bool haveSpace = false;     //设置是否还有空间
         foreach (var item in ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj)    //寻找可以停车的位置

@@ -14,7 +14,7 @@ public class GameplayTests
     static Car BuyCar(int lv)
     {
         User.addGold(CarPrice.Instacen.GetCarPrice(lv));
-        GameView.Instance.BuyCar2(lv);
+        GameView.Instance.BuyCarWithGold(lv);
         EngineLoop.RunFrames(1);    // Car.Start → WayCreatCar
         return ControlsBase<CarControl>.Instance.m_dictCarObj[ControlsBase<CarControl>.Instance.m_dictCarObj.Count];
     }

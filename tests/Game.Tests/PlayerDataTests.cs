@@ -25,14 +25,14 @@ public class PlayerDataTests
             var view = NewGame();
             double price = CarPrice.Instacen.GetCarPrice(1);
             User.addGold(price - 1);
-            view.BuyCar2(1);
+            view.BuyCarWithGold(1);
             Assert.Equal(price - 1, User.getGold());
             Assert.Equal(price - 1, Sender.Gold.Value);
             Assert.Empty(Cars.m_dictCarObj);
             Assert.Equal(0, User.getBuyCarCount()[0]);
 
             User.addGold(1);
-            view.BuyCar2(1);
+            view.BuyCarWithGold(1);
             Assert.Equal(0, User.getGold());
             Assert.Equal(1, Cars.m_dictCarObj[1].m_CarLv);
             Assert.Equal(1, User.getBuyCarCount()[0]);
@@ -46,8 +46,8 @@ public class PlayerDataTests
         {
             var view = TestWorld.Start();
             User.addGold(1e6);
-            view.BuyCar2(8);
-            view.BuyCar2(8);
+            view.BuyCarWithGold(8);
+            view.BuyCarWithGold(8);
             // 把 1 号车拖到 2 号车上: 合成 9 级车, 得 9 点经验, 1 级升 2 级要 8 点
             TestWorld.Drag(1, ControlsBase<CarParkControl>.Instance.m_dictParkSpaceObj[2]);
             Assert.Equal(2, User.getLv());
@@ -65,7 +65,7 @@ public class PlayerDataTests
             var view = NewGame();
             User.addGold(CarPrice.Instacen.GetCarPrice(1) + 5);
             User.m_UserInfo.TodayWatchAd = 3;
-            view.BuyCar2(1);    // 买车后存档
+            view.BuyCarWithGold(1);    // 买车后存档
             Cars.m_dictCarObj[1].m_CarLv = 4;
             Util.Singleton<SaveDataManager>.Instance.SaveDate();
         });

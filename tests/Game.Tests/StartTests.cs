@@ -22,8 +22,8 @@ public class StartTests
         TestWorld.Start();
         Assert.True(Car.IsLoaded);
         ControlsBase<UserBaseInfoControl>.Instance.addGold(1000);
-        GameView.Instance.BuyCar2(1);
-        GameView.Instance.BuyCar2(2);
+        GameView.Instance.BuyCarWithGold(1);
+        GameView.Instance.BuyCarWithGold(2);
         EngineLoop.RunFrames(1);
         Assert.Equal("1:1:1 2:2:2", Cars());
     }
