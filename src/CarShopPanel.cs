@@ -66,9 +66,9 @@ public class CarShopPanel : BasePanel
     {
         PanelSetting();
 
-        Transform mCount = transform.Find("BG/Close");
-        mCount.GetButton().onClick.RemoveAllListeners();
-        mCount.GetButton().onClick.AddListener(() => { UIPanelManager.Instance.PopPanel(); });
+        Transform close = transform.Find("BG/Close");
+        close.GetButton().onClick.RemoveAllListeners();
+        close.GetButton().onClick.AddListener(() => { UIPanelManager.Instance.PopPanel(); });
     }
 
     public override void OnEnter()
@@ -126,16 +126,16 @@ public class CarShopPanel : BasePanel
 
     private void PanelSetting()
     {
-        Transform mCount = transform.Find("BG/Scroll View/Viewport/Content");
+        Transform content = transform.Find("BG/Scroll View/Viewport/Content");
         if (mDic_car == null)
         {
             // First entry only. Child 0 becomes level 1 and is cloned for levels 2 to 50.
             mDic_car = new Dictionary<int, ItemInfo>();
             mCarList = new List<Transform>(90);
-            Transform temp = mCount.GetChild(0);
+            Transform template = content.GetChild(0);
             for (int i = 0; i < 50; i++)
             {
-                Transform tran = i == 0 ? temp : Instantiate(temp, mCount, false);
+                Transform tran = i == 0 ? template : Instantiate(template, content, false);
                 int mCarLv = i + 1;
                 mCarList.Add(tran);
                 ItemInfo mItemInfo = new ItemInfo()
@@ -164,9 +164,9 @@ public class CarShopPanel : BasePanel
         // a HorizontalLayoutGroup.
         Observable.Timer(TimeSpan.FromSeconds(0.15f)).Subscribe((_) =>
         {
-            for (int i = 0; i < mCount.childCount; i++)
+            for (int i = 0; i < content.childCount; i++)
             {
-                var lg = mCount.GetChild(i).Find("Button").GetComponent<HorizontalLayoutGroup>();
+                var lg = content.GetChild(i).Find("Button").GetComponent<HorizontalLayoutGroup>();
                 lg.enabled = false;
                 lg.enabled = true;
             }
@@ -184,9 +184,9 @@ public class CarShopPanel : BasePanel
         //根据是否解锁
         mtran.Find("Info/Speed/slider/value").GetImage().fillAmount = 0f;
         mtran.Find("Info/Get/slider/value").GetImage().fillAmount = 0f;
-        bool isres = IsUnlockCar(carLv);
+        bool isUnlock = IsUnlockCar(carLv);
         // Skip reads this to find the first locked row.
-        info.isUnlock = isres;
+        info.isUnlock = isUnlock;
 
         // Level 7 loads "Stall (7)" from StallECO/StallIconRes.
         var iconname = string.Format("Stall ({0})", carLv);
@@ -199,7 +199,7 @@ public class CarShopPanel : BasePanel
             mtran.Find("carIcon").HideCanvasGroup();
             mtran.Find("PlaneIcon").GetImage().sprite = Resources.Load<Sprite>("StallECO/StallIconRes/" + iconname);
 
-            if (!isres)
+            if (!isUnlock)
             {
                 mtran.Find("PlaneIcon_m").ShowCanvasGroup();
                 mtran.Find("PlaneIcon").HideCanvasGroup();
@@ -213,7 +213,7 @@ public class CarShopPanel : BasePanel
             // Cleared first because rows are reused, so a car that became unlocked loses the
             // locked-look material.
             mtran.Find("carIcon").GetImage().material = null;
-            if (!isres)
+            if (!isUnlock)
             {
                 mtran.Find("carIcon").GetImage().material = mMaters;
             }
@@ -238,7 +238,7 @@ public class CarShopPanel : BasePanel
         }
 
 
-        if (isres)
+        if (isUnlock)
         {
             btn.Find("Text").GetText().text = ViewBase<GameView>.Instance.GoldConversion(price);
             btn.Find("Text").gameObject.SetActive(true);
@@ -272,7 +272,7 @@ public class CarShopPanel : BasePanel
         }
         else
         {
-            btn.GetButton().enabled = isres;
+            btn.GetButton().enabled = isUnlock;
         }
 
         // CarItem runs on every entry, so old listeners are removed to keep clicks from stacking.
@@ -282,11 +282,11 @@ public class CarShopPanel : BasePanel
             //1.用视频购买车的
             if (isVideo)
             {
-                    string tempADKey = AdKeyInfo.GetVideoADKey("CarShop_video", "商店视频获得汽车");
+                    string videoADKey = AdKeyInfo.GetVideoADKey("CarShop_video", "商店视频获得汽车");
 
                     // Ad counters and the purchase happen only in the success callback. A skipped
                     // or failed ad only shows a tip.
-                    Util.Singleton<AdControl>.Instance.ShowRwAd(tempADKey,
+                    Util.Singleton<AdControl>.Instance.ShowRwAd(videoADKey,
                         new AndroidControl.Callback(() =>
                         {
                             Debug.Log("广告购买汽车");
@@ -402,8 +402,8 @@ public class CarShopPanel : BasePanel
     private void VideoButtonSetting(Transform mbt)
     {
         // Before the new row is restyled, the previous ad row is given the new button's current
-        // sprites, which are the plain ones CarItem just set. This order must hold, because lines
-        // 391 and 392 overwrite those sprites.
+        // sprites, which are the plain ones CarItem just set. This order must hold, because the
+        // last two lines overwrite those sprites.
         if (mLastVideoBtn == null)
         {
             mLastVideoBtn = mbt;
@@ -441,10 +441,10 @@ public class CarShopPanel : BasePanel
         // Up to unlock level 12, levels below the unlock level count as unlocked, e.g. unlock 10
         // gives levels 1 to 9. Above 12 the limit is two past the video level, e.g. unlock 20
         // gives levels 1 to 16.
-        int mCarlvs = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
-        if (mCarlvs <= 12)
+        int unlockCarLv = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
+        if (unlockCarLv <= 12)
         {
-            mMaxCarLv = mCarlvs - 1;
+            mMaxCarLv = unlockCarLv - 1;
         }
         else
         {
