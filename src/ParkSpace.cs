@@ -367,10 +367,10 @@ public class ParkSpace : MonoBehaviour, IDropHandler
                 {
                     var jingyaneffect = Resources.Load<GameObject>("Prefab/Effect/bs/effect_JinYanTuoWei");
                     var jingyaneffectinst = Object.Instantiate(jingyaneffect);
-                    var pos2 = UnityEngine.GameObject.Find("Canvas").transform.Find("GameView/UI/Anchor_Top/progress/Image");
+                    var expBar = UnityEngine.GameObject.Find("Canvas").transform.Find("GameView/UI/Anchor_Top/progress/Image");
                     jingyaneffectinst.transform.position = pos;
                     jingyaneffectinst.transform.SetParent(this.transform);
-                    jingyaneffectinst.transform.DOMove(pos2.position, 1f);
+                    jingyaneffectinst.transform.DOMove(expBar.position, 1f);
                     UniRx.Observable.Timer(System.TimeSpan.FromSeconds(1.2f)).Subscribe(_1 =>
                     {
                         Object.Destroy(jingyaneffectinst);
@@ -428,8 +428,8 @@ public class ParkSpace : MonoBehaviour, IDropHandler
                 });
             });
 
-            // Order matters here. The source slot id must be read before line 378 overwrites it,
-            // and carid must be saved before line 379 replaces m_CarId.
+            // Order matters here. The source slot id must be read before the next lines overwrite
+            // it, and carid must be saved before m_CarId is replaced.
             int parkSpaceId = ControlsBase<CarControl>.Instance.m_dictCarObj[ViewBase<GameView>.Instance.m_PickCarId].m_ParkSpaceId;
             int carid = m_CarId;
             ControlsBase<CarControl>.Instance.m_dictCarObj[ViewBase<GameView>.Instance.m_PickCarId].m_ParkSpaceId = m_ParkSpaceId;
@@ -572,8 +572,8 @@ public class ParkSpace : MonoBehaviour, IDropHandler
     public static Sprite GetParkIcon(int lv)
     {
         // The level number alone picks the sprite name, so each level needs a matching resource.
-        string s = string.Format("Stall ({0})", lv);
+        string iconName = string.Format("Stall ({0})", lv);
 
-        return ResourcesLoad.Load<Sprite>("StallECO/StallIconRes/" + s);
+        return ResourcesLoad.Load<Sprite>("StallECO/StallIconRes/" + iconName);
     }
 }
