@@ -42,9 +42,9 @@ public class CoinCar
     }
 
 
-    public void CoinCarIsRun(bool mbool)
+    public void CoinCarIsRun(bool isRunning)
     {
-        mCoinCarIsRunning.Value = mbool;
+        mCoinCarIsRunning.Value = isRunning;
     }
 
     private void ListenerLv()
@@ -95,7 +95,7 @@ public class CoinCar
     /// -1 means no stored roll. A stored roll is reused until a claim clears it, so retrying after
     /// a failed ad does not reroll. A roll of 0 fails the &gt; 0 check and is rolled again.
     /// </summary>
-    int LastClickTenTimes{
+    int StoredLuckRate{
         get{
             return PlayerPrefs.GetInt("GAME_COINCAR_LAST", -1);
         }
@@ -113,31 +113,31 @@ public class CoinCar
         if (mClickTimes > 0 && mClickTimes % 8 == 0)
         {
             int LuckRate = UnityEngine.Random.Range(0, 100);
-            if (LastClickTenTimes > 0) {
-                LuckRate = LastClickTenTimes;
+            if (StoredLuckRate > 0) {
+                LuckRate = StoredLuckRate;
                 Debug.Log("金猪概率保持..");
             } else {
-                LastClickTenTimes = LuckRate;
+                StoredLuckRate = LuckRate;
             }
             if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Coin) {
                 // The Coin version always takes the truck branch.
                 LuckRate = 90;
             }
-            string StringKey = AdKeyInfo.GetVideoADKey("PigVideo", "金猪多倍视频");
+            string videoADKey = AdKeyInfo.GetVideoADKey("PigVideo", "金猪多倍视频");
             // Rolls 51–99 give the truck reward; rolls 0–50 give the fixed 300.
             if (LuckRate > 50)
             {
                 double mCoinGet = LvInfo.Instance.GetCashTruckCountCoins();
                 if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Normal) {
                     //广告
-                    AddCoinPanel.SettingPanel(mCoinGet, 2, StringKey, null, (bool callback) => {
+                    AddCoinPanel.SettingPanel(mCoinGet, 2, videoADKey, null, (bool callback) => {
                         //重置状态
                         if (callback) {
                     // The count rises only on success. After a failed ad it stays a multiple of 8,
                     // so the next click offers the reward again.
                     ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCoinCar++;
                     AdSucc.Invoke(true);
-                            LastClickTenTimes = -1;
+                            StoredLuckRate = -1;
                         } else {
                             ControlsBase<PopDialogControl>.Instance.popTipsView("领取失败");
                             AdSucc.Invoke (false);
@@ -149,11 +149,11 @@ public class CoinCar
                         Describe = "合成奖励",
                         Data = GameClock.GetGameTime.ToString(),
                         number = mCoinGet
-                    },StringKey,null,(bool callback) =>{
+                    },videoADKey,null,(bool callback) =>{
                             if (callback) {
                                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCoinCar++;
                                 AdSucc.Invoke(true);
-                                LastClickTenTimes = -1;
+                                StoredLuckRate = -1;
                             } else {
                                 ControlsBase<PopDialogControl>.Instance.popTipsView("领取失败");
                                 AdSucc.Invoke (false);
@@ -170,16 +170,16 @@ public class CoinCar
                     Data = GameClock.GetGameTime.ToString(),
                     number = mCoinGet,
                     CountDescribe = "gppack"
-                },StringKey,null,(bool callback) =>{
+                },videoADKey,null,(bool callback) =>{
                     if (callback) {
                     ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCoinCar++;
                     AdSucc.Invoke(true);
-                        LastClickTenTimes = -1;
+                        StoredLuckRate = -1;
                     } else {
                         ControlsBase<PopDialogControl>.Instance.popTipsView("领取失败");
                         AdSucc.Invoke (false);
                         // Unlike the other branch, a failure here also clears the stored roll.
-                        LastClickTenTimes = -1;
+                        StoredLuckRate = -1;
                     }
                 });
 

@@ -39,9 +39,8 @@ public class PigBonus : MonoBehaviour
     public void ClickBonus()
     {
         AudioManager.PlayEffectAudio("bonus", false, false);
-        GameObject effect = null;
 
-        effect = EffectManager.Instance.Coin_bomb1;
+        GameObject effect = EffectManager.Instance.Coin_bomb1;
         effect.transform.SetParent(this.transform.parent, false);
         effect.transform.localPosition = this.transform.localPosition;
 
