@@ -60,16 +60,16 @@ public class CarPrice
         // CoinBySeconds, CoinByCircle, Speed, UnlockReward; "\"CarLv\":3" yields 3. A comma or
         // colon inside a value breaks the split.
         json = json.Replace("[", "").Replace("]", "").Replace("{", "").Replace("},", "@").Replace("}", "");
-        string[] car = json.Split('@');
-        mDic_carInfo = new Dictionary<double, CarPriceInfo>(car.Length);
-        for (int i = 0; i < car.Length; i++) {
+        string[] records = json.Split('@');
+        mDic_carInfo = new Dictionary<double, CarPriceInfo>(records.Length);
+        for (int i = 0; i < records.Length; i++) {
             CarPriceInfo info = new CarPriceInfo();
-            string[] s = car[i].Split(',');
-            info.CarLv = s[0].Split(':')[1].TryParseInt();
-            info.CoinBySeconds = s[1].Split(':')[1].TryParseDouble();
-            info.CoinByCircle = s[2].Split(':')[1].TryParseDouble();
-            info.Speed = s[3].Split(':')[1].TryParseDouble();
-            info.UnlockReward = s[4].Split(':')[1].TryParseDouble();
+            string[] fields = records[i].Split(',');
+            info.CarLv = fields[0].Split(':')[1].TryParseInt();
+            info.CoinBySeconds = fields[1].Split(':')[1].TryParseDouble();
+            info.CoinByCircle = fields[2].Split(':')[1].TryParseDouble();
+            info.Speed = fields[3].Split(':')[1].TryParseDouble();
+            info.UnlockReward = fields[4].Split(':')[1].TryParseDouble();
 
             mDic_carInfo.AddData(info.CarLv, info);
         }
@@ -110,8 +110,8 @@ public class CarPrice
         // The new count is saved at once, so the next GetCarPrice already uses it.
         int mTimes = mDic_CarBuyTime[carLv];
         mDic_CarBuyTime[carLv] = mTimes + 1;
-        string mDic_StringJson =JsonUtility.ToJson(new Serialization<int,int>(mDic_CarBuyTime));
-        PlayerPrefsExtension.SetPlayerPrefsString(GAME_BUYCARTIME_KEY,mDic_StringJson);
+        string json =JsonUtility.ToJson(new Serialization<int,int>(mDic_CarBuyTime));
+        PlayerPrefsExtension.SetPlayerPrefsString(GAME_BUYCARTIME_KEY,json);
     }
     //获取车辆购买的次数
     private int GetBuyCarTime(int carlv){

@@ -77,25 +77,25 @@ public class CheckCarUnlockLV : MonoBehaviour
     /// </summary>
     private void Check()
     {
-        int mY = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
+        int unlockCarLv = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
         bool canShow = false;
-        if (mY >= 10)
+        if (unlockCarLv >= 10)
         {
-            if (mY < 20)
+            if (unlockCarLv < 20)
             {
                 if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetUnlockRewardLv_10 == 0)
                 {
                     canShow = true;
                 }
             }
-            else if (mY < 50)
+            else if (unlockCarLv < 50)
             {
                 if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetUnlockRewardLv_20 == 0)
                 {
                     canShow = true;
                 }
             }
-            else if (mY < 90)
+            else if (unlockCarLv < 90)
             {
                 if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetUnlockRewardLv_50 == 0)
                 {

@@ -41,13 +41,13 @@ public class RoadControl : ControlsBase<RoadControl>
         m_dictRoadCarObj[tag] = car;
     }
 
-    public RoadCar GetRoadCarObj(int npcId)
+    public RoadCar GetRoadCarObj(int carId)
     {
-        if (!m_dictRoadCarObj.ContainsKey(npcId))
+        if (!m_dictRoadCarObj.ContainsKey(carId))
         {
             return null;
         }
-        return m_dictRoadCarObj[npcId];
+        return m_dictRoadCarObj[carId];
     }
 
     public List<RoadCar> GetAllRoadCarObj()

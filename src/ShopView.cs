@@ -15,11 +15,11 @@ public class ShopView : ViewBase<ShopView>
     {
         transform.Find("BG/Close").GetButton().onClick.AddListener(() => Destroy(gameObject));
         // The clones are made before any listener is added, so each row buys only its own level.
-        Transform temp = transform.Find("BG/Content/Item");
-        mRows.Add(temp);
+        Transform template = transform.Find("BG/Content/Item");
+        mRows.Add(template);
         for (int i = 1; i < GetUnlockLv(); i++)
         {
-            mRows.Add(Instantiate(temp, temp.parent, false));
+            mRows.Add(Instantiate(template, template.parent, false));
         }
         for (int i = 0; i < mRows.Count; i++)
         {
