@@ -39,18 +39,18 @@ public class MovePathPoint : MonoBehaviour
         // pair of neighbouring path points, the rider may detour into the stall nearest their
         // midpoint. isEnterStall is true when at least one stall was inserted.
         isEnterStall = false;
-        List<Transform> mlst = new List<Transform>();
+        List<Transform> route = new List<Transform>();
 
         //添加起点
         if (Enter_ExitPoints.Length > 0)
         {
-            mlst.Add(Enter_ExitPoints[0]);
+            route.Add(Enter_ExitPoints[0]);
         }
 
         //添加路点
         for (int i = 0; i < PathPoints.Length; i++)
         {
-            mlst.Add(PathPoints[i]);
+            route.Add(PathPoints[i]);
         }
 
         //找摊位
@@ -94,9 +94,9 @@ public class MovePathPoint : MonoBehaviour
                 if (Vector3.Distance(minDisstallPoint.position, moveCenterPoint) < 0.1f)
                 {
                     int insertIndex = -1;
-                    for (int j = 0; j < mlst.Count; j++)
+                    for (int j = 0; j < route.Count; j++)
                     {
-                        if (mlst[j] == PathPoints[i])
+                        if (route[j] == PathPoints[i])
                         {
                             PathPoints[i].GetImage().color = Color.black;
                             insertIndex = j;
@@ -108,7 +108,7 @@ public class MovePathPoint : MonoBehaviour
                     // The stall is inserted just before PathPoints[i], so it is visited between
                     // the pair's two points. The reference search always finds PathPoints[i],
                     // because every path point was added above.
-                    mlst.Insert(insertIndex, minDisstallPoint);
+                    route.Insert(insertIndex, minDisstallPoint);
                     minDisstallPoint.GetImage().color = Color.black;
                 }
             }
@@ -118,15 +118,15 @@ public class MovePathPoint : MonoBehaviour
         //设置终点
         if (Enter_ExitPoints.Length > 1)
         {
-            mlst.Add(Enter_ExitPoints[1]);
+            route.Add(Enter_ExitPoints[1]);
         }
 
         //debug
-        foreach (var item in mlst)
+        foreach (var item in route)
         {
             Debug.Log($"路点:{item}");
         }
 
-        return mlst;
+        return route;
     }
 }

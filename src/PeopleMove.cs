@@ -51,12 +51,12 @@ public class PeopleMove : MonoBehaviour, IPeople
     {
         mPointList = MovePathPoint.Instance.GetPathPoints(out bool isenterStall);
         mIsEnterStall = isenterStall;
-        List<Vector3> mlst = new List<Vector3>(mPointList.Count);
+        List<Vector3> positions = new List<Vector3>(mPointList.Count);
         for (int i = 0; i < mPointList.Count; i++)
         {
-            mlst.Add(mPointList[i].position);
+            positions.Add(mPointList[i].position);
         }
-        mMoveList = mlst;
+        mMoveList = positions;
     }
 
     private void Update()
@@ -86,15 +86,15 @@ public class PeopleMove : MonoBehaviour, IPeople
     /// </summary>
     private void NoEnterStallMove()
     {
-        Vector3[] aArray = new Vector3[mMoveList.Count];
+        Vector3[] path = new Vector3[mMoveList.Count];
         for (int i = 0; i < mMoveList.Count; i++)
         {
-            aArray[i] = mMoveList[i];
+            path[i] = mMoveList[i];
         }
 
         // One pass over all points lasts 40 seconds, whatever the path length. With -1 loops the
         // rider jumps back to the entry point and repeats forever.
-        transform.DOPath(aArray, 40, PathType.Linear, PathMode.Full3D, 10).SetEase(Ease.Linear).SetLoops(-1);
+        transform.DOPath(path, 40, PathType.Linear, PathMode.Full3D, 10).SetEase(Ease.Linear).SetLoops(-1);
     }
 
     /// <summary>

@@ -57,15 +57,15 @@ public class PeopleMovePointMgr
     /// <summary>
     /// A point's count starts at 0 when it is registered.
     /// </summary>
-    private void AddUser(PeopleMovePoint_H _H)
+    private void AddUser(PeopleMovePoint_H point)
     {
-        if (mDic_PointUseds.ContainsKey(_H))
+        if (mDic_PointUseds.ContainsKey(point))
         {
-            mDic_PointUseds.Add(_H, mDic_PointUseds[_H] + 1);
+            mDic_PointUseds.Add(point, mDic_PointUseds[point] + 1);
         }
         else
         {
-            mDic_PointUseds.Add(_H, 0);
+            mDic_PointUseds.Add(point, 0);
         }
     }
 
@@ -73,16 +73,16 @@ public class PeopleMovePointMgr
     /// <summary>
     /// Points not registered are ignored. An entry is dropped once its count reaches 0.
     /// </summary>
-    private void RemoveUser(PeopleMovePoint_H _H)
+    private void RemoveUser(PeopleMovePoint_H point)
     {
-        if (!mDic_PointUseds.ContainsKey(_H))
+        if (!mDic_PointUseds.ContainsKey(point))
         {
             return;
         }
-        mDic_PointUseds[_H] = mDic_PointUseds[_H] - 1;
-        if (mDic_PointUseds[_H] == 0)
+        mDic_PointUseds[point] = mDic_PointUseds[point] - 1;
+        if (mDic_PointUseds[point] == 0)
         {
-            mDic_PointUseds.Remove(_H);
+            mDic_PointUseds.Remove(point);
         }
     }
 }

@@ -53,19 +53,19 @@ public class PigAutoMove : MonoBehaviour
             Index = 0;
         }
         //计算方向
-        var mcount = Points[Index].position - transform.position;
+        var direction = Points[Index].position - transform.position;
 
         // Any upward part wins, even on a diagonal. Next comes left (-180), then right (0). Pure
         // downward or zero movement gets -90.
-        if (mcount.y > 0)
+        if (direction.y > 0)
         {
             transform.DORotate(new Vector3(0, 0, 90), 0.2f);
         }
-        else if (mcount.x < 0)
+        else if (direction.x < 0)
         {
             transform.DORotate(new Vector3(0, 0, -180), 0.2f);
         }
-        else if (mcount.x > 0)
+        else if (direction.x > 0)
         {
             transform.DORotate(new Vector3(0, 0, 0), 0.2f);
         }
