@@ -14,7 +14,7 @@ public class StallInfoSchdule : MonoBehaviour
     private float mFillAdd;
     public double Coins { get; set; } = 0;
     private float mAddTime;
-    private float GetCoinTime = 10;  //获取金币的时间
+    private float mCoinTime = 10;  //获取金币的时间
     public int  CarLv { get; private set; } = 0;
 
 
@@ -57,8 +57,8 @@ public class StallInfoSchdule : MonoBehaviour
             return;
         }
 
-        // The step is recomputed from each frame's deltaTime, so the fill takes GetCoinTime seconds
-        // of game time at any frame rate. For example, a 0.02s frame with a 10s GetCoinTime gives
+        // The step is recomputed from each frame's deltaTime, so the fill takes mCoinTime seconds
+        // of game time at any frame rate. For example, a 0.02s frame with a 10s mCoinTime gives
         // 0.002 per frame, or 500 frames to fill.
         CountFillAdd();
         Fill.fillAmount += mFillAdd;
@@ -79,7 +79,7 @@ public class StallInfoSchdule : MonoBehaviour
     private void CountFillAdd()
     {
         // Uses the deltaTime of the frame this runs in, not a per-frame value.
-        mFillAdd = Time.deltaTime/GetCoinTime;
+        mFillAdd = Time.deltaTime/mCoinTime;
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ public class StallInfoSchdule : MonoBehaviour
     {
         this.CarLv = lv;
         // The level's Speed becomes the seconds for one fill, so the step is recomputed.
-        GetCoinTime = (float)CarPrice.Instacen.GetCarInfo(lv).Speed;
+        mCoinTime = (float)CarPrice.Instacen.GetCarInfo(lv).Speed;
         CountFillAdd();
     }
 
