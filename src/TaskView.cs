@@ -85,8 +85,8 @@ public class TaskView : BasePanel
     {
         // GetComponentsInChildren also returns m_Layout's own RectTransform and every nested one.
         // Only objects named "Content" are kept.
-        RectTransform[] _childs = m_Layout.GetComponentsInChildren<RectTransform>();
-        foreach (RectTransform rect in _childs)
+        RectTransform[] children = m_Layout.GetComponentsInChildren<RectTransform>();
+        foreach (RectTransform rect in children)
         {
             if (rect.name != "Content")
             {
@@ -121,10 +121,10 @@ public class TaskView : BasePanel
                     // The condition string is split on '-'. Part [1] is a 1-based car type and
                     // part [2] is the target count. For example, with "x-3-10" and GetCarCount[2]
                     // = 4, the fill is 0.4 and the text reads "4/10".
-                    string[] strArray = ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList[index].ID].condition.Split('-');
-                    int condition = int.Parse(strArray[2]);
-                    int cartype = int.Parse(strArray[1]);
-                    mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetCarCount[cartype - 1] / (float)condition;
+                    string[] conditionParts = ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList[index].ID].condition.Split('-');
+                    int condition = int.Parse(conditionParts[2]);
+                    int cartype = int.Parse(conditionParts[1]);
+                    mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetCarCount[cartype - 1] / condition;
                     mTaskPrefab.transform.Find("progress").Find("Text").GetComponent<Text>().text = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetCarCount[cartype - 1] + "/" + condition;
                     mTaskPrefab.transform.Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList[index].ID].reward;
 
@@ -169,7 +169,7 @@ public class TaskView : BasePanel
                 mTaskPrefab.transform.SetParent(m_Layout.transform, false);
                 mTaskPrefab.transform.Find("content").GetComponent<Text>().text = ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[0]].content;
                 int condition = int.Parse(ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[0]].condition.Split('-')[2]);
-                mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd / (float)condition;
+                mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd / condition;
                 mTaskPrefab.transform.Find("progress").Find("schedule").GetComponent<Text>().text = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayWatchAd + "/" + condition;
                 mTaskPrefab.transform.Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[0]].reward;
 
@@ -208,7 +208,7 @@ public class TaskView : BasePanel
                 mTaskPrefab.transform.SetParent(m_Layout.transform, false);
                 mTaskPrefab.transform.Find("content").GetComponent<Text>().text = ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[1]].content;
                 int condition = int.Parse(ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[1]].condition.Split('-')[2]);
-                mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayMergeCar / (float)condition;
+                mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayMergeCar / condition;
                 mTaskPrefab.transform.Find("progress").Find("schedule").GetComponent<Text>().text = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTodayMergeCar + "/" + condition;
                 mTaskPrefab.transform.Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_gain_gold");
                 mTaskPrefab.transform.Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[1]].reward;
@@ -245,10 +245,10 @@ public class TaskView : BasePanel
                     mTaskPrefab.transform.SetParent(m_Layout.transform, false);
                     mTaskPrefab.transform.Find("content").Find("daily").gameObject.SetActive(false);
                     mTaskPrefab.transform.Find("content").GetComponent<Text>().text = ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList1[index].ID].content;
-                    string[] strArray = ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList1[index].ID].condition.Split('-');
-                    int condition = int.Parse(strArray[2]);
-                    int cartype = int.Parse(strArray[1]);
-                    mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachGetCarCount[cartype - 1] / (float)condition;
+                    string[] conditionParts = ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList1[index].ID].condition.Split('-');
+                    int condition = int.Parse(conditionParts[2]);
+                    int cartype = int.Parse(conditionParts[1]);
+                    mTaskPrefab.transform.Find("progress").Find("fill").GetComponent<Image>().fillAmount = (float)ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachGetCarCount[cartype - 1] / condition;
                     mTaskPrefab.transform.Find("progress").Find("schedule").GetComponent<Text>().text = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachGetCarCount[cartype - 1] + "/" + condition;
                     mTaskPrefab.transform.Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskList1[index].ID].reward;
 
@@ -271,92 +271,92 @@ public class TaskView : BasePanel
         m_Layout.transform.localPosition = new Vector3(m_Layout.transform.localPosition.x, 0);
     }
 
-    public void ClickGetReward(int ind)
+    public void ClickGetReward(int taskId)
     {
         AudioManager.PlayEffectAudio("lvup", false, false);
         ViewBase<GameView>.Instance.Vibration();
-        // ind is a task ID, not a list position. Types 1 and 2 pay diamonds and type 3 pays gold.
+        // taskId is not a list position. Types 1 and 2 pay diamonds and type 3 pays gold.
         if (ControlsBase<UserBaseInfoControl>.Instance.getThemeId() == 0)
         {
             //领取奖励
-            if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 1)
+            if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 1)
             {
                 // The task ID is 1-based, but TaskState is filled by list position in RefreshView.
                 // This only lines up if the type-1 tasks have IDs 1..n in dictionary order.
-                ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TaskState[ind - 1] = 1;
+                ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TaskState[taskId - 1] = 1;
 
-                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_diamond_02");
                 mShowReward.transform.Find("background").Find("reward").localScale = Vector3.one;
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward;
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward;
             }
-            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 2)
+            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 2)
             {
                 // In the default theme, daily claims are recorded in DailyTask, while RefreshView
                 // reads BeachDailyTask only in the other theme.
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.DailyTask[0] = 1;
 
-                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_diamond_02");
                 mShowReward.transform.Find("background").Find("reward").localScale = Vector3.one;
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward;
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward;
             }
-            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 3)
+            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 3)
             {
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.DailyTask[1] = 1;
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_gain_gold");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = ViewBase<GameView>.Instance.GoldConversion(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = ViewBase<GameView>.Instance.GoldConversion(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
                 // The gold is added after the dialog text is set. The dialog shows the converted
                 // amount, and addGold receives the raw reward.
-                ControlsBase<UserBaseInfoControl>.Instance.addGold(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addGold(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
             }
         }
         else
         {
-            if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 1)
+            if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 1)
             {
-                ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTaskState[ind - 1] = 1;
+                ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachTaskState[taskId - 1] = 1;
 
-                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_diamond_02");
                 mShowReward.transform.Find("background").Find("reward").localScale = Vector3.one;
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward;
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward;
             }
-            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 2)
+            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 2)
             {
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[0] = 1;
 
-                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addDiamond(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_diamond_02");
                 mShowReward.transform.Find("background").Find("reward").localScale = Vector3.one;
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward;
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = "X" + ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward;
             }
-            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].type == 3)
+            else if (ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].type == 3)
             {
                 ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.BeachDailyTask[1] = 1;
 
                 GameObject mShowReward = ControlsBase<PopDialogControl>.Instance.popSecPageDialog("Prefab/New/ShowReward");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().sprite = ResourcesLoad.Load<Sprite>("Texture/UI/new/icon_gain_gold");
                 mShowReward.transform.Find("background").Find("reward").GetComponent<Image>().SetNativeSize();
-                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = ViewBase<GameView>.Instance.GoldConversion(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                mShowReward.transform.Find("background").Find("num").GetComponent<Text>().text = ViewBase<GameView>.Instance.GoldConversion(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
 
-                ControlsBase<UserBaseInfoControl>.Instance.addGold(ControlsBase<TaskControl>.Instance.m_dictTaskData[ind].reward);
+                ControlsBase<UserBaseInfoControl>.Instance.addGold(ControlsBase<TaskControl>.Instance.m_dictTaskData[taskId].reward);
             }
         }
         // The game view is refreshed first so currency totals update. This list is then rebuilt,
@@ -500,35 +500,35 @@ public class TaskView : BasePanel
                 }
 
 
-                int tmpPlace = 0;
+                int progress = 0;
                 // TaskType picks the progress counter: 2 is ads watched, 6 is cars merged, 8 is
                 // player level and 7 is unlocked cars. Any other type counts as 0.
                 switch (info.TaskType)
                 {
                     case 2:
-                        tmpPlace = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds;
+                        progress = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds;
                         break;
                     case 6:
-                        tmpPlace = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountMergeCar;
+                        progress = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountMergeCar;
                         break;
                     case 8:
-                        tmpPlace = ControlsBase<UserBaseInfoControl>.Instance.getLv();
+                        progress = ControlsBase<UserBaseInfoControl>.Instance.getLv();
                         break;
                     case 7:
-                        UserInfo info_male = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo;
+                        UserInfo userInfo = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo;
                         // For car-unlock tasks, the counter is chosen by the number that appears
                         // in the title. The first match in this order wins; a title with "100" is not
                         // taken for "10".
-                        if (info.Title.Contains("10") && !info.Title.Contains("100")) tmpPlace = info_male.UnlockCar_10;
-                        else if (info.Title.Contains("20")) tmpPlace = info_male.UnlockCar_20;
-                        else if (info.Title.Contains("30")) tmpPlace = info_male.UnlockCar_30;
-                        else if (info.Title.Contains("40")) tmpPlace = info_male.UnlockCar_40;
-                        else if (info.Title.Contains("50")) tmpPlace = info_male.UnlockCar_50;
-                        else if (info.Title.Contains("60")) tmpPlace = info_male.UnlockCar_60;
-                        else if (info.Title.Contains("70")) tmpPlace = info_male.UnlockCar_70;
-                        else if (info.Title.Contains("80")) tmpPlace = info_male.UnlockCar_80;
-                        else if (info.Title.Contains("90")) tmpPlace = info_male.UnlockCar_90;
-                        else if (info.Title.Contains("100")) tmpPlace = info_male.UnlockCar_100;
+                        if (info.Title.Contains("10") && !info.Title.Contains("100")) progress = userInfo.UnlockCar_10;
+                        else if (info.Title.Contains("20")) progress = userInfo.UnlockCar_20;
+                        else if (info.Title.Contains("30")) progress = userInfo.UnlockCar_30;
+                        else if (info.Title.Contains("40")) progress = userInfo.UnlockCar_40;
+                        else if (info.Title.Contains("50")) progress = userInfo.UnlockCar_50;
+                        else if (info.Title.Contains("60")) progress = userInfo.UnlockCar_60;
+                        else if (info.Title.Contains("70")) progress = userInfo.UnlockCar_70;
+                        else if (info.Title.Contains("80")) progress = userInfo.UnlockCar_80;
+                        else if (info.Title.Contains("90")) progress = userInfo.UnlockCar_90;
+                        else if (info.Title.Contains("100")) progress = userInfo.UnlockCar_100;
                         break;
                     default:
                         break;
@@ -536,13 +536,13 @@ public class TaskView : BasePanel
 
                 // Progress is the counter over the target. For example, 3 of 10 gives a fill of
                 // 0.3 and the text "3/10".
-                mTrans.Find("progress/fill").GetImage().fillAmount = (float)tmpPlace / info.TaskNumber;
-                mTrans.Find("progress/Text").GetText().text = string.Format("{0}/{1}", tmpPlace, info.TaskNumber);
+                mTrans.Find("progress/fill").GetImage().fillAmount = (float)progress / info.TaskNumber;
+                mTrans.Find("progress/Text").GetText().text = string.Format("{0}/{1}", progress, info.TaskNumber);
 
 
                 // 0 means claimable and 1 means not yet. The same value indexes BtnIcons and
                 // BtnStatueIcons.
-                int btnStatue = tmpPlace >= info.TaskNumber ? 0 : 1;
+                int btnStatue = progress >= info.TaskNumber ? 0 : 1;
                 Transform mBtn = mTrans.Find("Button");
                 //修改底图
                 mBtn.GetImage().sprite = BtnIcons[btnStatue];
@@ -562,7 +562,7 @@ public class TaskView : BasePanel
                    btnStatue = 1;
                    // The btnStatue captured here belongs to this render pass only. Setting it to 1
                    // blocks repeat taps while a reward dialog is open.
-                   Action<bool> dele = (bool isGet) =>
+                   Action<bool> finishClaim = (bool isGet) =>
                   {
                       Debug.Log("成就:" + isGet);
                       if (isGet)
@@ -599,9 +599,9 @@ public class TaskView : BasePanel
 
                    };
                    // RewardType 1 is coins, 2 exchange coins and 3 flowers. The second reward's
-                   // dialog opens from the first one's success callback. dele receives the second
-                   // dialog's result, if there is one, so the claim only counts when that dialog
-                   // reports success.
+                   // dialog opens from the first one's success callback. finishClaim receives the
+                   // second dialog's result, if there is one, so the claim only counts when that
+                   // dialog reports success.
                    switch (info.RewardType)
                    {
                        case 1:
@@ -616,26 +616,26 @@ public class TaskView : BasePanel
                                            case 1:
                                                AddCoinPanel.SettingPanel(info.Rewardnumber2, 1, PanelType.TaskView, mVideoADKey, null, (callback2) =>
                                                {
-                                                   dele(callback2);
+                                                   finishClaim(callback2);
                                                },false);
                                                break;
                                            case 2:
                                                ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.Task, PanelType.TaskView, new ConverCoin.ConverCoinInfo { Describe = "任务奖励", Data = GameClock.GetGameTime.ToString(), number = info.Rewardnumber2, CountDescribe = "task", TaskId = info.ID.ToString() }, mVideoADKey, null, (callback2) => 
                                                 {
-                                                    dele(callback2);
+                                                    finishClaim(callback2);
                                                 },false);
                                                break;
                                            case 3:
                                                AddFlowerPanel.SetInfo(info.Rewardnumber2, 2, mVideoADKey, mInitADKey, (callback2) =>
                                                {
-                                                   dele(callback2);
+                                                   finishClaim(callback2);
                                                },false);
                                                break;
                                        }
                                    }
                                    // With no second reward, the claim completes right after the
                                    // coin dialog.
-                                   else dele(true);
+                                   else finishClaim(true);
                                }
                            },false);
                            break;
@@ -643,7 +643,7 @@ public class TaskView : BasePanel
                            ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.Task, PanelType.TaskView, new ConverCoin.ConverCoinInfo { Describe = "任务奖励", Data = GameClock.GetGameTime.ToString(), number = info.RewardNumber, CountDescribe = "task", TaskId = info.ID.ToString() }, mVideoADKey, null, (callback) =>
                            {
                                // The second dialog opens once the first has closed, as in the daily list: opened
-                               // here at once, it was the panel that the first one's close popped.
+                               // here at once, it would be the panel that the first one's close pops.
                                if (callback) Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ =>
                                {
                                    switch (info.RewardType2)
@@ -652,26 +652,26 @@ public class TaskView : BasePanel
 
                                            AddCoinPanel.SettingPanel(info.Rewardnumber2, 2, PanelType.TaskView, mVideoADKey, mInitADKey, (callback2) =>
                                            {
-                                               dele(callback2);
+                                               finishClaim(callback2);
                                            },false);
                                            break;
                                        case 2:
                                            ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.Task, PanelType.TaskView, new ConverCoin.ConverCoinInfo { Describe = "任务奖励", Data = GameClock.GetGameTime.ToString(), number = info.Rewardnumber2, CountDescribe = "task", TaskId = info.ID.ToString() }, mVideoADKey, mInitADKey, (callback2) =>
                                      {
-                                         dele(callback2);
+                                         finishClaim(callback2);
                                      },false);
                                          break;
                                        case 3:
                                            AddFlowerPanel.SetInfo(info.Rewardnumber2, 2, mVideoADKey, mInitADKey, (callback2) =>
                                            {
-                                               dele(callback2);
+                                               finishClaim(callback2);
                                            },false);
                                            break;
                                        default:
                                            // With exchange coins as the first reward and no second
                                            // reward, the claim completes right after the first
                                            // dialog.
-                                           dele(true);
+                                           finishClaim(true);
                                            break;
                                    }
                                });
@@ -682,7 +682,7 @@ public class TaskView : BasePanel
                            // is not used here.
                            AddFlowerPanel.SetInfo(info.RewardNumber, 2, mVideoADKey, mInitADKey, (callback2) =>
                           {
-                              dele(callback2);
+                              finishClaim(callback2);
                           },false);
                            break;
                        default:
@@ -801,7 +801,7 @@ public class TaskView : BasePanel
         {
             // This runs only after the first reward dialog succeeds. It marks the task received,
             // removes the row through state 3, and counts one more completed daily task.
-            System.Action dele = () =>
+            Action finishClaim = () =>
             {
                 DayTaskReward(info.RewardType, info.RewardNumber);
                 if (info.RewardType2 != 0) DayTaskReward(info.RewardType2, info.Rewardnumber2);
@@ -819,7 +819,7 @@ public class TaskView : BasePanel
                       {
                           if (callback)
                           {
-                              dele();
+                              finishClaim();
                               // The second reward dialog opens one second after the first claim
                               // succeeds. Its callbacks are empty, so its outcome never changes
                               // the task's claimed state.
@@ -860,7 +860,7 @@ public class TaskView : BasePanel
                        {
                            if (callback)
                            {
-                               dele();
+                               finishClaim();
                                Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ =>
                                {
                                    switch (info.RewardType2)
@@ -894,7 +894,7 @@ public class TaskView : BasePanel
                     {
                         if (callback)
                         {
-                            dele();
+                            finishClaim();
                         }
                     }, false);
                     break;
