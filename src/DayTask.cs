@@ -31,7 +31,7 @@ public class DayTask
         GetData();
     }
 
-    public Dictionary<int, TaskInfo> GetmDic_taskInof
+    public Dictionary<int, TaskInfo> GetTaskInfos
     {
         get
         {
@@ -83,16 +83,16 @@ public class DayTask
     {
         mdata = new DayTaskData();
 
-        var temp = PlayerPrefsExtension.GetPlayerPrefsString(GetToday_key);
+        var savedJson = PlayerPrefsExtension.GetPlayerPrefsString(GetToday_key);
         // With nothing stored for today, the counters start at zero. Earlier days' data is never
         // read.
-        if (temp.IsNullOrEmpty())
+        if (savedJson.IsNullOrEmpty())
         {
             mdata.mTaskList = new DayTaskList();
         }
         else
         {
-            mdata = JsonUtility.FromJson<DayTaskData>(temp);
+            mdata = JsonUtility.FromJson<DayTaskData>(savedJson);
         }
     }
 
@@ -109,39 +109,39 @@ public class DayTask
 
     public int GetSchedule(int id)
     {
-        int num = 0;
+        int schedule = 0;
         // Tasks 3 and 4 both read TodayWatchAd. IDs outside 1–9 give 0.
         switch (id)
         {
             case 1:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayUnlockNewCar;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayUnlockNewCar;
                 break;
             case 2:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayFreeLottery;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayFreeLottery;
                 break;
             case 3:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd;
                 break;
             case 4:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd;
                 break;
             case 5:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayShopBuyCar;
                 break;
             case 6:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayBallom;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayBallom;
                 break;
             case 7:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCoinCar;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCoinCar;
                 break;
             case 8:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayMergeCar;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayMergeCar;
                 break;
             case 9:
-                num = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCompleteInest;
+                schedule = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayCompleteInest;
                 break;
         }
-        return num;
+        return schedule;
     }
 
     public void ReceiveReward(int id)

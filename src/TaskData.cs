@@ -46,42 +46,42 @@ public class AchieveTask : IAchieveTask
         // Returns the next target for the claimed count. An index past the last entry yields null.
         // For example, with 5 entries, indexes 0–4 return an entry and 5 returns null.
         var list = mAchievedata.mList_LvInfo;
-        var garde = mAchievedata.GetIndex_Lv();
-        if (garde >= list.Count)
+        var index = mAchievedata.GetIndex_Lv();
+        if (index >= list.Count)
         {
             return null;
         }
-        return list[garde];
+        return list[index];
     }
     public TaskData.TaskInfo Ads_GetTargetLv()
     {
         var list = mAchievedata.mList_ads;
-        var garde = mAchievedata.GetIndex_Ads();
-        if (garde >= list.Count)
+        var index = mAchievedata.GetIndex_Ads();
+        if (index >= list.Count)
         {
             return null;
         }
-        return list[garde];
+        return list[index];
     }
     public TaskData.TaskInfo MergeCar_GetTargetLv()
     {
         var list = mAchievedata.mList_MergeCarInfo;
-        var garde = mAchievedata.GetIndex_MergeCar();
-        if (garde >= list.Count)
+        var index = mAchievedata.GetIndex_MergeCar();
+        if (index >= list.Count)
         {
             return null;
         }
-        return list[garde];
+        return list[index];
     }
     public TaskData.TaskInfo UnlockCar_GetTargetLV()
     {
         var list = mAchievedata.mList_UnlockCarInfo;
-        var garde = mAchievedata.GetIndex_unlockCar();
-        if (garde >= list.Count)
+        var index = mAchievedata.GetIndex_unlockCar();
+        if (index >= list.Count)
         {
             return null;
         }
-        return list[garde];
+        return list[index];
     }
 
     public void MergeCar(int Mergelv)
@@ -195,16 +195,16 @@ public class AchieveTaskData
 
     public AchieveTaskData()
     {
-        TaskData obj;
+        TaskData taskData;
         if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.ADS)
         {
-            obj = new TaskData("AchieveTask");
+            taskData = new TaskData("AchieveTask");
         }
         else
         {
-            obj = new TaskData("Version_Coin/AchieveTask_Coin");
+            taskData = new TaskData("Version_Coin/AchieveTask_Coin");
         }
-        mDic_info = obj.mDic_info;
+        mDic_info = taskData.mDic_info;
         // Tasks are appended to their type's list in mDic_info enumeration order.
         foreach (var info in mDic_info)
         {
@@ -214,27 +214,27 @@ public class AchieveTaskData
 
         //整合
         CountList = new List<List<TaskData.TaskInfo>>();
-        foreach (var mlist in mDic_InfoOnType)
+        foreach (var typeGroup in mDic_InfoOnType)
         {
             // Type 2 is ads, 6 is merge and 7 is unlock. Every other type goes to mList_LvInfo.
             // With several other types, the last one enumerated stays in mList_LvInfo, while all
             // of them are added to CountList. A type missing from config leaves its list null.
-            switch (mlist.Key)
+            switch (typeGroup.Key)
             {
                 case 2:
-                    mList_ads = mlist.Value;
+                    mList_ads = typeGroup.Value;
                     CountList.Add(mList_ads);
                     break;
                 case 6:
-                    mList_MergeCarInfo = mlist.Value;
+                    mList_MergeCarInfo = typeGroup.Value;
                     CountList.Add(mList_MergeCarInfo);
                     break;
                 case 7:
-                    mList_UnlockCarInfo = mlist.Value;
+                    mList_UnlockCarInfo = typeGroup.Value;
                     CountList.Add(mList_UnlockCarInfo);
                     break;
                 default:
-                    mList_LvInfo = mlist.Value;
+                    mList_LvInfo = typeGroup.Value;
                     CountList.Add(mList_LvInfo);
                     break;
             }
@@ -262,12 +262,12 @@ public class AchieveTaskData
 
     private void LocalGetData()
     {
-        GetRewardData obj = JsonUtility.FromJson<GetRewardData>(PlayerPrefsExtension.GetPlayerPrefsString(GetRewardData_key));
+        GetRewardData savedData = JsonUtility.FromJson<GetRewardData>(PlayerPrefsExtension.GetPlayerPrefsString(GetRewardData_key));
         // If nothing is parsed, all indexes fall back to zero.
-        if (obj == null)
-            obj = new GetRewardData();
+        if (savedData == null)
+            savedData = new GetRewardData();
 
-        mRewardData = obj;
+        mRewardData = savedData;
     }
 
     public void SaveLocakData()

@@ -55,7 +55,7 @@ public class TaskInfo : MonoBehaviour
     public static bool CheckDayTask()
     {
         bool IsReward=false;
-        foreach ( var item in DayTask.Instance.GetmDic_taskInof)
+        foreach ( var item in DayTask.Instance.GetTaskInfos)
         {
             DayTask.TaskInfo mInfo = item.Value;
             // When RewardType is 1, tasks 3 and 8 take the task coin value as is and tasks 1 and 5

@@ -704,7 +704,7 @@ public class TaskView : BasePanel
     void CreatDayTaskList()
     {
         GameObject item = Resources.Load<GameObject>("Prefab/New/DayTaskItem");
-        foreach (var info in DayTask.Instance.GetmDic_taskInof)
+        foreach (var info in DayTask.Instance.GetTaskInfos)
         {
             GameObject mItem = Instantiate(item, m_Layout.transform, false);
             DayItemSetting(mItem.transform, info.Value);

@@ -35,7 +35,7 @@ public class DataTableTests
         Assert.True(lvInfo.Get_CashTruckCoin() > 0 && lvInfo.GetHelpCoin() > 0 && lvInfo.GetInverstFootballTream() > 0);
 
         // 任务, 成就, 投资, 签到, 在线奖励, 助理
-        Assert.Equal(Enumerable.Range(1, 9), new DayTask().GetmDic_taskInof.Keys);
+        Assert.Equal(Enumerable.Range(1, 9), new DayTask().GetTaskInfos.Keys);
         var achieve = new AchieveTaskData();
         Assert.Equal(4, achieve.CountList.Count);
         Assert.Contains("10", achieve.mList_UnlockCarInfo[0].Title);
