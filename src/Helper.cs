@@ -27,11 +27,11 @@ public class Helper
     {
         get
         {
-            return PlayerPrefsExtension.GetPlayerPrefsInt($"{mPlayerfabKey}" + "USINGSKIP", 1);
+            return PlayerPrefsExtension.GetPlayerPrefsInt(mPlayerfabKey + "USINGSKIP", 1);
         }
         set
         {
-            PlayerPrefsExtension.SetPlayerPrefsInt($"{mPlayerfabKey}" + "USINGSKIP", value);
+            PlayerPrefsExtension.SetPlayerPrefsInt(mPlayerfabKey + "USINGSKIP", value);
         }
     }
 
@@ -110,11 +110,11 @@ public class Helper
     /// </summary>
     public int GetWorkReward()
     {
-        var tempNumber = CountMakeMoney;
+        var reward = CountMakeMoney;
 
         CountMakeMoney = 0;
 
-        return tempNumber;
+        return reward;
     }
     #region  小姐姐
     public Dictionary<int, Secretary> mDic_Secretary;
@@ -149,11 +149,11 @@ public class Helper
         mDic_SkipInfo = GetSkipData();
 
         //加载已完成数据
-        foreach (var getrewaidinfo in mDic_GetSecretaryRewardInfo)
+        foreach (var savedInfo in mDic_GetSecretaryRewardInfo)
         {
             // Saved flags for IDs no longer in config are ignored.
-            if (mDic_Secretary.ContainsKey(getrewaidinfo.Key))
-                mDic_Secretary[getrewaidinfo.Key].IsGetReward = getrewaidinfo.Value.IsGetReward;
+            if (mDic_Secretary.ContainsKey(savedInfo.Key))
+                mDic_Secretary[savedInfo.Key].IsGetReward = savedInfo.Value.IsGetReward;
         }
     }
 
@@ -190,68 +190,68 @@ public class Helper
     /// <returns></returns>
     protected Dictionary<int, GetSecretaryRewardInfo> GetSecretaryData()
     {
-        var PlayerPrefsKey = $"{mPlayerfabKey}" + "_DATA";
+        var PlayerPrefsKey = mPlayerfabKey + "_DATA";
 
         // With nothing stored, the defaults are keyed by position 0..n-1 in the config list, not
         // by config ID, and all start unclaimed.
-        if (PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}").IsNullOrEmpty())
+        if (PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey).IsNullOrEmpty())
         {
-            var tempList = new Dictionary<int, GetSecretaryRewardInfo>();
-            var dsad = HelperSystemData.Instance.GetData(ID);
+            var defaults = new Dictionary<int, GetSecretaryRewardInfo>();
+            var rows = HelperSystemData.Instance.GetData(ID);
 
-            for (int i = 0; i < dsad.Count; i++)
+            for (int i = 0; i < rows.Count; i++)
             {
-                tempList.Add(i, new GetSecretaryRewardInfo()
+                defaults.Add(i, new GetSecretaryRewardInfo()
                 {
                     ID = i,
                     IsGetReward = false
                 });
             }
-            return tempList;
+            return defaults;
         }
         else
         {
-            Debug.Log($"{PlayerPrefsKey}" + ":" + PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}"));
-            return JsonUtility.FromJson<Serialization<int, GetSecretaryRewardInfo>>(PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}")).ToDictionary();
+            Debug.Log(PlayerPrefsKey + ":" + PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey));
+            return JsonUtility.FromJson<Serialization<int, GetSecretaryRewardInfo>>(PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey)).ToDictionary();
         }
 
     }
     protected Dictionary<int, HelperPanel.PeopleSkip> GetSkipData()
     {
 
-        var PlayerPrefsKey = $"{mPlayerfabKey}" + "_SKIP";
+        var PlayerPrefsKey = mPlayerfabKey + "_SKIP";
 
         // Defaults when nothing is stored: skin 1 is unlocked with Sercretary 0, skin 2 has 100
         // and skin 3 has 10000. None is in use.
-        if (PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}").IsNullOrEmpty())
+        if (PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey).IsNullOrEmpty())
         {
-            var tempList = new Dictionary<int, HelperPanel.PeopleSkip>();
+            var defaults = new Dictionary<int, HelperPanel.PeopleSkip>();
 
-            tempList.Add(1, new HelperPanel.PeopleSkip()
+            defaults.Add(1, new HelperPanel.PeopleSkip()
             {
                 Sercretary = 0,
                 IsUnlock = true,
                 IsUsing = false
             });
-            tempList.Add(2, new HelperPanel.PeopleSkip()
+            defaults.Add(2, new HelperPanel.PeopleSkip()
             {
                 Sercretary = 100,
                 IsUnlock = false,
                 IsUsing = false
             });
-            tempList.Add(3, new HelperPanel.PeopleSkip()
+            defaults.Add(3, new HelperPanel.PeopleSkip()
             {
                 Sercretary = 10000,
                 IsUnlock = false,
                 IsUsing = false
             });
 
-            return tempList;
+            return defaults;
         }
         else
         {
-            Debug.Log($"{PlayerPrefsKey}" + ":" + PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}"));
-            return JsonUtility.FromJson<Serialization<int, HelperPanel.PeopleSkip>>(PlayerPrefsExtension.GetPlayerPrefsString($"{PlayerPrefsKey}")).ToDictionary();
+            Debug.Log(PlayerPrefsKey + ":" + PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey));
+            return JsonUtility.FromJson<Serialization<int, HelperPanel.PeopleSkip>>(PlayerPrefsExtension.GetPlayerPrefsString(PlayerPrefsKey)).ToDictionary();
         }
     }
     /// <summary>
@@ -260,20 +260,20 @@ public class Helper
     /// </summary>
     private void SaveData()
     {
-        var SecretaryDataKey = $"{mPlayerfabKey}" + "_DATA";
+        var SecretaryDataKey = mPlayerfabKey + "_DATA";
         if (SecretaryDataKey.IsNullOrEmpty()) return;
         if (mDic_GetSecretaryRewardInfo == null) return;
-        var array = new Serialization<int, GetSecretaryRewardInfo>(mDic_GetSecretaryRewardInfo);
-        string jsonstr = JsonUtility.ToJson(array);
-        Debug.Log($"{SecretaryDataKey}" + ":" + jsonstr);
-        PlayerPrefsExtension.SetPlayerPrefsString($"{SecretaryDataKey}", jsonstr);
+        var serialized = new Serialization<int, GetSecretaryRewardInfo>(mDic_GetSecretaryRewardInfo);
+        string jsonstr = JsonUtility.ToJson(serialized);
+        Debug.Log(SecretaryDataKey + ":" + jsonstr);
+        PlayerPrefsExtension.SetPlayerPrefsString(SecretaryDataKey, jsonstr);
 
         //Skip
         var SkipArray = new Serialization<int, HelperPanel.PeopleSkip>(mDic_SkipInfo);
         string SkipJsonStr = JsonUtility.ToJson(SkipArray);
-        var sikpkey = $"{mPlayerfabKey}" + "_SKIP";
-        Debug.Log($"存储:{sikpkey}" + ":" + SkipJsonStr);
-        PlayerPrefsExtension.SetPlayerPrefsString($"{sikpkey}", SkipJsonStr);
+        var skipKey = mPlayerfabKey + "_SKIP";
+        Debug.Log($"存储:{skipKey}" + ":" + SkipJsonStr);
+        PlayerPrefsExtension.SetPlayerPrefsString(skipKey, SkipJsonStr);
     }
 
     #endregion

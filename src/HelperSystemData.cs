@@ -54,15 +54,15 @@ public class HelperSystemData
         {
             if (!mDic_data.ContainsKey(info.HelperID))
             {
-                var mlist = new List<Attribute>(list.Count / 3);
-                mlist.Add(info);
-                mDic_data.Add(info.HelperID, mlist);
+                var helperRows = new List<Attribute>(list.Count / 3);
+                helperRows.Add(info);
+                mDic_data.Add(info.HelperID, helperRows);
             }
             else
             {
-                var temp = mDic_data[info.HelperID];
-                temp.Add(info);
-                mDic_data[info.HelperID] = temp;
+                var helperRows = mDic_data[info.HelperID];
+                helperRows.Add(info);
+                mDic_data[info.HelperID] = helperRows;
             }
         }
     }
