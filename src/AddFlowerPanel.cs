@@ -178,7 +178,7 @@ public class AddFlowerPanel : BasePanel {
 				Observable.Timer(TimeSpan.FromSeconds(0.01f * i)).Subscribe(_ => HelperPanel.Flowers.Value += 1).AddTo(this);
 			}
 
-			HelperPanel.Flowers.Value = (int) ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.AddSecretaryProp;
+			HelperPanel.Flowers.Value = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.AddSecretaryProp;
 			ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdHelperProp++;
 			// Shows today's use count out of 3.
 			mText.text = string.Format("今日可使用{0}/3次", ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdHelperProp);

@@ -11,7 +11,7 @@ public class HelperPanel : BasePanel
     public static ReactiveProperty<int> Flowers = new ReactiveProperty<int>();
 
 
-    void nm()
+    void AddFlowers()
     {
         ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.AddSecretaryProp += 30;
         for (int i = 0; i < 30; i++)
@@ -115,11 +115,11 @@ public class HelperPanel : BasePanel
     {
         foreach (var item in RedObjs)
         {
-            item.gameObject.SetActive(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red);
+            item.SetActive(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red);
         }
         foreach (var item in CoinObjs)
         {
-            item.gameObject.SetActive(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Coin);
+            item.SetActive(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Coin);
         }
         // RewardClickAreaSetting runs first because it looks up mWorkView and mRewardClickArea,
         // which later steps, ResetEffect and Update use.
@@ -377,12 +377,12 @@ public class HelperPanel : BasePanel
 
     }
 
-    void SetClickVieShow(int n)
+    void SetClickVieShow(int selected)
     {
         for (int i = 0; i < mRewardClickArea.childCount; i++)
         {
             // Only the selected tab shows its highlight.
-            mRewardClickArea.GetChild(i).Find("Image").gameObject.SetActive(i == n);
+            mRewardClickArea.GetChild(i).Find("Image").gameObject.SetActive(i == selected);
         }
 
     }
@@ -489,9 +489,9 @@ public class HelperPanel : BasePanel
                 {
                     Debug.Log(mdata.TargetValue + "激活按钮");
                     mtran.transform.Find("Button").GetButton().enabled = true;
-                    var bimage = mtran.transform.Find("Button").Find("Image").GetImage();
-                    bimage.sprite = ButtonStatue[1];
-                    bimage.SetNativeSize();
+                    var statusImage = mtran.transform.Find("Button").Find("Image").GetImage();
+                    statusImage.sprite = ButtonStatue[1];
+                    statusImage.SetNativeSize();
                     mtran.transform.Find("Button").GetImage().sprite = ButtonBGIcons[1];
                     if (mdata.video == 1)
                     {
@@ -511,7 +511,7 @@ public class HelperPanel : BasePanel
                 {
                     // Runs only once a reward is granted. It greys the button, sends the row to
                     // the end and saves the claim through GetReward.
-                    Action mdele = () =>
+                    Action markClaimed = () =>
                     {
                         mtran.transform.Find("Button").GetButton().enabled = false;
                         mtran.Find("Button").transform.Find("Image").GetImage().sprite = ButtonStatue[2];
@@ -542,7 +542,7 @@ public class HelperPanel : BasePanel
 
                     Debug.Log(string.Format("领取{0}奖励{1}", mdata.Type, mdata.rewardNmber));
 
-                    string spkey = null;
+                    string intAdKey = null;
                     switch (mdata.Type)
                     {
                         case 1://金币
@@ -560,7 +560,7 @@ public class HelperPanel : BasePanel
                                         // failed or skipped ad only shows a tip and leaves the row
                                         // claimable.
                                         ControlsBase<UserBaseInfoControl>.Instance.addGold(mdata.rewardNmber);
-                                        mdele();//本地化动作
+                                        markClaimed();//本地化动作
                                     }).AddTo(this);
                                 }, () =>
                                 {
@@ -573,23 +573,23 @@ public class HelperPanel : BasePanel
                                 // key.
                                 if (UsingHelp.MSecretary > 75)
                                 {
-                                    spkey = mInitKey;
+                                    intAdKey = mInitKey;
                                 }
                                 //弹框领取1.有插屏2.没有红包
-                                AddCoinPanel.SettingPanel(mdata.rewardNmber, 2, PanelType.HelperPanel, mVideoKey, spkey, callback =>
+                                AddCoinPanel.SettingPanel(mdata.rewardNmber, 2, PanelType.HelperPanel, mVideoKey, intAdKey, callback =>
                                 {
                                     // The row is marked claimed only when the dialog reports
                                     // success.
                                     if (callback)
                                     {
-                                        mdele();
+                                        markClaimed();
                                     }
                                 });
                             }
 
                             break;
                         case 2://亲密度
-                            var cinfo = new ConverCoin.ConverCoinInfo()
+                            var coinInfo = new ConverCoin.ConverCoinInfo()
                             {
                                 Describe = "亲密度奖励",
                                 Data = GameClock.GetGameTime.ToString(),
@@ -601,8 +601,8 @@ public class HelperPanel : BasePanel
                                 //激励
                                 Util.Singleton<AdControl>.Instance.ShowRwAd(mVideoKey, () =>
                                 {
-                                    ConverCoin.Instace.UpdateCoins(cinfo);
-                                    mdele();
+                                    ConverCoin.Instace.UpdateCoins(coinInfo);
+                                    markClaimed();
                                 });
                             }
                             else
@@ -610,13 +610,13 @@ public class HelperPanel : BasePanel
                                 //兑换亲密度1.有插屏2.没有红包
                                 if (UsingHelp.MSecretary > 75)
                                 {
-                                    spkey = mInitKey;
+                                    intAdKey = mInitKey;
                                 }
-                                ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.helper, PanelType.HelperPanel, cinfo, mVideoKey, spkey, callback =>
+                                ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.helper, PanelType.HelperPanel, coinInfo, mVideoKey, intAdKey, callback =>
                                 {
                                     if (callback)
                                     {
-                                        mdele();
+                                        markClaimed();
                                     }
                                 });
                             }
@@ -629,7 +629,7 @@ public class HelperPanel : BasePanel
                                 Util.Singleton<AdControl>.Instance.ShowRwAd(mVideoKey, () =>
                                 {
                                     GameGain.Instance.GetGain_coin += (int)mdata.rewardNmber;
-                                    mdele();
+                                    markClaimed();
                                 }, () =>
                                 {
                                     ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
@@ -638,7 +638,7 @@ public class HelperPanel : BasePanel
                             else
                             {
                                 GameGain.Instance.GetGain_coin += (int)mdata.rewardNmber;
-                                mdele();
+                                markClaimed();
                                 if (UsingHelp.MSecretary > 75)
                                 {
                                     Util.Singleton<AdControl>.Instance.ShowIntAd(mInitKey);
@@ -648,7 +648,7 @@ public class HelperPanel : BasePanel
                         default:
                             // Jewelry and other types pay nothing here and are marked claimed at
                             // once.
-                            mdele();
+                            markClaimed();
                             break;
 
                     }
@@ -656,7 +656,7 @@ public class HelperPanel : BasePanel
                 }
                 else
                 {
-                    Debug.Log(string.Format("亲密度不足,快点击助理送TA鲜花"));
+                    Debug.Log("亲密度不足,快点击助理送TA鲜花");
                 }
             });
         }
@@ -1085,7 +1085,7 @@ public class HelperPanel : BasePanel
                 // Only outfit 1 can be worn; any other shows a coming-soon tip.
                 if (id > 1)
                 {
-                    string tips = string.Format("该服装敬请期待");
+                    string tips = "该服装敬请期待";
                     Debug.Log(tips);
                     ControlsBase<PopDialogControl>.Instance.popTipsView(tips);
                 }
@@ -1262,10 +1262,10 @@ public class HelperPanel : BasePanel
                     else if (id == 1)
                     {
                         bool isMax;
-                        double n = GetWorkReward(id, out isMax);
-                        Debug.LogError("二秘书工作:" + n);
+                        double reward = GetWorkReward(id, out isMax);
+                        Debug.LogError("二秘书工作:" + reward);
                         //有插屏
-                        AddFlowerPanel.SetInfo((int)n, 2, mVideoKey, null, callback =>
+                        AddFlowerPanel.SetInfo((int)reward, 2, mVideoKey, null, callback =>
                         {
                         }, true);
 
@@ -1275,14 +1275,14 @@ public class HelperPanel : BasePanel
                         bool isMax;
                         // Helper 2 claims the fractional amount, and the casts below truncate it,
                         // e.g. 49.9 becomes 49.
-                        double n2 = GetWorkCoin(id, out isMax);
+                        double reward = GetWorkCoin(id, out isMax);
                         if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                         {
 
                             ConverCoin.Instace.UpdateCoins(new ConverCoin.ConverCoinInfo()
                             {
                                 Describe = "秘书工作奖励",
-                                number = (int)n2,
+                                number = (int)reward,
                                 CountDescribe = "asspack"
                             });
                             Coins_Flower.Instance.PlayConvertCoinAni();
@@ -1291,7 +1291,7 @@ public class HelperPanel : BasePanel
                         {
 
                             //有插屏
-                            AddFlowerPanel.SetInfo((int)n2, 2, mVideoKey, null, callback =>
+                            AddFlowerPanel.SetInfo((int)reward, 2, mVideoKey, null, callback =>
                             {
                             }, false);//暂时屏蔽插屏
                         }
@@ -1710,7 +1710,7 @@ public class HelperPanel : BasePanel
 
         // The bar fill is the elapsed value modulo the cycle length over that length. It rises
         // from 0 toward 1, then wraps. With no stored start time it stays at 0.
-        float d = (float)(GameClock.GetGameTime - date).TotalSeconds;
+        float elapsed = (float)(GameClock.GetGameTime - date).TotalSeconds;
         int seconds = 0;
         switch (id)
         {
@@ -1732,8 +1732,7 @@ public class HelperPanel : BasePanel
                 break;
         }
         //切割
-        float schudle = (d % seconds) / seconds;
-        return schudle;
+        return (elapsed % seconds) / seconds;
 
     }
 
