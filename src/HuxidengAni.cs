@@ -16,14 +16,14 @@ public class HuxidengAni : MonoBehaviour
 
     void Start()
     {
-        float hzz = 60 / (float)Hz;
-        StartCoroutine(IE_PlayAni(hzz, Distance));
+        float interval = 60 / Hz;
+        StartCoroutine(IE_PlayAni(interval, Distance));
     }
 
-    System.Collections.IEnumerator IE_PlayAni(float speed, float distance)
+    System.Collections.IEnumerator IE_PlayAni(float speed, float pause)
     {
         WaitForSeconds delay = new WaitForSeconds(speed);
-        WaitForSeconds delay2 = new WaitForSeconds(distance);
+        WaitForSeconds pauseDelay = new WaitForSeconds(pause);
 
         while (true)
         {
@@ -35,7 +35,7 @@ public class HuxidengAni : MonoBehaviour
             yield return delay;
             transform.DOScale(DefaultScale, speed);
             yield return delay;
-            yield return delay2;
+            yield return pauseDelay;
         }
 
     }

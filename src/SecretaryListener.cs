@@ -42,7 +42,7 @@ public class SecretaryListener : MonoBehaviour
     }
     void MapListener()
     {
-        Sender.IsUpdateScense.Subscribe(a =>
+        Sender.IsUpdateScense.Subscribe(_ =>
         {
             var s1 = MapContral.Intance.UsingMapID;
             var s2 = MapContral.Intance.HourseLv;
