@@ -83,7 +83,7 @@ public class Condition_CarUnlockLv : ConditionBase
     protected override void InfoSetting()
     {
         // Example: level 20 of 35 fills the bar to about 0.57.
-        SchduleValue.fillAmount = (float)mLv / (float)mTargetLv;
+        SchduleValue.fillAmount = (float)mLv / mTargetLv;
         Info.text = $"当前车辆最高等级为{mLv}/{mTargetLv}级";
         Condition = $"车辆等级需达到{mTargetLv}级";
     }

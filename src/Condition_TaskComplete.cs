@@ -13,7 +13,7 @@ public class Condition_TaskComplete : ConditionBase
     int mComplete;
     protected override bool CompleteCondition(float value)
     {
-        int lv = 0;
+        int target = 0;
         // Amounts outside the listed cases, or an unlisted data type, leave the target at 0, which
         // any completion count meets.
         switch (VersionSwitch.Instance.WithdrawDataType)
@@ -23,14 +23,14 @@ public class Condition_TaskComplete : ConditionBase
                 {
                     // Example: withdrawing 20 needs 260 completed tasks under type 1 but 340 under
                     // types 2 and 3. Types 2 and 3 differ only at 0.3, with 9 against 10.
-                    case 0.3f: lv = 9; break;
-                    case 0.5f: lv = 40; break;
-                    case 1.5f: lv = 80; break;
-                    case 5f: lv = 160; break;
-                    case 20f: lv = 260; break;
-                    case 50f: lv = 380; break;
-                    case 100f: lv = 500; break;
-                    case 200f: lv = 620; break;
+                    case 0.3f: target = 9; break;
+                    case 0.5f: target = 40; break;
+                    case 1.5f: target = 80; break;
+                    case 5f: target = 160; break;
+                    case 20f: target = 260; break;
+                    case 50f: target = 380; break;
+                    case 100f: target = 500; break;
+                    case 200f: target = 620; break;
                     default:
                         break;
                 }
@@ -39,14 +39,14 @@ public class Condition_TaskComplete : ConditionBase
             case 2:
                 switch (value)
                 {
-                    case 0.3f: lv =9; break;
-                    case 0.5f: lv = 40; break;
-                    case 1.5f: lv = 80; break;
-                    case 5f: lv = 160; break;
-                    case 20f: lv = 340; break;
-                    case 50f: lv = 450; break;
-                    case 100f: lv = 600; break;
-                    case 200f: lv = 1000; break;
+                    case 0.3f: target =9; break;
+                    case 0.5f: target = 40; break;
+                    case 1.5f: target = 80; break;
+                    case 5f: target = 160; break;
+                    case 20f: target = 340; break;
+                    case 50f: target = 450; break;
+                    case 100f: target = 600; break;
+                    case 200f: target = 1000; break;
                     default:
                         break;
                 }
@@ -54,14 +54,14 @@ public class Condition_TaskComplete : ConditionBase
             case 3:
                 switch (value)
                 {
-                    case 0.3f: lv = 10; break;
-                    case 0.5f: lv = 40; break;
-                    case 1.5f: lv = 80; break;
-                    case 5f: lv = 160; break;
-                    case 20f: lv = 340; break;
-                    case 50f: lv = 450; break;
-                    case 100f: lv = 600; break;
-                    case 200f: lv = 1000; break;
+                    case 0.3f: target = 10; break;
+                    case 0.5f: target = 40; break;
+                    case 1.5f: target = 80; break;
+                    case 5f: target = 160; break;
+                    case 20f: target = 340; break;
+                    case 50f: target = 450; break;
+                    case 100f: target = 600; break;
+                    case 200f: target = 1000; break;
                     default:
                         break;
                 }
@@ -69,7 +69,7 @@ public class Condition_TaskComplete : ConditionBase
             default:
                 break;
         }
-        mCompleteTarget = lv;
+        mCompleteTarget = target;
         // Both fields must be set here because InfoSetting reads them for the bar and the text.
         mComplete = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.DayTaskCompletes;
         Debug.Log(mComplete + "-" + mCompleteTarget);
@@ -82,7 +82,7 @@ public class Condition_TaskComplete : ConditionBase
     protected override void InfoSetting()
     {
         // Example: 130 of 260 fills the bar halfway.
-        SchduleValue.fillAmount = (float)mComplete / (float)mCompleteTarget;
+        SchduleValue.fillAmount = (float)mComplete / mCompleteTarget;
         Info.text = $"完成每日任务总数进度{mComplete}/{mCompleteTarget}";
         Condition = $"每日任务完成总数需要到达{mCompleteTarget}";
     }
