@@ -17,8 +17,8 @@ public class FaceContral : MonoBehaviour
 
     public void UpdateFace()
     {
-        int aRandom = Random.Range(0,FaceSprites.Length);
-        Face.SetImage(FaceSprites[aRandom]);
+        int index = Random.Range(0,FaceSprites.Length);
+        Face.SetImage(FaceSprites[index]);
     }
 
     public void Show()

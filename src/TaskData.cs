@@ -209,7 +209,7 @@ public class AchieveTaskData
         foreach (var info in mDic_info)
         {
             var key = info.Value.TaskType;
-            mAddData(key, info.Value);
+            AddToTypeList(key, info.Value);
         }
 
         //整合
@@ -243,7 +243,7 @@ public class AchieveTaskData
         LocalGetData();
     }
 
-    private void mAddData(int key, TaskData.TaskInfo info)
+    private void AddToTypeList(int key, TaskData.TaskInfo info)
     {
         if (!mDic_InfoOnType.ContainsKey(key))
         {

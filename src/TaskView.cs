@@ -482,8 +482,8 @@ public class TaskView : BasePanel
 
                 // RewardType is 1-based, while RewardIcons is 0-based. Index 0 is coins, 1 is
                 // exchange coins and 2 is flowers.
-                int statue = (info.RewardType - 1);
-                mTrans.Find("Reward/type").GetImage().sprite = RewardIcons[statue];
+                int iconIndex = info.RewardType - 1;
+                mTrans.Find("Reward/type").GetImage().sprite = RewardIcons[iconIndex];
                 mTrans.Find("Reward/type/Text").GetText().text = info.RewardNumber.ToString();
                 mTrans.Find("Reward/type").GetImage().SetNativeSize();
 
