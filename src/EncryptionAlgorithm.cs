@@ -16,12 +16,11 @@ public class EncryptionAlgorithm : MonoBehaviour
 
     public static string UserMd5(string str)
     {
-        string cl = str;
         StringBuilder sb = new StringBuilder();
-        byte[] s = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(cl));
-        for (int i = 0; i < s.Length; i++)
+        byte[] hash = MD5.Create().ComputeHash(Encoding.UTF8.GetBytes(str));
+        for (int i = 0; i < hash.Length; i++)
         {
-            sb.Append(s[i].ToString("X2"));
+            sb.Append(hash[i].ToString("X2"));
         }
         return sb.ToString();
     }

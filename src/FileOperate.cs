@@ -12,10 +12,10 @@ public class FileOperate : MonoBehaviour
         path = file_path;
         name = file_name;
         str = str_info;
-        Thread t1 = new Thread(() => start(file_path, file_name, str_info));
-        t1.Start();
+        Thread thread = new Thread(() => WriteEncrypted(file_path, file_name, str_info));
+        thread.Start();
     }	
-    static private void start(string path, string name, string str)
+    static private void WriteEncrypted(string path, string name, string str)
     {
         StreamWriter sw = File.CreateText(path + "//" + name);
         sw.WriteLine(EncryptionAlgorithm.myEncrypt(str));

@@ -20,11 +20,11 @@ public class GZipUtil : UnityEngine.MonoBehaviour
             System.IO.Compression.GZipStream compressedzipStream = new System.IO.Compression.GZipStream(ms, System.IO.Compression.CompressionMode.Compress, true);
             compressedzipStream.Write(data, 0, data.Length);
             compressedzipStream.Close();
-            var temp = new byte[ms.Length];
+            var compressed = new byte[ms.Length];
             ms.Position = 0;
-            ms.Read(temp, 0, temp.Length);
+            ms.Read(compressed, 0, compressed.Length);
             ms.Close();
-            return temp;
+            return compressed;
         }
         catch (Exception ex)
         {
