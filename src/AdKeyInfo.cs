@@ -14,8 +14,7 @@ public class AdKeyInfo
     public static string GetVideoADKey(string key)
     {
         Debug.LogWarning($"特殊视频key:{key}");
-        string back = null;
-        return back;
+        return null;
     }
 
     /// <summary>

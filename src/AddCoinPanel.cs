@@ -167,21 +167,19 @@ public class AddCoinPanel : BasePanel {
 		var coins = mAddCoins;
 		mAddCoins = 0;
 
-		var times = 1;
 		Coins_Flower.Instance.PlayCoinAni();
 		// Gold is added one second later, timed to the coin animation. AddTo ties the timer to
 		// this component's lifetime.
 		Observable.Timer(TimeSpan.FromSeconds(1)).Subscribe(_ => {
-			ControlsBase<UserBaseInfoControl>.Instance.addGold(coins * times);
+			ControlsBase<UserBaseInfoControl>.Instance.addGold(coins);
 		}).AddTo(this);
 		Close();
 	}
 
 	private void Click2() {
-		var key = mVideoIDKey;
 		// The reward is paid only in the success callback: 500 coins with mTims 3 gives 1500. On
 		// failure a tip shows and the panel stays open.
-		AdControl.Instance.ShowRwAd(key, () => {
+		AdControl.Instance.ShowRwAd(mVideoIDKey, () => {
 			isClick = true;
 			var coins = mAddCoins;
 			mAddCoins = 0;

@@ -14,8 +14,8 @@ public class AddCoinsAdPanel : BasePanel {
 		// popping only when the ad rewards.
 		if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayAdCoinsIsShowPanel) {
 			base.OnEnter();
-			var aa = this.transform.GetComponentsInChildren<ParticleSystem>();
-			foreach (var par in aa) {
+			var particles = this.transform.GetComponentsInChildren<ParticleSystem>();
+			foreach (var par in particles) {
 				par.Play();
 			}
 			var panel = transform.Find("BG");
@@ -27,8 +27,8 @@ public class AddCoinsAdPanel : BasePanel {
 				       SpeedUpView.ShowMessAD();
 			       });
 		} else {
-			Click((bool callback) => {
-				if (callback) {
+			Click((bool rewarded) => {
+				if (rewarded) {
 					UIPanelManager.Instance.PopPanel();
 				}
 			});
@@ -66,7 +66,7 @@ public class AddCoinsAdPanel : BasePanel {
 	void Start() {
 		Debug.Log(Btn1);
 		Btn1.onClick.AddListener(() => {
-			Click((bool callback) => {
+			Click((bool rewarded) => {
 				// Pops whether or not the ad rewarded.
 				UIPanelManager.Instance.PopPanel();
 			});
@@ -98,8 +98,7 @@ public class AddCoinsAdPanel : BasePanel {
 			Debug.Log("增加金币翻倍");
 			ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
 			ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
-			var num = BuyCar.BuyCarGolds;
-			ControlsBase<UserBaseInfoControl>.Instance.addGold(num);
+			ControlsBase<UserBaseInfoControl>.Instance.addGold(BuyCar.BuyCarGolds);
 			Coins_Flower.Instance.PlayCoinAni();
 			ViewBase<GameView>.Instance.RefreshView();
 			Debug.Log("视频奖励金币");

@@ -171,7 +171,7 @@ public class Coins_Flower
     public void PlayerFlowerAni(Vector3 startPoint, int number)
     {
 
-        Transform mParent;
+        Transform target;
         Parent.transform.SetAsLastSibling();
         // Capped at the pool size of 10. Zero or a negative count shows nothing.
         number = number > FlowerList.Count ? FlowerList.Count: number;
@@ -180,13 +180,13 @@ public class Coins_Flower
         // Helper button.
         if (balloon != null && balloon.IsShowCanvasGroup())
         {
-            mParent = balloon.Find("BG/ShowProp/Icon");
+            target = balloon.Find("BG/ShowProp/Icon");
         }
         else
         {
-            mParent = GameObject.Find("Canvas").transform.Find("GameView/UI/Anchor_Bottom/Helper");
+            target = GameObject.Find("Canvas").transform.Find("GameView/UI/Anchor_Bottom/Helper");
         }
-        if (mParent == null)
+        if (target == null)
         {
             Debug.LogError("kong");
             return;
@@ -205,7 +205,7 @@ public class Coins_Flower
                 // timeScale 1 and speed 0.5: (0.5 + 0.5) * 0.5 = 0.5 s.
                 Observable.Timer(System.TimeSpan.FromSeconds((0.5 + number * 0.1f) * Time.timeScale * PlayAniSpeed)).Subscribe(_1 =>
                 {
-                    targetObj.transform.DOMove(mParent.position, 0.5f * Time.timeScale * PlayAniSpeed).OnComplete(() =>
+                    targetObj.transform.DOMove(target.position, 0.5f * Time.timeScale * PlayAniSpeed).OnComplete(() =>
                     {
                         targetObj.HideCanvasGroup();
                     });

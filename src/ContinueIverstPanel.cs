@@ -67,9 +67,9 @@ public class ContinueIverstPanel : BasePanel
                 Util.Singleton<AdControl>.Instance.UMStatistics("Invest2", null);
             }
 
-            string tempADKey = AdKeyInfo.GetVideoADKey("Invest_video", "视频增加投资机会");
+            string adKey = AdKeyInfo.GetVideoADKey("Invest_video", "视频增加投资机会");
 
-            Util.Singleton<AdControl>.Instance.ShowRwAd(tempADKey,
+            Util.Singleton<AdControl>.Instance.ShowRwAd(adKey,
                 new AndroidControl.Callback(() =>
                 {
                     // The result is reported before counting the ad and closing. A failed ad

@@ -88,7 +88,7 @@ public class SpeedUpView : BasePanel
             ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.TodayWatchAd++;
             ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.CountAds++;
             // A video grants 3600 seconds of boost. Diamonds grant 150 seconds for 3.
-            GameView.Instance.SpeedUpStart((int)(60 * 60));
+            GameView.Instance.SpeedUpStart(60 * 60);
         }, () =>
         {
             ControlsBase<PopDialogControl>.Instance.popTipsView("广告未展示或跳过");
