@@ -191,7 +191,7 @@ public class ConverCoin
             Debug.Log("ConverCoin:" + Coin);
         }
     }
-    public float GetCoin_true {
+    public float GetCoin_Yuan {
         get {
             // Example: 25000 raw gives 2.5f. The float cast can lose precision on large balances.
             return (float)(GetCoin / 10000.0);
@@ -559,11 +559,11 @@ public class ConverCoin
                 break;
             }
         }
-        RedTotal re = mList_RedTotal[index];
+        RedTotal band = mList_RedTotal[index];
         return new Range()
         {
-            Max = re.max,
-            Min = re.min
+            Max = band.max,
+            Min = band.min
         };
     }
 }

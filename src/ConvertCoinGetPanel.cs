@@ -174,8 +174,7 @@ public class ConvertCoinGetPanel : BasePanel {
             ViewBase<GameView>.Instance.DelayTimeShowObj(mClose.transform);
         }
 
-        string coinStr = ViewBase<GameView>.Instance.GoldConversion(mAddCoins);
-        RewardShow.text = coinStr;
+        RewardShow.text = ViewBase<GameView>.Instance.GoldConversion(mAddCoins);
         // CountCoins1 shows the value abbreviated by GetConverCoinStr, so 250000 shows as "250K".
         // The last opening's subscription is disposed first, so a reused panel keeps only one.
         if (null != mCoinShow)
@@ -187,7 +186,7 @@ public class ConvertCoinGetPanel : BasePanel {
             //获取方式1
             CountCoins1.text = ConvertCoinListener.GetConverCoinStr(value);
             //获取方式2
-            CountCoins2.text = string.Format("={0}元", ConverCoin.Instace.GetCoin_true);
+            CountCoins2.text = string.Format("={0}元", ConverCoin.Instace.GetCoin_Yuan);
         }).AddTo(this);
 
         // All three reward blocks are hidden before one is shown, so a reused panel never shows
@@ -211,21 +210,21 @@ public class ConvertCoinGetPanel : BasePanel {
                     UIExtension.ShowCanvasGroup(mUnlock);
 
                     int level = ControlsBase<UserBaseInfoControl>.Instance.getUnlockCarLv();
-                    var Image = UIExtension.GetImage(transform.Find("BG/RewadBg/Unlock/Image"));
+                    var stallImage = UIExtension.GetImage(transform.Find("BG/RewadBg/Unlock/Image"));
                     string StallName = string.Format("Stall ({0})", level);
                     // Resources.Load returns null when no "Stall (level)" sprite exists for this
                     // level, which leaves the image blank.
-                    Image.sprite = Resources.Load<Sprite>("StallECO/StallIconRes/" + StallName);
+                    stallImage.sprite = Resources.Load<Sprite>("StallECO/StallIconRes/" + StallName);
 
                     if (level >= 55)
                     {
-                        Image.transform.localPosition = new Vector3(0f, 10f, 0f);
+                        stallImage.transform.localPosition = new Vector3(0f, 10f, 0f);
                     }
                     else
                     {
-                        Image.transform.localPosition = new Vector3(0f, 20f, 0f);
+                        stallImage.transform.localPosition = new Vector3(0f, 20f, 0f);
                     }
-                    Image.SetNativeSize();
+                    stallImage.SetNativeSize();
                     UIExtension.GetText(mUnlock.Find("Info/Text")).text = level.ToString();
                     UIExtension.SetTransfromImage(mRedTitle, TitleIcons[12]);
                     UIExtension.SetTransfromImage(mCoinTitle, TitleIcons[12]);
@@ -265,9 +264,9 @@ public class ConvertCoinGetPanel : BasePanel {
                 spriteIndex = 06;
                 break;
          }
-        var Image2 = UIExtension.GetImage(mRedPack.Find("Image"));
-        Image2.sprite = TitleIcons[spriteIndex];
-        Image2.SetNativeSize();
+        var redPackImage = UIExtension.GetImage(mRedPack.Find("Image"));
+        redPackImage.sprite = TitleIcons[spriteIndex];
+        redPackImage.SetNativeSize();
 
         #endregion
 
