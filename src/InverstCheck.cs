@@ -28,14 +28,14 @@ public class InverstCheck : MonoBehaviour
                 // KeyNotFoundException.
                 var id = i + 1;
                 Invest info = mDic_invest[id];
-                var target = PlayerPrefsExtension.GetPlayerPrefsString($"MINVEST_{id}");
-                if (!target.IsNullOrEmpty())
+                var startTime = PlayerPrefsExtension.GetPlayerPrefsString($"MINVEST_{id}");
+                if (!startTime.IsNullOrEmpty())
                 {
                     // Mutinues is in minutes. For example, 30 becomes 1800 seconds, and the marker
                     // shows once that long has passed since the stored start time.
-                    var temp = info.Mutinues * 60;
-                    var time = GameClock.GetGameTime - target.StringToDateTime();
-                    if (temp - time.GetCountSeconds() <= 0)
+                    var investSeconds = info.Mutinues * 60;
+                    var elapsed = GameClock.GetGameTime - startTime.StringToDateTime();
+                    if (investSeconds - elapsed.GetCountSeconds() <= 0)
                     {
                         isShow = true;
                         break;
@@ -60,9 +60,9 @@ public class InverstCheck : MonoBehaviour
             list = Util.Singleton<ConfigDataManager>.Instance.LoadJson<Invest>("Version_Coin/Invest_Coin");
         }
         mDic_invest = new Dictionary<int, Invest>(list.Count);
-        foreach (var moneyType in list)
+        foreach (var invest in list)
         {
-            mDic_invest.AddData(moneyType.ID, moneyType);
+            mDic_invest.AddData(invest.ID, invest);
         }
     }
 }

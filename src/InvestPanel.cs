@@ -110,22 +110,22 @@ public class InvestPanel : BasePanel
         // lookups into mDic_invest, Icons and NameIcons fail.
         Transform mListItemTrans = transform.Find("BG/Scroll View/Viewport/Content").GetChild(0);
         int count = mDic_invest.Keys.Count;
-        Transform mTrans_Temp;
+        Transform mItemTrans;
         for (int i = 0; i < count; i++)
         {
             if (i == 0)
             {
-                mTrans_Temp = mListItemTrans;
+                mItemTrans = mListItemTrans;
             }
             else
             {
-                mTrans_Temp = Instantiate(mListItemTrans, mListItemTrans.parent);
+                mItemTrans = Instantiate(mListItemTrans, mListItemTrans.parent);
             }
             var index = i + 1;
-            ListItemSetting(mTrans_Temp, index);//设置列表子项
+            ListItemSetting(mItemTrans, index);//设置列表子项
             /// 记录投资个数
-            var Time = PlayerPrefsExtension.GetPlayerPrefsString("MINVEST_" + index);
-            if(!StringExtension.IsNullOrEmpty(Time))
+            var startTime = PlayerPrefsExtension.GetPlayerPrefsString("MINVEST_" + index);
+            if(!StringExtension.IsNullOrEmpty(startTime))
             {
                 // MaxInvests starts from the inspector value, gains one per item already running,
                 // and then loses one if it is above 1. With an inspector value of 1 and two items
@@ -223,9 +223,9 @@ public class InvestPanel : BasePanel
                 if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                 {
                     //红包版 - 视频领取
-                    AddCoinPanel.SettingPanel(Income, 2, PanelType.InvestPanel, mVideoKey, mInitKey, (callback) =>
+                    AddCoinPanel.SettingPanel(Income, 2, PanelType.InvestPanel, mVideoKey, mInitKey, (isGot) =>
                     {
-                        if (callback)
+                        if (isGot)
                         {
                             GetInvest(mtrans, id);
                         }
@@ -239,9 +239,9 @@ public class InvestPanel : BasePanel
                         Describe = "合成奖励",
                         Data = GameClock.GetGameTime.ToString(),
                         number = Income
-                    }, mVideoKey, mInitKey, (callback) =>
+                    }, mVideoKey, mInitKey, (isGot) =>
                     {
-                        if (callback)
+                        if (isGot)
                         {
                             GetInvest(mtrans, id);
                         }
@@ -256,9 +256,9 @@ public class InvestPanel : BasePanel
                     Data = TimeExtension.GetToday(),
                     number = Income,
                     CountDescribe = "inve"
-                }, mVideoKey, mInitKey, (callback) =>
+                }, mVideoKey, mInitKey, (isGot) =>
                 {
-                    if (callback)
+                    if (isGot)
                     {
                         GetInvest(mtrans, id);
                     }
@@ -370,9 +370,9 @@ public class InvestPanel : BasePanel
         if (isLimitInvest)
         {
             //当前只有1个名额，需解锁的话需要提示
-            ContinueIverstPanel.OpenContinueInverst((callback) =>
+            ContinueIverstPanel.OpenContinueInverst((isWatched) =>
             {
-                if(callback)
+                if(isWatched)
                 {
                     Debug.Log("继续投资:" + MaxInvests);
                     MaxInvests++;
@@ -410,9 +410,9 @@ public class InvestPanel : BasePanel
     {
         foreach (var item in mDic_InvestTime)
         {
-            var CurrOffentTime = mIdData.GetInvestTime(item.Key);
+            var investTimes = mIdData.GetInvestTime(item.Key);
             // Remaining today = OneInvestMaxs minus today's count for the id, e.g. 100 - 3 = 97.
-            item.Value.text = string.Format("今日剩余投资次数:{0}", OneInvestMaxs- CurrOffentTime);
+            item.Value.text = string.Format("今日剩余投资次数:{0}", OneInvestMaxs- investTimes);
         }
     }
 
@@ -421,8 +421,8 @@ public class InvestPanel : BasePanel
         // Only rows built by ListItemSetting have a count label.
         if (!mDic_InvestTime.ContainsKey(id))
             return;
-        var CurrOffentTime = mIdData.GetInvestTime(id);
-        mDic_InvestTime[id].text = string.Format("今日剩余投资次数:{0}", OneInvestMaxs - CurrOffentTime);
+        var investTimes = mIdData.GetInvestTime(id);
+        mDic_InvestTime[id].text = string.Format("今日剩余投资次数:{0}", OneInvestMaxs - investTimes);
         // The remaining-count label is shown only while the item is idle, and hidden while it is
         // running or ready to collect.
         if (isShow)

@@ -67,8 +67,7 @@ public class InvestIdData : IInvestIdData
     public string GetInvestIDNumber(int id)
     {
         var CurrInvest = mInvestData.mInvesetId.TryGet(id);
-        string mStrig = "[" + CurrInvest + "/" + mMaxInvest + "]";
-        return mStrig;
+        return "[" + CurrInvest + "/" + mMaxInvest + "]";
     }
     /// <summary>
     /// 判断日期是否相同，相同的话从投资字典中获取数据，不相同则新建字典，而不用重置数据
