@@ -144,7 +144,7 @@ public class IDSettingPanel : BasePanel
     {
         // Speed 0 puts the knob in place without animation when the panel opens. Taps use the
         // default of 0.5 s.
-        SetSoundUI((GameSet.m_toggleMusicEffect > 0) ? true : false, 0);
+        SetSoundUI(GameSet.m_toggleMusicEffect > 0, 0);
     }
     /// <summary>
     /// 声音开关
@@ -182,7 +182,7 @@ public class IDSettingPanel : BasePanel
     }
     private void InitMusicUI()
     {
-        SetMusicUI((GameSet.m_toggleMusicBG > 0) ? true : false, 0);
+        SetMusicUI(GameSet.m_toggleMusicBG > 0, 0);
     }
     /// <summary>
     /// 音乐开关方法

@@ -55,13 +55,13 @@ public class PushLogPanel : BasePanel
         };
         WeChatContral.Instance.WithdrawHistory(merchantTransfer);
 
-        var mGameObj = Resources.Load<GameObject>("Prefab/GarnoDor/PushLogItem");
+        var itemPrefab = Resources.Load<GameObject>("Prefab/GarnoDor/PushLogItem");
         var mLogList = WithdrawManager.GetWithdrawLog();
       // Walks backwards so the last logged entry appears at the top.
       for(int i=mLogList.Count-1;i>=0;i--)
         {
             var mWithDrawData = mLogList[i];
-            Transform mItem = Instantiate(mGameObj, Count, false).transform;
+            Transform mItem = Instantiate(itemPrefab, Count, false).transform;
             mItem.Find("data").GetText().text = mWithDrawData.pushTime.ToString();
             mItem.Find("data2").GetText().text = mWithDrawData.ToAccountTime.ToString();
             mItem.Find("Text2").GetText().text = mWithDrawData.value + "元";

@@ -43,7 +43,7 @@ public class WalletPanel : BasePanel
 		{
 		});
 		// History rows are built once in Start, one per entry of mDic.
-		GameObject item = Resources.Load<GameObject>("Prefab/GarnoDor/TiXianItem");
+		GameObject itemPrefab = Resources.Load<GameObject>("Prefab/GarnoDor/TiXianItem");
 		var dic = ConverCoin.Instace.mDic;
 		List<ConverCoin.ConverCoinInfo> list = new List<ConverCoin.ConverCoinInfo>(dic.Count);
 		foreach (var info in dic)
@@ -55,14 +55,14 @@ public class WalletPanel : BasePanel
 		for (int i = list.Count - 1; i >= 0; i--)
 		{
 			var converInfo = list[i];
-			var pos = GameObject.Instantiate(item, Count, false).transform;
-			pos.Find("Text").GetText().text = converInfo.Describe;
-			pos.Find("data").GetText().text = converInfo.Data;
+			var row = GameObject.Instantiate(itemPrefab, Count, false).transform;
+			row.Find("Text").GetText().text = converInfo.Describe;
+			row.Find("data").GetText().text = converInfo.Data;
 
 			// Only positives get a plus. The number already carries a minus, and zero shows bare.
 			// For example, 50 gives "+50红包币" and -30 gives "-30红包币".
 			string number = string.Format("{0}{1}{2}", converInfo.number > 0 ? "+" : "", converInfo.number, "红包币");
-			pos.Find("Text2").GetText().text = number;
+			row.Find("Text2").GetText().text = number;
 		}
 		// Moves the list back to y 0 so it opens at its start. z also becomes 0.
 		Count.localPosition = new Vector3(Count.localPosition.x, 0);

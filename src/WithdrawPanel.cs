@@ -145,19 +145,18 @@ public class WithdrawPanel : BasePanel
         #region 提现区域多项切换
 
         //提现区域
-        var mArea = Area;
-        for (int i = 0; i < mArea.childCount; i++)
+        for (int i = 0; i < Area.childCount; i++)
         {
             int id = i;
-            var item = mArea.GetChild(i);
+            var item = Area.GetChild(i);
             item.transform.Find("Text").GetText().text = mCoinList[i] + "元";
             item.GetButton().onClick.AddListener(() =>
             {
                 mChangeItem = item;
                 //清空
-                for (int j = 0; j < mArea.childCount; j++)
+                for (int j = 0; j < Area.childCount; j++)
                 {
-                    mArea.GetChild(j).GetImage().color = Color.white;
+                    Area.GetChild(j).GetImage().color = Color.white;
                 }
 
                 Debug.Log("金额:" + mCoinList[id]);
@@ -166,11 +165,11 @@ public class WithdrawPanel : BasePanel
                 CoverCoinNumber = (int)(mCoinList[id] * 10000);
                 item.transform.Find("Text").GetText().color = Color.white;
 
-                for (int k = 0; k < mArea.childCount; k++)
+                for (int k = 0; k < Area.childCount; k++)
                 {
-                    if (mArea.GetChild(k) != item)
+                    if (Area.GetChild(k) != item)
                     {
-                        mArea.GetChild(k).transform.Find("Text").GetText().color = Color.red;
+                        Area.GetChild(k).transform.Find("Text").GetText().color = Color.red;
                     }
                 }
 
@@ -219,9 +218,9 @@ public class WithdrawPanel : BasePanel
                     }
 
                     DateTime starttime = GameClock.GetGameTime;
-                    WithdrawManager.PushWithdraw(pushValue, callback =>
+                    WithdrawManager.PushWithdraw(pushValue, isPushed =>
                     {
-                        if (callback)
+                        if (isPushed)
                         {
                             DateTime endtime = GameClock.GetGameTime;
                             //提现成功后;
@@ -247,8 +246,7 @@ public class WithdrawPanel : BasePanel
             {
                 Observable.Timer(TimeSpan.FromSeconds(1f)).Subscribe(_ =>
                 {
-                    string content = string.Format("服务器异常,请稍后再试");
-                    PopDialogControl.Instance.popTipsView(content);
+                    PopDialogControl.Instance.popTipsView("服务器异常,请稍后再试");
                 });
             }
 
@@ -293,8 +291,7 @@ public class WithdrawPanel : BasePanel
                 Observable.Timer(TimeSpan.FromSeconds(1f))
                     .Subscribe(_ =>
                     {
-                        string content = string.Format("服务器异常,请稍后再试");
-                        PopDialogControl.Instance.popTipsView(content);
+                        PopDialogControl.Instance.popTipsView("服务器异常,请稍后再试");
                     });
             }
         });
@@ -328,15 +325,15 @@ public class WithdrawPanel : BasePanel
     void RefreshCondition()
     {
         Show_coin.text = mCoverCoinNumber.ToString();
-        var conditionbase = GameObject.FindObjectsOfType<ConditionBase>();
-        bool isdefault = true;
+        var conditions = GameObject.FindObjectsOfType<ConditionBase>();
+        bool isAllComplete = true;
         var price = mCoverRMB;
         List<string> noconditions = new List<string>(3);
-        foreach (var condition in conditionbase)
+        foreach (var condition in conditions)
         {
             if (!condition.IsComplete(price))
             {
-                isdefault = false;
+                isAllComplete = false;
                 noconditions.Add(condition.Condition);
             }
         }
@@ -358,7 +355,7 @@ public class WithdrawPanel : BasePanel
 
         if (mCoverCoinNumber <= ConverCoin.Instace.GetCoin)
         {
-            if (isdefault)
+            if (isAllComplete)
             {
                 mConvort.GetButton().interactable = true;
                 Debug.LogError("激活按钮");
