@@ -229,9 +229,9 @@ public class GiftContral : IGiftLogic
                             CreatCoin(mtra);
                         else if (info.ItemName == ConvertCoinStr)
                         {
-                            // Version 0 shows the convert coin; any other version pays ordinary
+                            // The Red version shows the convert coin; any other version pays ordinary
                             // coins instead.
-                            if((int)VersionSwitch.Instance.GetVersion == 0)
+                            if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                             {
                                 CreatConvertCoin(mtra);
                             }
@@ -308,7 +308,7 @@ public class GiftContral : IGiftLogic
                     CreatCoin(trans);
                 else if (info.ItemName == ConvertCoinStr)
                 {
-                    if((int)VersionSwitch.Instance.GetVersion == 0)
+                    if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                     {
                         CreatConvertCoin(trans);
                     }
@@ -331,7 +331,7 @@ public class GiftContral : IGiftLogic
                 CreatCoin(trans);
             else if (info.ItemName == ConvertCoinStr)
             {
-                if((int)VersionSwitch.Instance.GetVersion == 0)
+                if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                 {
                     CreatConvertCoin(trans);
                 }
@@ -460,7 +460,7 @@ public class GiftContral : IGiftLogic
         {
             Debug.Log("点击金币");
 
-            if ((int)VersionSwitch.Instance.GetVersion == 0)
+            if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
             {
                 string _key = AdKeyInfo.GetVideoADKey("Gift_coin_video", "礼盒金币");
                 AddCoinPanel.SettingPanel(number, 2, PanelType.None, _key, null, callback =>

@@ -98,8 +98,8 @@ public class LvInfo
         string context;
 
 
-        // Version 0 reads the base table; any other version reads the coin variant.
-        if ((int)VersionSwitch.Instance.GetVersion == 0)
+        // The Red version reads the base table; any other version reads the coin variant.
+        if (VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
         {
             context = UnityEngine.Resources.Load<UnityEngine.TextAsset>("FileData/LvInfo").text;
            
