@@ -10,7 +10,7 @@ using Atom;
 
 /// <summary>
 /// Drops gift boxes onto free parking spots and saves what sits on each spot. Reward boxes in
-/// mWillGiftList2 are always placed before timed boxes in mWillGiftList.
+/// mRewardGiftList are always placed before timed boxes in mWillGiftList.
 /// </summary>
 public class GiftContral : IGiftLogic
 {
@@ -35,7 +35,7 @@ public class GiftContral : IGiftLogic
     /// <summary>
     /// Reward boxes are not part of the saved data, so they last only for this session.
     /// </summary>
-    private List<GiftInfo> mWillGiftList2 = new List<GiftInfo>(5);
+    private List<GiftInfo> mRewardGiftList = new List<GiftInfo>(5);
 
 
     private int CountTime;
@@ -68,10 +68,10 @@ public class GiftContral : IGiftLogic
     private GiftInfo GetWillGiftInfo()
     {
         GiftInfo info;
-        if(mWillGiftList2.Count > 0)
+        if(mRewardGiftList.Count > 0)
         {
-            info = mWillGiftList2[0];
-            mWillGiftList2.Remove(info);
+            info = mRewardGiftList[0];
+            mRewardGiftList.Remove(info);
         }
         else
         {
@@ -102,7 +102,7 @@ public class GiftContral : IGiftLogic
         }
         else if(offlineSecond > 60)
         {
-            Reward_OffLine_20Minute();
+            Reward_OffLine_1Minute();
         }
         // The setter ignores the assigned value and stamps the current time, so this restarts the
         // offline clock.
@@ -124,11 +124,11 @@ public class GiftContral : IGiftLogic
         }
 
         //先创建
-        foreach (var VARIABLE in mDic_GiftInfo)
+        foreach (var pair in mDic_GiftInfo)
         {
             // Saved boxes and coins are restored before the timer starts, so CreatGift already
             // sees those spots as taken.
-            CreatItem(VARIABLE.Value);
+            CreatItem(pair.Value);
         }
 
         AutoCreatGift();
@@ -146,10 +146,9 @@ public class GiftContral : IGiftLogic
         // A pending reward box is placed on every tick. A timed box waits CreatGiftDisTime ticks.
         // If that attempt finds no free spot, DelayCreat retries on every tick until a box is
         // placed, and then the 15-tick countdown resumes.
-        var value = Observable.Interval(TimeSpan.FromSeconds(1));
-        value.Subscribe(_ =>
+        Observable.Interval(TimeSpan.FromSeconds(1)).Subscribe(_ =>
         {
-            if (mWillGiftList2.Count > 0)
+            if (mRewardGiftList.Count > 0)
             {
                 CreatGift(callback =>
                 {
@@ -195,58 +194,57 @@ public class GiftContral : IGiftLogic
     /// </summary>
     private void CreatGift(Action<bool> callback)
     {
-        bool value = true;
-        foreach (var VARIABLE in this.mCarParkList)
+        bool allTaken = true;
+        foreach (var park in this.mCarParkList)
         {
             // Instantiate appends "(Clone)" to the prefab name, and these name lookups depend on
             // that.
-            bool isCheck = VARIABLE.Find(CarStr) != null;
+            bool isCheck = park.Find(CarStr) != null;
             if (!isCheck)
             {
-                isCheck = CheckParkIsHaveObject(VARIABLE);
+                isCheck = CheckParkIsHaveObject(park);
                 if (!isCheck)
                 {
                     var info = GetWillGiftInfo();
                     // Placing a box restarts the offline clock.
                     LastCreatGiftTime = new DateTime();
-                    GameObject obj = GameObject.Instantiate(mGiftPrefab, new Vector3(0, 100, 0), Quaternion.identity, VARIABLE);
+                    GameObject gift = GameObject.Instantiate(mGiftPrefab, new Vector3(0, 100, 0), Quaternion.identity, park);
                     // The box jumps instantly above the spot, then falls to Y 30 over half a
                     // second.
-                    obj.transform.DOLocalMoveY(1000, 0);
-                    obj.transform.DOLocalMoveX(0, 0);
-                    obj.transform.DOLocalMoveY(30, 0.5f);
-                    obj.transform.GetImage().raycastTarget = true;
-                    Transform mtra = VARIABLE;
+                    gift.transform.DOLocalMoveY(1000, 0);
+                    gift.transform.DOLocalMoveX(0, 0);
+                    gift.transform.DOLocalMoveY(30, 0.5f);
+                    gift.transform.GetImage().raycastTarget = true;
 
                     // The box is saved as unopened, so a restart restores it through CreatItem.
-                    AddGift(VARIABLE.name, info.ItemName, info.Number, true);
+                    AddGift(park.name, info.ItemName, info.Number, true);
 
-                    obj.GetComponent<Gift>().SetDelete(() =>
+                    gift.GetComponent<Gift>().SetDelete(() =>
                     {
                         if (info.ItemName == CarStr)
-                            CreatCar(mtra);
+                            CreatCar(park);
                         else if (info.ItemName == CoinStr)
-                            CreatCoin(mtra);
+                            CreatCoin(park);
                         else if (info.ItemName == ConvertCoinStr)
                         {
                             // The Red version shows the convert coin; any other version pays ordinary
                             // coins instead.
                             if(VersionSwitch.Instance.GetVersion == VersionSwitch.Version.Red)
                             {
-                                CreatConvertCoin(mtra);
+                                CreatConvertCoin(park);
                             }
                             else
                             {
-                                CreatCoin(mtra);
+                                CreatCoin(park);
                             }
                         }
                     });
-                    value = false;
+                    allTaken = false;
                     break;
                 }
             }
         }
-        callback(value);
+        callback(allTaken);
     }
 
     #region 离线奖励
@@ -259,7 +257,7 @@ public class GiftContral : IGiftLogic
         ControlsBase<PopDialogControl>.Instance.popTipsView("获取离线奖励");
     }
 
-    public void Reward_OffLine_20Minute()
+    public void Reward_OffLine_1Minute()
     {
         for (int i = 0; i < 10; i++)
         {
@@ -274,7 +272,7 @@ public class GiftContral : IGiftLogic
     {
         for (int i = 0; i < n; i++)
         {
-            mWillGiftList2.Add(new GiftInfo() { ItemName = CarStr, Number = 1 });
+            mRewardGiftList.Add(new GiftInfo() { ItemName = CarStr, Number = 1 });
         }
         ControlsBase<PopDialogControl>.Instance.popTipsView("获取"+n+"个惊喜礼盒");
     }
@@ -283,7 +281,7 @@ public class GiftContral : IGiftLogic
     {
         for (int i = 0; i < n; i++)
         {
-            mWillGiftList2.Add(new GiftInfo() { ItemName = CarStr, Number = 1 });
+            mRewardGiftList.Add(new GiftInfo() { ItemName = CarStr, Number = 1 });
         }
         ControlsBase<PopDialogControl>.Instance.popTipsView("获取" + n + "个惊喜礼盒");
     }
@@ -496,20 +494,17 @@ public class GiftContral : IGiftLogic
     // 替换货币
     private void CreatConvertCoin(Transform mTrans, double number = 0)
     {
-        var s = ResourcesLoad.Load<GameObject>("Prefab/Gift/Gift_ConvertCoin"); ;
-
-
-        GameObject item = GameObject.Instantiate(s, mTrans, false);
+        GameObject item = GameObject.Instantiate(ResourcesLoad.Load<GameObject>("Prefab/Gift/Gift_ConvertCoin"), mTrans, false);
         item.name = ConvertCoinStr;
         // This gives 25 to 34, because the upper bound is excluded.
-        int _num = UnityEngine.Random.Range(25, 35);
-        item.transform.Find("Text").GetText().text = _num.ToString();
+        int amount = UnityEngine.Random.Range(25, 35);
+        item.transform.Find("Text").GetText().text = amount.ToString();
 
-        UpdateGiftDic(mTrans.name, ConvertCoinStr, _num, false);
+        UpdateGiftDic(mTrans.name, ConvertCoinStr, amount, false);
         item.GetButton().onClick.AddListener(() =>
         {
             ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.RedPack, PanelType.None,
-                   new ConverCoin.ConverCoinInfo { Describe = "礼包奖励", number = _num, CountDescribe = "carup" },
+                   new ConverCoin.ConverCoinInfo { Describe = "礼包奖励", number = amount, CountDescribe = "carup" },
                    AdKeyInfo.GetVideoADKey("Gift_coin_video", "汽车位钱币"), null, (callback) =>
                    {
                        if (callback)
@@ -544,10 +539,10 @@ public class GiftContral : IGiftLogic
     public bool CheckParkIsHaveObject(Transform mtran)
     {
         bool isCheck = false;
-        foreach (var item in this.CheckStr)
+        foreach (var name in this.CheckStr)
         {
-            var s = mtran.Find(item);
-            if (s)
+            var found = mtran.Find(name);
+            if (found)
             {
                 isCheck = true;
                 break;
@@ -626,7 +621,7 @@ public class GiftContral : IGiftLogic
     }
 
     /// <summary>
-    /// Rewrites the whole saved state on every change. mWillGiftList2 is left out.
+    /// Rewrites the whole saved state on every change. mRewardGiftList is left out.
     /// </summary>
     private void Save()
     {
