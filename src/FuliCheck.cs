@@ -46,8 +46,8 @@ public class FuliCheck : MonoBehaviour
             // recorded sign-in day differs from today's.
             if (ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.SignInDays == 1 && !SignInTime_7.IsNullOrEmpty())
             {
-                DateTime mTime = GameClock.GetGameTime;
-                if (mTime.Day != SignInTime_7.StringToDateTime().Day)
+                DateTime now = GameClock.GetGameTime;
+                if (now.Day != SignInTime_7.StringToDateTime().Day)
                 {
                     GameObject.Destroy(gameObject);
                 }
@@ -60,13 +60,13 @@ public class FuliCheck : MonoBehaviour
         InitIcon();
     }
     #region 福利小红点和右上角数值判定
-    private bool Check1;
-    private bool Check2;
+    private bool mSignInPending;
+    private bool mOnlineReady;
     private float mTime;
     private SignInSystem mSystem;
     private OnLineFCT mOnLine;
     private List<int> mTimePointList;
-    private int indexTime;
+    private int reachedTimePoint;
     /// <summary>
     /// Throttled to one pass per second by accumulating deltaTime.
     /// </summary>
@@ -81,11 +81,11 @@ public class FuliCheck : MonoBehaviour
         ProfilerSample.BeginSample("Fulicheck1");
         if (!mSystem.GetTodaySignIn().HadSignIn)
         {
-            Check1 = true;
+            mSignInPending = true;
         }
         else
         {
-            Check1 = false;
+            mSignInPending = false;
         }
         ProfilerSample.EndSample();
         ProfilerSample.BeginSample("fulicheck2");
@@ -93,7 +93,7 @@ public class FuliCheck : MonoBehaviour
         ProfilerSample.EndSample();
         // The red dot and the countdown are never shown together. The countdown is also hidden
         // once every online reward is done.
-        if (Check1 || Check2)
+        if (mSignInPending || mOnlineReady)
         {//出现红点
             RedPoint.ShowCanvasGroup();
             isPlayingIconAni.Value = true;
@@ -155,7 +155,7 @@ public class FuliCheck : MonoBehaviour
     /// </summary>
     private void UpateCountTime()
     {
-        Check2 = false;
+        mOnlineReady = false;
         // WealPanel's list is used whenever it exists, so claims made in that panel are reflected
         // here.
         if (WealPanel.mTimePointList != null)
@@ -164,7 +164,7 @@ public class FuliCheck : MonoBehaviour
         }
         if (mTimePointList != null)
         {
-            // An empty list means every reward is claimed. Check2 stays false and the countdown
+            // An empty list means every reward is claimed. mOnlineReady stays false and the countdown
             // stays hidden.
             if (mTimePointList.Count == 0)
             {
@@ -173,27 +173,26 @@ public class FuliCheck : MonoBehaviour
             }
         }
 
-        var data = mOnLine.mDic;
-        int mTime = ReckonTime.GetRunTime;
-        indexTime = 0;
+        int runTime = ReckonTime.GetRunTime;
+        reachedTimePoint = 0;
         // Takes the first target already reached. Otherwise the countdown shows the seconds until
         // the first entry: a target of 300 at run time 120 shows 180.
         foreach (var item in mTimePointList)
         {
-            if (item <= mTime)
+            if (item <= runTime)
             {
-                indexTime = item;
+                reachedTimePoint = item;
                 break;
             }
         }
-        if (indexTime > 0)//出现红点
+        if (reachedTimePoint > 0)//出现红点
         {
-            Check2 = true;
+            mOnlineReady = true;
         }
         else
         {
-            Check2 = false;
-            CountTime.text = (mTimePointList[0] - mTime).Second_TransFrom_Math();
+            mOnlineReady = false;
+            CountTime.text = (mTimePointList[0] - runTime).Second_TransFrom_Math();
         }
 
     }
@@ -204,9 +203,9 @@ public class FuliCheck : MonoBehaviour
     private void InitIcon()
     {
 
-        isPlayingIconAni.Subscribe(mbool =>
+        isPlayingIconAni.Subscribe(isPlay =>
         {
-            PlayintIconAni(mbool);
+            PlayintIconAni(isPlay);
         });
     }
     private bool mIconAniStatue;

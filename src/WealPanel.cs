@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using System;
 using UniRx;
 
 /// <summary>
@@ -34,7 +33,7 @@ public class WealPanel : BasePanel
     public static List<int> mTimePointList;
     private Text mCountTimeText;
     private Transform mAchieveBtn;
-    private int indexTime;
+    private int reachedTimePoint;
     private Image mSpliderImage;
     private bool mIsActiveButton = false;
     private GameObject OnLineBtnEffect;
@@ -236,7 +235,7 @@ public class WealPanel : BasePanel
                 break;
             }
         }
-        var Issevend = false;
+        var isSeventh = false;
         // The seventh item is checked only when no unsigned "Today" item was found among the first
         // six.
         if (!hadsign)
@@ -248,7 +247,7 @@ public class WealPanel : BasePanel
                 GetBtn.transform.Find("Image").GetImage().sprite = hadsign ? Sprites_isGet[1] : Sprites_isGet[0];
                 GetBtn.transform.Find("Image").GetImage().SetNativeSize();
                 TodayBtn = sevenBtn;
-                Issevend = true;
+                isSeventh = true;
             }
         }
 
@@ -285,7 +284,7 @@ public class WealPanel : BasePanel
             // object is just re-shown under the button it was first parented to.
             if (TodayEffect == null)
             {
-                if (Issevend)
+                if (isSeventh)
                 {
                     TodayEffect = EffectManager.Instance.WealPanel_SevenEffect;
                 }
@@ -303,7 +302,7 @@ public class WealPanel : BasePanel
             {
                 TodayEffect.SetActive(true);
             }
-            if (!Issevend)
+            if (!isSeventh)
             {
                 TodayBtn.transform.SetTransfromImage(TodayBtnSprite[1]);
             }
@@ -400,14 +399,14 @@ public class WealPanel : BasePanel
         }
         var temDic = mOnLine.mDic;
         int runTime = ReckonTime.GetRunTime;
-        indexTime = 0;
+        reachedTimePoint = 0;
         // Takes the first target in list order that play time has reached. 0 means none has been
         // reached yet.
         foreach (var item in mTimePointList)
         {
             if (item <= runTime)
             {
-                indexTime = item;                
+                reachedTimePoint = item;                
                 break;
             }
         }
@@ -418,7 +417,7 @@ public class WealPanel : BasePanel
             OnLineBtnEffect.transform.localPosition = Vector3.zero;
             OnLineBtnEffect.transform.localScale = Vector3.one;
         }
-        if (indexTime > 0)
+        if (reachedTimePoint > 0)
         {
 
             //可以领取
@@ -445,7 +444,7 @@ public class WealPanel : BasePanel
                 {
                     if (item.Value.TodayAchieve == 0)
                     {
-                        if (item.Value.TargetTime * 60 == indexTime)
+                        if (item.Value.TargetTime * 60 == reachedTimePoint)
                         {
                             index = item.Key;
                             break;
@@ -477,7 +476,7 @@ public class WealPanel : BasePanel
                         temDic[index].TodayAchieve = 1;
 
                         mOnLine.SaveData();
-                        mTimePointList.Remove(indexTime);
+                        mTimePointList.Remove(reachedTimePoint);
                         UpateCountTime();
                         RefreshPoints();
                         RefreshOnLine();
@@ -619,9 +618,9 @@ public class WealPanel : BasePanel
                 // 300, 600, 1800 and 3600 s and 1200 s played, i is 2, the gap is 1200, and the
                 // part filled is 600/1200 × 1/3 = 1/6. The fill is then 1/3 + 1/6 = 0.5.
                 float img_fill = 1f / (mSliderlist.Count - 1);//每个间隔 
-                int maxcha = mSliderlist[i] - mSliderlist[i - 1];//两时间点相距值
-                float chafward = ((float)(runTime - mSliderlist[i-1]) / (float)maxcha)* img_fill;
-                IndexFillAmount = img_fill * (i - 1) + chafward;
+                int gap = mSliderlist[i] - mSliderlist[i - 1];//两时间点相距值
+                float gapFill = ((float)(runTime - mSliderlist[i-1]) / gap)* img_fill;
+                IndexFillAmount = img_fill * (i - 1) + gapFill;
                 break;
             }
         }
