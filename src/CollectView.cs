@@ -8,7 +8,7 @@ using System;
 /// </summary>
 public class CollectView : ViewBase<CollectView>
 {
-    public static int SetOffLine { get;  set; }
+    public static int OffLineSeconds { get;  set; }
 
     public Text m_Gold;
     public Image m_ButGold;
@@ -84,16 +84,16 @@ public class CollectView : ViewBase<CollectView>
         DateTime gameTime = GameClock.GetGameTime;
         // Holds the time of the last claim. On first run it is set to now and the offline time
         // counts as zero.
-        string str = PlayerPrefs.GetString("LastCollectViewTime");
+        string lastTime = PlayerPrefs.GetString("LastCollectViewTime");
         int OffLineTime = 0;
-        if (str.IsNullOrEmpty())
+        if (lastTime.IsNullOrEmpty())
         {
             OffLineTime = 0;
             PlayerPrefs.SetString("LastCollectViewTime", gameTime.DateTimeToString());
         }
         else
         {
-            OffLineTime = (gameTime - str.StringToDateTime()).GetCountSeconds();
+            OffLineTime = (gameTime - lastTime.StringToDateTime()).GetCountSeconds();
         }
 
         Debug.LogError("离线时间:" + OffLineTime);
@@ -106,9 +106,7 @@ public class CollectView : ViewBase<CollectView>
         m_CollectGold = GameView.Instance.CountOffLineReward(OffLineTime);
         m_Gold.text = GameView.Instance.GoldConversion(m_CollectGold);
 
-        int t = OffLineTime;
-
-        TextShow.text = t.SecondTransfrom();
+        TextShow.text = OffLineTime.SecondTransfrom();
 
         if (m_CollectGold == 0)
         {

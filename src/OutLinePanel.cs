@@ -94,9 +94,8 @@ public class OutLinePanel : BasePanel
         //得出时间差
         TimeSpan mTime = ReturnTime - OutTime;
         // Stored in AddGolds so that both buttons pay from the amount computed here.
-        double addGold = GameView.Instance.CountOffLineReward(mTime.GetCountSeconds());
-        AddGolds = addGold;
-        Text_reward.text = "+" + GameView.Instance.GoldConversion(addGold);
+        AddGolds = GameView.Instance.CountOffLineReward(mTime.GetCountSeconds());
+        Text_reward.text = "+" + GameView.Instance.GoldConversion(AddGolds);
         Text_time.text = "x" + mTime.GetCountSeconds().SecondTransfrom();
     }
     /// <summary>

@@ -21,11 +21,11 @@ public class ReckonTime : MonoBehaviour
     void GameInit()
     {
         //当天
-        string todaySeconds = TimeExtension.GetToday() + "ReckonTime_Seconds";
+        string todayKey = TimeExtension.GetToday() + "ReckonTime_Seconds";
         // There is one counter per day, keyed by the date read at start.
-        mSeconds = PlayerPrefsExtension.GetPlayerPrefsInt(todaySeconds, 0);
+        mSeconds = PlayerPrefsExtension.GetPlayerPrefsInt(todayKey, 0);
 
-        int time = 0;
+        int ticks = 0;
 
         // Ticks are skipped while RuningTime is false. mSeconds rises once every timeScale ticks,
         // rounded up, so at timeScale 2 it counts every second tick. The count is saved on each
@@ -33,12 +33,12 @@ public class ReckonTime : MonoBehaviour
         Observable.Interval(TimeSpan.FromSeconds(1)).Where(_=> RuningTime).
             Subscribe(_ => 
             {
-                time++;
-                if (time >= Time.timeScale)
+                ticks++;
+                if (ticks >= Time.timeScale)
                 {
-                    time = 0;
+                    ticks = 0;
                     mSeconds++;
-                    PlayerPrefsExtension.SetPlayerPrefsInt(todaySeconds, mSeconds);
+                    PlayerPrefsExtension.SetPlayerPrefsInt(todayKey, mSeconds);
                 }
             }).AddTo(this);
     }

@@ -28,10 +28,10 @@ namespace Atom
                 .AddTo(this);
         }
 
-        void OnApplicationPause(bool focus)
+        void OnApplicationPause(bool pause)
         {
             // Unity passes true when the app is paused into the background.
-            if (focus) //后台
+            if (pause) //后台
             {
                 OutLinePanel.OutTime = GameClock.GetGameTime;
                 // A ReckonTime must exist in the scene, or FindObjectOfType returns null and this
@@ -67,7 +67,7 @@ namespace Atom
                 Debug.LogWarning("后台离线时间:" + skipTime);
                 return;
             }
-            CollectView.SetOffLine = skipTime;
+            CollectView.OffLineSeconds = skipTime;
             // At most one Collect panel exists at a time.
             if (UnityEngine.Object.FindObjectOfType<CollectView>() != null) return;
             Instantiate(Resources.Load<GameObject>("Prefab/Collect/Collect"), GameObject.Find("Canvas/UIPanelCavas").transform, false);
