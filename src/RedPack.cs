@@ -60,24 +60,24 @@ public class RedPack : MonoBehaviour
         mText = transform.Find("Text");
         mImage = transform.Find("Image");
         Ani();
-        bool isNewDay = true;
+        bool isSameDay = true;
         string RBYKEY = "GAME_REDPACK_TIME";
         DateTime time = TimeExtension.StringToDateTime(PlayerPrefsExtension.GetPlayerPrefsString(RBYKEY, GameClock.GetGameTime.ToString())); 
         DateTime nowTime = GameClock.GetGameTime;
        
         // Only a later calendar date counts here. That case takes the reset branch below, so
-        // isNewDay stays true only while the stored day is today. With no stored time the default
+        // isSameDay stays true only while the stored day is today. With no stored time the default
         // is now, so a first run counts as the same day. Now is stored on every run.
         if ((nowTime-time).Days>1||nowTime.Date> time.Date)
         {
-            isNewDay = false;
+            isSameDay = false;
         }
         PlayerPrefsExtension.SetPlayerPrefsString(RBYKEY, nowTime.ToString());
         AutoCheck();
         ButtonClick();
         // On the same day, stages are checked in order and the first one not yet flagged as done
         // is resumed.
-        if (isNewDay)
+        if (isSameDay)
         {
 
             //今日
@@ -405,7 +405,7 @@ public class RedPack : MonoBehaviour
     /// 测试领取按钮
     /// </summary>
     void Test() {
-        bool isNewDay = true;
+        bool isSameDay = true;
         string RBYKEY = "GAME_REDPACK_TIME";
         DateTime time = TimeExtension.StringToDateTime(PlayerPrefsExtension.GetPlayerPrefsString(RBYKEY, GameClock.GetGameTime.ToString()));
         DateTime nowTime = GameClock.GetGameTime;
@@ -413,10 +413,10 @@ public class RedPack : MonoBehaviour
         if ((nowTime - time).Days > 1 || nowTime.Date > time.Date)
         {
             PlayerPrefsExtension.SetPlayerPrefsString(RBYKEY, nowTime.ToString());
-            isNewDay = false;
+            isSameDay = false;
         }
        
-        if (isNewDay)
+        if (isSameDay)
         {
             int index = PlayerPrefsExtension.GetPlayerPrefsInt(key_index, 1);
             GetSeconds(index);
@@ -425,9 +425,8 @@ public class RedPack : MonoBehaviour
         else
         {
             PlayerPrefsExtension.SetPlayerPrefsInt(key_index,1);
-            string keyTime = key_index;
             GetSeconds(1);
-            TimeExtension.SetTime(keyTime);
+            TimeExtension.SetTime(key_index);
         }
             
         
@@ -436,15 +435,13 @@ public class RedPack : MonoBehaviour
     void Test_Click() {
         if (IsCouldGetReward)
         {
-            string keyIndex = key_index;
-            int index = PlayerPrefsExtension.GetPlayerPrefsInt(keyIndex, 0);
+            int index = PlayerPrefsExtension.GetPlayerPrefsInt(key_index, 0);
 
-            int temp = index - 1;
-            int num = mTimeList[temp];
-            Debug.Log("领取:"+num);
+            int stage = mTimeList[index - 1];
+            Debug.Log("领取:"+stage);
             mTimeList.Remove(index+1);
 
-            TimeExtension.SetTime(keyIndex);
+            TimeExtension.SetTime(key_index);
         }
     }
 
@@ -456,24 +453,24 @@ public class RedPack : MonoBehaviour
     /// Indexes 1–4 give the same waits as stages 2, 3, 5 and 10. Any other index gives 0.
     /// </summary>
     double GetSeconds(int index) {
-        double temp =0;
+        double seconds =0;
         switch (index)
         {
             case 1:
-                temp = 120;
+                seconds = 120;
                 break;
             case 2:
-                temp = 180;
+                seconds = 180;
                 break;
             case 3:
-                temp = 300;
+                seconds = 300;
                 break;
             case 4:
-                temp = 600;
+                seconds = 600;
                 break;
             default:
                 break;
         }
-        return temp;
+        return seconds;
     }
 }

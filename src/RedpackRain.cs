@@ -37,15 +37,15 @@ public class RedpackRain : BasePanel
     {
         UpdateText();
         // The countdown label starts at the round's length, drops once a second and stops at 0.
-        int index = (int)RedpackRainTime;
+        int secondsLeft = (int)RedpackRainTime;
         Observable.Interval(TimeSpan.FromSeconds(1 * Time.timeScale)).Subscribe(_ =>
          {
-             index -= 1;
-             if (index<0)
+             secondsLeft -= 1;
+             if (secondsLeft<0)
              {
-                 index = 0;
+                 secondsLeft = 0;
              }
-             CountTime.text = $"倒计时{index}秒";
+             CountTime.text = $"倒计时{secondsLeft}秒";
          }).AddTo(this);
 
         Observable.Timer(TimeSpan.FromSeconds(RedpackRainTime)).Subscribe(_ =>
@@ -115,10 +115,10 @@ public class RedpackRain : BasePanel
             AddCollect();
           // The first child is detached and shown at the envelope's position before the envelope
           // is destroyed, so the effect outlives it.
-          Transform mColR=  item.GetChild(0);
-            mColR.SetParent(item.parent);
-            mColR.position = item.position;
-            mColR.gameObject.SetActive(true);
+          Transform effect=  item.GetChild(0);
+            effect.SetParent(item.parent);
+            effect.position = item.position;
+            effect.gameObject.SetActive(true);
             Destroy(item.gameObject);
            
         });
