@@ -336,12 +336,10 @@ public class GuidePanel : MonoBehaviour
         float currentDevice_width = 1440;
         float currentDevice_height = 2960;
 
-        float value1 = 0;
+        float designRatio = device_width / device_height;
+        float currentDeviceRatio = currentDevice_width / currentDevice_height;
 
-        value1 = device_width / device_height;
-        float value2 = currentDevice_width / currentDevice_height;
-
-        float posy = M_Math.GetY(value1, y1, value2, y2, current_width / current_hight);
+        float posy = M_Math.GetY(designRatio, y1, currentDeviceRatio, y2, current_width / current_hight);
         return posy;
 
 

@@ -42,16 +42,16 @@ public class LvBox :MonoBehaviour {
         {
             Debug.Log("领取等级奖励:"+index) ;
             /*完成*/
-            var keydid = AdKeyInfo.GetVideoADKey("LvBox_vide", "升级奖励宝箱");
-            string Initkeyid = null;
+            var videoKey = AdKeyInfo.GetVideoADKey("LvBox_vide", "升级奖励宝箱");
+            string initKey = null;
             // Interstitial ad key is passed only from level 5 up.
             if (ControlsBase<UserBaseInfoControl>.Instance.getLv() >= 5)
             {
-                 Initkeyid = AdKeyInfo.GetInitADkey("LvBox_Init", "升级奖励宝箱");
+                 initKey = AdKeyInfo.GetInitADkey("LvBox_Init", "升级奖励宝箱");
             }
             else
             {
-                Initkeyid = null;
+                initKey = null;
             }
             // Claims the next unclaimed level: index 2 pays the level-3 upgrade coins.
             ConverCoin.ConverCoinInfo info = new ConverCoin.ConverCoinInfo
@@ -64,7 +64,7 @@ public class LvBox :MonoBehaviour {
             };
             ConverCoin.Instace.UpdateCoins(ConvertCoinGetPanel.ButtonType.Four, ConvertCoinGetPanel.ShowType.PeopleLv
                 ,PanelType.None,info,
-                keydid,Initkeyid, (bool callback) =>
+                videoKey,initKey, (bool callback) =>
             {
                 if (callback)
                 {
@@ -81,8 +81,8 @@ public class LvBox :MonoBehaviour {
     {
         var index = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.GetLvRewardIndex;
         // Pending rewards, e.g. level 7 with 4 claimed shows 3; the box hides at 0.
-        var providelv = ControlsBase<UserBaseInfoControl>.Instance.getLv() - index;
-        if (providelv==0)
+        var pendingCount = ControlsBase<UserBaseInfoControl>.Instance.getLv() - index;
+        if (pendingCount==0)
         {
             Show.HideCanvasGroup();
         }
@@ -91,6 +91,6 @@ public class LvBox :MonoBehaviour {
             Show.ShowCanvasGroup();
         }
        
-        mText.text =providelv.ToString();
+        mText.text =pendingCount.ToString();
     }
  }

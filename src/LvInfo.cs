@@ -116,15 +116,15 @@ public class LvInfo
         // becomes "Lv":1,...@"Lv":2,... ; values must not contain commas, colons or braces.
         context = context.Replace("[", "").Replace("]", "").Replace("},", "@").Replace("{", "").Replace("}", "");
 
-        string[] strings = context.Split('@');
+        string[] records = context.Split('@');
 
-        mDic_LvInfo = new Dictionary<int,Attribute>(strings.Length);
+        mDic_LvInfo = new Dictionary<int,Attribute>(records.Length);
 
-        for (int i = 0; i < strings.Length; i++) 
+        for (int i = 0; i < records.Length; i++) 
         {
             // Fields are read by position, not key, so each record needs these ten fields in this
             // order; the value is the text after the first colon.
-            string[]data = strings[i].Split(',');
+            string[]data = records[i].Split(',');
             var ItemData = new Attribute
             {
                 Lv = data[0].Split(':')[1].TryParseInt(),

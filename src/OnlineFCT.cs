@@ -36,14 +36,14 @@ public class OnLineFCT
 
         // Progress is keyed by today's date, so a new day starts from the config values. Stored
         // text "3-0-1" gives ID 1 = 3, ID 2 = 0 and ID 3 = 1, so IDs must start at 1.
-        var data = PlayerPrefsExtension.GetPlayerPrefsString($"{TimeExtension.GetToday()}ONLINEREWARD");
-        if (!data.IsNullOrEmpty())
+        var saved = PlayerPrefsExtension.GetPlayerPrefsString($"{TimeExtension.GetToday()}ONLINEREWARD");
+        if (!saved.IsNullOrEmpty())
         {
-            string[] str = data.Split('-');
-            for (int i = 0; i < str.Length; i++)
+            string[] values = saved.Split('-');
+            for (int i = 0; i < values.Length; i++)
             {
                 var id = i + 1;
-                mDic[id].TodayAchieve = str[i].TryParseInt();
+                mDic[id].TodayAchieve = values[i].TryParseInt();
             }
         }
     }

@@ -15,7 +15,7 @@ public class UnlockPanel : BasePanel
     public Sprite[] Tittles;
     public Transform Bg;
     public static UnlockPanel Instance;
-    private PanelType ShowPanelIcon;
+    private PanelType mShownType;
     private static PanelType mType;
 
     private void Awake()
@@ -145,7 +145,7 @@ public class UnlockPanel : BasePanel
         Icon.SetImage(Icons[index]);
         Tittle.SetImage(Tittles[index]);
 
-        ShowPanelIcon = type;
+        mShownType = type;
     }
 
     /// <summary>
@@ -163,7 +163,7 @@ public class UnlockPanel : BasePanel
         // Lifts the icon out of the panel so it can fly to a button elsewhere on screen.
         Icon.transform.SetParent(transform.parent);
         GameObject targetPoint = null;
-        switch (ShowPanelIcon)
+        switch (mShownType)
         {
             case PanelType.HelperPanel:
                 targetPoint = GameObject.Find("Helper");
