@@ -16,20 +16,19 @@ public class ExcelTool
         // The key becomes the file name, e.g. "Item" gives <dataPath>/Resources/FileData\Item.txt.
         // The folder must already exist.
         string path = string.Format("{0}\\{1}.txt", Application.dataPath + CREAT_PATH, key);
-        string jsonstr = text;
 
         if (!File.Exists(path))
         {
-            StreamWriter sw2 = File.CreateText(path);
-            sw2.Write(jsonstr);
-            sw2.Close();
+            StreamWriter writer = File.CreateText(path);
+            writer.Write(text);
+            writer.Close();
         }
         else
         {
             // An existing file is emptied first, so its content is replaced rather than appended
             // to.
             File.WriteAllText(path, string.Empty);
-            File.AppendAllText(path, jsonstr);
+            File.AppendAllText(path, text);
         }
     }
 
@@ -44,18 +43,17 @@ public class ExcelTool
         // fileName is a subfolder of FileData, e.g. fileName "Level" with key "L1" gives
         // .../FileData/Level\L1.txt.
         string path = string.Format("{0}\\{1}.txt", Application.dataPath + "/Resources/FileData/" + fileName, key);
-        string jsonstr = text;
 
         if (!File.Exists(path))
         {
-            StreamWriter sw2 = File.CreateText(path);
-            sw2.Write(jsonstr);
-            sw2.Close();
+            StreamWriter writer = File.CreateText(path);
+            writer.Write(text);
+            writer.Close();
         }
         else
         {
             File.WriteAllText(path, string.Empty);
-            File.AppendAllText(path, jsonstr);
+            File.AppendAllText(path, text);
         }
     }
 
@@ -66,8 +64,8 @@ public class ExcelTool
         // A missing file is created empty, and existing content is never touched.
         if (!File.Exists(pathStr))
         {
-            StreamWriter sw2 = File.CreateText(pathStr);
-            sw2.Close();
+            StreamWriter writer = File.CreateText(pathStr);
+            writer.Close();
             File.WriteAllText(pathStr, string.Empty);
         }
 

@@ -19,12 +19,12 @@ public class Quick
             // pair fewer. With 5 items, pass 0 checks j=0..3 and pass 3 checks only j=0.
             for (int j = 0; j < mList.Count - 1 - i; j++)
             {
-                int temp = mList[j];
-                int temp1 = mList[j + 1];
-                if (temp > temp1)//如果当前的值,大于下一个的值,那么交换位置
+                int current = mList[j];
+                int next = mList[j + 1];
+                if (current > next)//如果当前的值,大于下一个的值,那么交换位置
                 {
-                    mList[j + 1] = temp;
-                    mList[j] = temp1;
+                    mList[j + 1] = current;
+                    mList[j] = next;
                 }
             }
         }
@@ -42,18 +42,18 @@ public class Quick
         // it already holds the maximum.
         for (int i = 0; i < mList.Count - 1; i++)//循环次数 列表长度
         {
-            int temp = i;
+            int minIndex = i;
             for (int j = i + 1; j < mList.Count; j++)//减去当前的值
             {
-                if (mList[j] < mList[temp])//如果找到的小于对比值,那么替换
+                if (mList[j] < mList[minIndex])//如果找到的小于对比值,那么替换
                 {
-                    temp = j;
+                    minIndex = j;
                 }
             }
             //如果随后的小于当前循环值,那么将他取出来
             int tempNum = mList[i];
-            mList[i] = mList[temp];
-            mList[temp] = tempNum;
+            mList[i] = mList[minIndex];
+            mList[minIndex] = tempNum;
         }
         Debug.Log(ListToString(mList));
     }
