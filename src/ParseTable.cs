@@ -36,11 +36,11 @@ public class ParseTable {
         // Brackets and braces are stripped first and each "}," becomes "@", so splitting on "@"
         // yields one record per entry, each a list of comma-separated "name:value" fields.
         str = str.Replace("},", "@").Replace("}", "");
-        string[] lines = str.Split('@');
-        foreach (var l in lines)
+        string[] records = str.Split('@');
+        foreach (var record in records)
         {
-            string[] lineTemp = l.Split(',');
-            List<double> ltemp = new List<double>(90);
+            string[] fields = record.Split(',');
+            List<double> prices = new List<double>(90);
             int key = 0;
             // Reads fields 0 to 90 inclusive, so every record needs at least 91 fields. Field 0 is
             // the key and fields 1 to 90 are prices.
@@ -48,15 +48,15 @@ public class ParseTable {
             {
                 if (i == 0)
                 {
-                    key = lineTemp[i].Split(':')[1].TryParseInt();
+                    key = fields[i].Split(':')[1].TryParseInt();
                 }
                 else
                 {
-                    ltemp.Add(lineTemp[i].Split(':')[1].TryParseDouble());
+                    prices.Add(fields[i].Split(':')[1].TryParseDouble());
                 }
             }
 
-            mDic_CarPrise.AddData(key, ltemp);
+            mDic_CarPrise.AddData(key, prices);
         }
     }
 
