@@ -171,7 +171,7 @@ public class HelperPanel : BasePanel
         string audiokey = UnityEngine.Random.Range(0, 100) > 50 ? "laoban_1" : "laoban_2";
         // The greeting plays only when the check on the "laoban" stamp passes, and playing it
         // rewrites the stamp.
-        if (TimeExtension.GetTime1("laoban", 3) >= 0)
+        if (TimeExtension.GetTimeOver("laoban", 3) >= 0)
         {
             AudioManager.PlayHelperAudio(audiokey);
             TimeExtension.SetTime("laoban");
@@ -909,7 +909,7 @@ public class HelperPanel : BasePanel
         Flowers.Value = ControlsBase<UserBaseInfoControl>.Instance.m_UserInfo.AddSecretaryProp;
         UsingHelp.UpdateSecretary(1);
         PlayEffect();
-        if (TimeExtension.GetTime1("ThaksLaoban", 3) >= 0)
+        if (TimeExtension.GetTimeOver("ThaksLaoban", 3) >= 0)
         {
             // Int Range excludes 3, so the clip is thanks_1 or thanks_2.
             AudioManager.PlayHelperAudio("thanks_" + UnityEngine.Random.Range(1, 3));

@@ -60,7 +60,7 @@ public static class TimeExtension
     /// <summary>
     /// 过去的秒数减去 seconds (>= 0 表示已过了 seconds 秒); 没有计时返回 0。
     /// </summary>
-    public static int GetTime1(string key, int seconds)
+    public static int GetTimeOver(string key, int seconds)
     {
         if (PlayerPrefsExtension.GetPlayerPrefsString(TimeKey + key).IsNullOrEmpty())
         {
