@@ -83,20 +83,20 @@ public static class UIExtension
         return GetCanvasGroup(self.gameObject).alpha > 0;
     }
 
-    static void SetCanvasGroup(GameObject obj, bool show)
+    static void SetCanvasGroup(GameObject target, bool show)
     {
-        CanvasGroup group = GetCanvasGroup(obj);
+        CanvasGroup group = GetCanvasGroup(target);
         group.alpha = show ? 1 : 0;
         group.interactable = show;
         group.blocksRaycasts = show;
     }
 
-    static CanvasGroup GetCanvasGroup(GameObject obj)
+    static CanvasGroup GetCanvasGroup(GameObject target)
     {
-        CanvasGroup group = obj.GetComponent<CanvasGroup>();
+        CanvasGroup group = target.GetComponent<CanvasGroup>();
         if (group == null)
         {
-            group = obj.AddComponent<CanvasGroup>();
+            group = target.AddComponent<CanvasGroup>();
         }
         return group;
     }

@@ -76,8 +76,8 @@ public class UIPanelManager : Util.Singleton<UIPanelManager>
             {
                 path = "Prefab/Panel/" + type;
             }
-            GameObject obj = Object.Instantiate(Resources.Load<GameObject>(path), GameObject.Find("Canvas/UIPanelCavas").transform, false);
-            panel = obj.GetComponent<BasePanel>();
+            GameObject panelObject = Object.Instantiate(Resources.Load<GameObject>(path), GameObject.Find("Canvas/UIPanelCavas").transform, false);
+            panel = panelObject.GetComponent<BasePanel>();
             mPanelDict.Add(type, panel);
         }
         return panel;
