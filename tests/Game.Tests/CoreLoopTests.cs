@@ -7,7 +7,7 @@ using Xunit;
 using static TestWorld;
 
 /// <summary>
-/// 核心玩法 (jobs J1–J5, J10, J11, J26–J28), 像 example 那样启动游戏后点按钮、拖车、跑帧:
+/// 核心玩法, 像 example 那样启动游戏后点按钮、拖车、跑帧:
 /// 买车, 合成, 换位, 回收, 收益, 加速, 离线收益, 玩家升级, 切换主题, 兑换。
 /// </summary>
 public class CoreLoopTests
@@ -19,7 +19,7 @@ public class CoreLoopTests
     /// <summary>车位上车的等级, 空车位为 0</summary>
     static int Lv(int park) => Parks[park].m_CarId == 0 ? 0 : Cars[Parks[park].m_CarId].m_CarLv;
 
-    // J1 新玩家: 引导第 1、2 步点买车按钮, 开局金币正好买两辆 1 级车, 价格随购买次数上涨
+    // 新玩家: 引导第 1、2 步点买车按钮, 开局金币正好买两辆 1 级车, 价格随购买次数上涨
     [Fact]
     public void BuyButtonSpendsThePriceAndParksTheCarInTheFirstFreeSlot()
     {
@@ -45,7 +45,7 @@ public class CoreLoopTests
         });
     }
 
-    // J2 新玩家: 引导第 3 步把 1 号车位的车拖到 2 号车位的车上
+    // 新玩家: 引导第 3 步把 1 号车位的车拖到 2 号车位的车上
     [Fact]
     public void DraggingACarOntoOneOfTheSameLevelMergesThem()
     {
@@ -71,7 +71,7 @@ public class CoreLoopTests
         });
     }
 
-    // J1–J2 引导 (TOP_BUZZ 版 7 步): 第 5 步点跳过键, 这一点也算任意键, 只进到第 6 步
+    // 引导 (TOP_BUZZ 版 7 步): 第 5 步点跳过键, 这一点也算任意键, 只进到第 6 步
     [Fact]
     public void GuideStepFiveMovesOnOnlyOneStepPerTap()
     {
@@ -94,7 +94,7 @@ public class CoreLoopTests
         });
     }
 
-    // J2 规则: 合成出新等级 (高于解锁等级) 才给奖励, 再合成同一等级不给; 最高级 (90) 的车不再合成
+    // 规则: 合成出新等级 (高于解锁等级) 才给奖励, 再合成同一等级不给; 最高级 (90) 的车不再合成
     [Fact]
     public void MergeRewardIsOfferedOncePerLevelAndTopCarsDoNotMerge()
     {
@@ -126,7 +126,7 @@ public class CoreLoopTests
         });
     }
 
-    // J3 拖到空车位是换位 (马上重启也在新车位), 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位; 车位上的车仍可从路上叫回
+    // 拖到空车位是换位 (马上重启也在新车位), 拖到别的等级的车上是交换, 拖回自己的车位不变; 存档记下新车位; 车位上的车仍可从路上叫回
     [Fact]
     public void DraggingACarMovesItToAnEmptySlotOrSwapsItWithAnotherLevel()
     {
@@ -155,7 +155,7 @@ public class CoreLoopTests
         }, save);
     }
 
-    // J4 把车拖到回收站卖得价格的 1/100; 解锁等级的车不收
+    // 把车拖到回收站卖得价格的 1/100; 解锁等级的车不收
     [Fact]
     public void DroppingACarOnTheBinSellsItForAHundredthOfItsPrice()
     {
@@ -179,7 +179,7 @@ public class CoreLoopTests
         });
     }
 
-    // J5 摊位进度条按等级的 Speed (1 级 10 秒) 填满一次付 CoinByCircle (10); 每秒收益为 CoinBySeconds 之和
+    // 摊位进度条按等级的 Speed (1 级 10 秒) 填满一次付 CoinByCircle (10); 每秒收益为 CoinBySeconds 之和
     [Fact]
     public void StallBarsPayCoinByCircleEachTimeTheyFill()
     {
@@ -201,7 +201,7 @@ public class CoreLoopTests
         });
     }
 
-    // J1 规则: 按钮买解锁等级-1 到 -7 里买得起的最高一级, 都买不起时隐藏; 没有空车位时提示
+    // 规则: 按钮买解锁等级-1 到 -7 里买得起的最高一级, 都买不起时隐藏; 没有空车位时提示
     [Fact]
     public void BuyButtonOffersTheHighestAffordableLevelAndSaysWhenNoSlotIsFree()
     {
@@ -223,7 +223,7 @@ public class CoreLoopTests
         });
     }
 
-    // J10 加速: 看视频 +3600 秒, 3 颗钻石 +150 秒, 游戏整体 2 倍速; 重新启动后接着加速
+    // 加速: 看视频 +3600 秒, 3 颗钻石 +150 秒, 游戏整体 2 倍速; 重新启动后接着加速
     [Fact]
     public void SpeedUpByVideoOrDiamondsRunsTheGameTwiceAsFastAndResumesAfterARestart()
     {
@@ -266,7 +266,7 @@ public class CoreLoopTests
         });
     }
 
-    // J10 规则: 7 级才开放; 广告没看完或钻石不够不加速
+    // 规则: 7 级才开放; 广告没看完或钻石不够不加速
     [Fact]
     public void SpeedUpNeedsLevel7AndAWatchedVideoOrThreeDiamonds()
     {
@@ -290,7 +290,7 @@ public class CoreLoopTests
         });
     }
 
-    // J11 启动时离线 10 分钟: 离线收益 = 离线秒数 × 每秒收益, 领取一次
+    // 启动时离线 10 分钟: 离线收益 = 离线秒数 × 每秒收益, 领取一次
     [Fact]
     public void OfflineEarningsAreShownAtStartAndClaimedOnce()
     {
@@ -319,7 +319,7 @@ public class CoreLoopTests
         EngineLoop.RunFrames(1);
     }
 
-    // J11 规则: 启动时或回到前台时离开不到 5 分钟不显示; 最多算 6 小时; 看视频双倍
+    // 规则: 启动时或回到前台时离开不到 5 分钟不显示; 最多算 6 小时; 看视频双倍
     [Fact]
     public void OfflineEarningsNeedFiveMinutesAwayAreCappedAtSixHoursAndDoubleByVideo()
     {
@@ -341,7 +341,7 @@ public class CoreLoopTests
         });
     }
 
-    // J26 合成得经验升到 3 级: 升级面板, 关掉后是 3 级解锁的理财提示, 提示图标飞到理财按钮后关闭
+    // 合成得经验升到 3 级: 升级面板, 关掉后是 3 级解锁的理财提示, 提示图标飞到理财按钮后关闭
     [Fact]
     public void LevelUpShowsItsPanelThenTheUnlockNotice()
     {
@@ -363,7 +363,7 @@ public class CoreLoopTests
         });
     }
 
-    // J26: 点掉提示 (图标还在飞) 后打开的面板, 不被提示的自动关闭关掉
+    // 点掉提示 (图标还在飞) 后打开的面板, 不被提示的自动关闭关掉
     [Fact]
     public void APanelOpenedAfterTappingTheUnlockNoticeAwayStaysOpen()
     {
@@ -383,7 +383,7 @@ public class CoreLoopTests
         });
     }
 
-    // J26 规则: 不在解锁表里的等级没有解锁提示; 等级最高 200 (LvInfo 表的等级数)
+    // 规则: 不在解锁表里的等级没有解锁提示; 等级最高 200 (LvInfo 表的等级数)
     [Fact]
     public void UnlockNoticeOnlyAtListedLevelsAndTheLevelStopsAt200()
     {
@@ -402,7 +402,7 @@ public class CoreLoopTests
         });
     }
 
-    // J27 解锁 20 级车后才能切到海滩主题: 两个主题各有自己的车和金币, 切回来原样恢复
+    // 解锁 20 级车后才能切到海滩主题: 两个主题各有自己的车和金币, 切回来原样恢复
     [Fact]
     public void ThemesKeepTheirOwnCarsAndGold()
     {
@@ -447,7 +447,7 @@ public class CoreLoopTests
         });
     }
 
-    // J28 兑换: 1 商店金币 = 10000 金币; 最大, 最小, 加, 减, 兑换 (解锁 10 级车后开放)
+    // 兑换: 1 商店金币 = 10000 金币; 最大, 最小, 加, 减, 兑换 (解锁 10 级车后开放)
     [Fact]
     public void CurrencyExchangeTurnsGoldIntoCarGold()
     {

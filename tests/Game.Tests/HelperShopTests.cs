@@ -35,7 +35,7 @@ public class HelperShopTests
             .First(r => Text(r, "xin/Text") == target.ToString()).Find("Button");
     }
 
-    // ---------------- J18 助手 ----------------
+    // ---------------- 助手 ----------------
 
     [Fact]
     public void FlowersRaiseIntimacyAndRewardRowsPayOnceAndStayClaimed()
@@ -141,7 +141,7 @@ public class HelperShopTests
         });
     }
 
-    // ---------------- J19 助手打工, J20 鲜花 ----------------
+    // ---------------- 助手打工, 鲜花 ----------------
 
     [Fact]
     public void HelperWorkStopsAtEachHelpersCapAndAClaimPaysItAndRestarts()
@@ -208,7 +208,7 @@ public class HelperShopTests
         });
     }
 
-    // ---------------- J21 投资 ----------------
+    // ---------------- 投资 ----------------
 
     /// <summary>启动游戏 (场景的版本设置), 3 级, 点投资按钮; 返回投资行 (行 i 为投资 id i+1)</summary>
     static Transform OpenInvest(VersionSwitch.Version? version = null, VersionSwitch.Withdraw? withdraw = null)
@@ -320,7 +320,7 @@ public class HelperShopTests
         });
     }
 
-    // ---------------- J22 汽车商店, J23 旧商店 ----------------
+    // ---------------- 汽车商店, 旧商店 ----------------
 
     /// <summary>解锁 5 级车的 5 级玩家 (印尼版) 打开汽车商店; 返回 lv 级车的购买按钮</summary>
     static Func<int, Transform> OpenCarShop()

@@ -7,7 +7,7 @@ using Xunit;
 using static TestWorld;
 
 /// <summary>
-/// 奖励: 运钞车, 车位礼盒, 热气球, 红包雨, 金币不足看视频, 转盘, 车辆等级目标, 升级宝箱 (jobs.md J6–J9, J12, J13, J24, J25)。
+/// 奖励: 运钞车, 车位礼盒, 热气球, 红包雨, 金币不足看视频, 转盘, 车辆等级目标, 升级宝箱。
 /// 老玩家 (不是第一次进入, 没有引导) 按存档启动; 红包版 (VersionSwitch 默认), 奖励付兑换币。
 /// </summary>
 public class RewardTests
@@ -44,7 +44,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void MoneyTruckFromLevel4PaysPerTapAndEveryNinthTapNeedsAVideo()   // J6
+    public void MoneyTruckFromLevel4PaysPerTapAndEveryNinthTapNeedsAVideo()
     {
         TestWorld.Play(() =>
         {
@@ -82,7 +82,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void GiftBoxesOfTheLevel3SetOpenIntoACarAndACoinAndAreKeptOverARestart()   // J7
+    public void GiftBoxesOfTheLevel3SetOpenIntoACarAndACoinAndAreKeptOverARestart()
     {
         string dir = TestWorld.Play(() =>
         {
@@ -127,7 +127,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void EverySixthLevelFromNineQueuesASetThatIsKeptOverARestart()   // J7
+    public void EverySixthLevelFromNineQueuesASetThatIsKeptOverARestart()
     {
         string dir = TestWorld.Play(() =>
         {
@@ -145,7 +145,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void BalloonGivesASurpriseBoxOfCarsOrCoinsAndComesBackAfterTwoMinutes()   // J8
+    public void BalloonGivesASurpriseBoxOfCarsOrCoinsAndComesBackAfterTwoMinutes()
     {
         TestWorld.Play(() =>
         {
@@ -172,7 +172,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void RedPacketRainAfterTheWaitPaysAndMovesToTheNextStageAndStagesResetNextDay()   // J9
+    public void RedPacketRainAfterTheWaitPaysAndMovesToTheNextStageAndStagesResetNextDay()
     {
         string dir = TestWorld.Play(() =>
         {
@@ -212,7 +212,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void ShortOfGoldAVideoPaysTheBuyPriceAndDontShowTodaySkipsThePanel()   // J12
+    public void ShortOfGoldAVideoPaysTheBuyPriceAndDontShowTodaySkipsThePanel()
     {
         TestWorld.Play(() =>
         {
@@ -257,7 +257,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void LuckyWheelSpinsTenTimesPerSlotWithAVideoAfterEveryThirdOrForDiamonds()   // J13
+    public void LuckyWheelSpinsTenTimesPerSlotWithAVideoAfterEveryThirdOrForDiamonds()
     {
         TestWorld.Play(() =>
         {
@@ -310,7 +310,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void LuckyWheelVideoSpinCountsInTheBeachThemeToo()   // J13
+    public void LuckyWheelVideoSpinCountsInTheBeachThemeToo()
     {
         TestWorld.Play(() =>
         {
@@ -325,7 +325,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void CarLevelMilestonesPayOnceAfterAVideo()   // J24
+    public void CarLevelMilestonesPayOnceAfterAVideo()
     {
         TestWorld.Play(() =>
         {
@@ -352,7 +352,7 @@ public class RewardTests
     }
 
     [Fact]
-    public void LevelUpBoxPaysEachPendingLevelThenAsksToLevelUp()   // J25
+    public void LevelUpBoxPaysEachPendingLevelThenAsksToLevelUp()
     {
         TestWorld.Play(() =>
         {

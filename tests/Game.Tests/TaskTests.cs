@@ -5,7 +5,7 @@ using Xunit;
 using static TestWorld;
 
 /// <summary>
-/// 每日任务, 成就, 七日签到, 在线奖励, 以及提示可以领取的红点 (J14–J17, J37)。
+/// 每日任务, 成就, 七日签到, 在线奖励, 以及提示可以领取的红点。
 /// 面板预制体上的行与图片数组 (签到的六天, 在线奖励的四个时间点) 由 MainScene 补上。
 /// </summary>
 public class TaskTests
@@ -51,7 +51,7 @@ public class TaskTests
         return Peek<WealPanel>();
     }
 
-    // ---------------- J14 每日任务 ----------------
+    // ---------------- 每日任务 ----------------
 
     [Fact]
     public void DailyTaskClaimPaysBothRewardsOnce()
@@ -116,7 +116,7 @@ public class TaskTests
         }, save);
     }
 
-    // ---------------- J15 成就 ----------------
+    // ---------------- 成就 ----------------
 
     [Fact]
     public void AchievementClaimsAdvanceTheirLinesAndAreSaved()
@@ -171,7 +171,7 @@ public class TaskTests
         });
     }
 
-    // ---------------- J16 七日签到 ----------------
+    // ---------------- 七日签到 ----------------
 
     [Fact]
     public void SignInOnceADay()
@@ -227,7 +227,7 @@ public class TaskTests
         });
     }
 
-    // ---------------- J17 在线奖励 ----------------
+    // ---------------- 在线奖励 ----------------
 
     [Fact]
     public void OnlineRewardsClaimableOncePerDay()
@@ -280,7 +280,7 @@ public class TaskTests
         });
     }
 
-    // ---------------- J37 红点 ----------------
+    // ---------------- 红点 ----------------
 
     [Fact]
     public void BadgesShowWhatCanBeClaimed()
